@@ -1,0 +1,15 @@
+namespace Game
+{
+    /// <summary>
+    /// ファイルの種類
+    /// </summary>
+    public enum FileType
+    {
+        // Asset
+        File,
+        // Package
+        Packed,
+        // Stream
+        Stream
+    }
+}

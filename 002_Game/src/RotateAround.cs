@@ -1,0 +1,29 @@
+using UnityEngine;
+using Master;
+
+/// <summary>
+/// 指定方向を起点にOrigin位置から左右に円運動する
+/// </summary>
+public class RotateAround : HitBox
+{
+    float period_;
+
+    protected override void initialize(HitBoxInfo param)
+    {
+        var collider = collision_.AddComponentSingle<BoxCollider>();
+        collider.isTrigger = true;
+        var size = param.Scale.ToUnity();
+        collision_.transform.SetLocalScale(param.Scale.ToUnity());
+        collision_.transform.SetLocalPositon(new Vector3((size.x - 1) * 0.5f, 0f, 0f));
+
+        transform.SetlocalRotationY(param.StartAngle);
+        // One full circle over the active frames, e.g. 36 frames gives 10 degrees per frame.
+        period_ = 360f / param.ActiveFrame;
+    }
+
+    protected override void doActive(HitBoxInfo param)
+    {
+        // The orbit is around the world origin, not the box's parent.
+        transform.RotateAround(Vector3.zero, Vector3.up, period_);
+    }
+}
