@@ -1,5 +1,6 @@
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -28,6 +29,21 @@ public abstract class CharacterCommandResponseHandler : FigureCommandResponseHan
             }
             return null;
         }
+    }
+
+    public override void SetupSubscribe()
+    {
+        figureViewModel_.OnActionSkill.Subscribe(onActionSkill).AddTo(gameObject);
+        figureViewModel_.OnActionSkillCancel.Subscribe(_ => onActionSkillCancel()).AddTo(gameObject);
+        figureViewModel_.OnTakeDamage.Subscribe(onTakeDamage).AddTo(gameObject);
+        figureViewModel_.OnLoseLife.Subscribe(onLoseLife).AddTo(gameObject);
+        figureViewModel_.OnChanceStart.Subscribe(onChanceStart).AddTo(gameObject);
+        figureViewModel_.OnChanceEnd.Subscribe(_ => onChanceEnd()).AddTo(gameObject);
+        figureViewModel_.OnDead.Subscribe(_ => onDead()).AddTo(gameObject);
+        figureViewModel_.OnMoveSkillEvent.Subscribe(receiveMoveSkillEvent).AddTo(gameObject);
+        figureViewModel_.OnAttachMoveEvent.Subscribe(receiveAttachMoveEvent).AddTo(gameObject);
+        figureViewModel_.OnKnockbackEvent.Subscribe(receiveKnockbackEvent).AddTo(gameObject);
+        figureViewModel_.OnSetStatusEvent.Subscribe(receiveSetStatusEvent).AddTo(gameObject);
     }
 
     /// <summary>

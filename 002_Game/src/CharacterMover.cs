@@ -228,8 +228,8 @@ public partial class CharacterMover
             BezierCurve.RenderLine(gameObject, bezierPoints, moveFrame + 1);
         }
 
-        if (res.IsInputDirection && res.InputDirection != QuabetroDirection.Direction.Neutral ||
-            res.Direction != Master.Directions.Neutral)
+        if (res.IsInputDirection && res.InputDirection != QuabetroDirection.Directions.Center ||
+            res.Direction != Master.Directions.Center)
         {
             updateRotation(Quaternion.LookRotation(endDirection, Vector3.up));
         }

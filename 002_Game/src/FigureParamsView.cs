@@ -18,6 +18,24 @@ public class FigureParamsView : MonoBehaviour
     public Master.FigureTemplate FigureTemplate => G.FindFigureById(templateId_, true);
 
 
+    /// <summary>
+    /// 表示するフィギュアを決め、退場したら消えるようにし、子の表示を始める
+    /// </summary>
+    public void Init(IDungeonSystem dungeonSystem)
+    {
+        rectTransform_ = (RectTransform)transform;
+        templateId_ = figureViewModel_.Template.Id;
+        dungeonSystem.OnFigureLeaveFromWorld
+            .Where(cmd => figureViewModel_.IsSameFigureId(cmd.FigureId))
+            .Subscribe(_ => leaveFromWorld())
+            .AddTo(gameObject);
+        foreach (var handler in GetComponentsInChildren<FigureUiCommandResponseHandler>(true))
+        {
+            handler.Init();
+            handler.SetupSubscribe();
+        }
+    }
+
     private void leaveFromWorld()
     {
         Destroy(gameObject);
@@ -29,7 +47,7 @@ public class FigureParamsView : MonoBehaviour
             return;
         }
 
-        // Positions with the main camera; rectTransform_ is never assigned in this class.
+        // Positions with the main camera.
         var screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, figureViewModel_.Position);
         rectTransform_.position = screenPoint;
     }

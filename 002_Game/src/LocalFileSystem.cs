@@ -61,7 +61,7 @@ public class LocalFileSystem : IFileSystem
     public Stream OpenRead(string path)
     {
         var fi = files_.Find(f => f.Path == path);
-        return File.Open(fi.PackFilePath, FileMode.Open);
+        return File.OpenRead(fi.PackFilePath);
     }
 
     public bool Exists(string path)

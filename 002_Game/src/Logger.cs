@@ -13,6 +13,13 @@ public class Logger : MonoSingleton<Logger>, ILogger
 		Instance.Puts(value);
 	}
 
+	//エラー (Logger が無くても出す)
+	public static void Error(string value)
+	{
+		Debug.LogError(value);
+		if (HasInstance) Instance.Puts(value);
+	}
+
 	public void Puts(string value)
 	{
 		Debug.Log(value ?? "");

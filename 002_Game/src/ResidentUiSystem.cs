@@ -1,4 +1,5 @@
 using Cysharp.Threading.Tasks;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -21,6 +22,17 @@ public class ResidentUiSystem : MonoBehaviour
     [SerializeField]
     private MapDebugView mapInfoView_;
 
+
+    private void Awake()
+    {
+        dungeonSystem_.OnCreateMap.Subscribe(createMapView).AddTo(gameObject);
+        dungeonSystem_.OnCreateCharacter.Subscribe(res => createFigureStatusView(res).Forget()).AddTo(gameObject);
+        if (ShowMapObjectUi)
+        {
+            dungeonSystem_.OnCreateMapObject.Subscribe(res => createFigureStatusView(res).Forget()).AddTo(gameObject);
+        }
+        dungeonSystem_.OnCreateBoss.Subscribe(createBossHealthView).AddTo(gameObject);
+    }
 
     private void createMapView(Command.CreateMapResponse res)
     {

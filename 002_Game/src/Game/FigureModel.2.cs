@@ -456,7 +456,7 @@ namespace Game
 				var result = true;
 				// A scope with a status only matches while that status is active, in addition to
 				// its type rule.
-				if (scope.Status != FigureStatus.NoneStatus)
+				if (scope.Status != FigureStatus.NoneFigureStatus)
 				{
 					result = IsActiveStatus(currentFrame, scope.Status);
 				}

@@ -8,6 +8,7 @@ namespace Game {
   public abstract class FigureStatusBase {
 
     private FrameRecord record_;
+    private bool reset_;
 
     protected StatusInfo info_ { get; private set; }
 
@@ -18,6 +19,7 @@ namespace Game {
       info_.StartFrame = currentFrame;
       info_.ActiveFrame = activeFrame;
       record_ = new FrameRecord(info_.StartFrame, info_.ActiveFrame);
+      reset_ = false;
     }
 
     public ActionSkillTemplate ReactionSkill => string.IsNullOrEmpty(info_.ReactionSkillId) ? null : G.FindActionSkillById(info_.ReactionSkillId, true);
@@ -34,8 +36,9 @@ namespace Game {
       info_.StartFrame = 0;
       info_.ActiveFrame = 0;
       info_.ReactionSkillId = string.Empty;
-      // Leaves a zero window, so active is false and completed is true for frames from 0 on.
+      // Leaves a zero window, so active is false; completed stays false until the next SetFrame.
       record_.Reset();
+      reset_ = true;
     }
 
     public bool HasCount(int count = 1) => info_.Count >= count;
@@ -44,6 +47,6 @@ namespace Game {
 
     protected bool active(int currentFrame) => !record_.HasElapsedFrame(currentFrame);
 
-    protected bool completed(int currentFrame) => record_.HasElapsedFrame(currentFrame);
+    protected bool completed(int currentFrame) => !reset_ && record_.HasElapsedFrame(currentFrame);
   }
 }

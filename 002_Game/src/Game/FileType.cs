@@ -10,6 +10,8 @@ namespace Game
         // Package
         Packed,
         // Stream
-        Stream
+        Stream,
+        // Raw block
+        Raw
     }
 }

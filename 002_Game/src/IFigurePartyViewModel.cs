@@ -1,0 +1,7 @@
+/// <summary>
+/// 同じパーティーか判定する
+/// </summary>
+public interface IFigurePartyViewModel
+{
+    bool IsSameParty(int figureId);
+}

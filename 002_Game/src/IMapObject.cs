@@ -1,0 +1,6 @@
+/// <summary>
+/// マップに置かれたオブジェクト
+/// </summary>
+public interface IMapObject
+{
+}

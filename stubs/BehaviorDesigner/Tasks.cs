@@ -1,0 +1,112 @@
+// Stand-in for Behavior Designer's task classes (BehaviorDesigner.Runtime.Tasks), plain .NET, no engine.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BehaviorDesigner.Runtime.Tasks
+{
+    public enum TaskStatus { Inactive, Failure, Success, Running }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    public class TaskCategoryAttribute : Attribute
+    {
+        public TaskCategoryAttribute(string category) { Category = category; }
+        public string Category { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class)]
+    public class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip) { Tooltip = tooltip; }
+        public string Tooltip { get; }
+    }
+
+    /// <summary>
+    /// A node of a behavior tree. The owning Behavior calls OnAwake once when it builds its tree,
+    /// OnStart when the task begins, OnUpdate each tick while it runs and OnEnd when it finishes.
+    /// OnReset and OnDrawGizmos are editor hooks and are never called here.
+    /// </summary>
+    public abstract class Task
+    {
+        public Behavior Owner { get; internal set; }
+        protected GameObject gameObject;
+        protected Transform transform;
+        public string FriendlyName;
+
+        internal TaskStatus Status;
+        internal int EndedTick = -1;
+
+        internal void Attach(Behavior owner)
+        {
+            Owner = owner;
+            gameObject = owner.gameObject;
+            transform = owner.transform;
+        }
+
+        public virtual void OnAwake() { }
+        public virtual void OnStart() { }
+        public virtual TaskStatus OnUpdate() => TaskStatus.Success;
+        public virtual void OnEnd() { }
+        public virtual void OnPause(bool paused) { }
+        public virtual void OnBehaviorComplete() { }
+        public virtual void OnReset() { }
+        public virtual void OnDrawGizmos() { }
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+    }
+
+    public abstract class Action : Task { }
+
+    public abstract class Conditional : Task { }
+
+    /// <summary>
+    /// A task with children. The tree runs children[CurrentChildIndex()] while CanExecute() holds,
+    /// reporting each result to OnChildExecuted; the parent ends with OverrideStatus(last child
+    /// status), or Failure if it ran no child.
+    /// </summary>
+    public abstract class ParentTask : Task
+    {
+        protected List<Task> children = new List<Task>();
+        public List<Task> Children => children;
+
+        internal Task RunningChild;
+        internal TaskStatus LastChildStatus;
+
+        public void AddChild(Task child) => children.Add(child);
+
+        public virtual int CurrentChildIndex() => 0;
+        public virtual bool CanExecute() => true;
+        public virtual void OnChildExecuted(TaskStatus childStatus) { }
+        public virtual TaskStatus OverrideStatus(TaskStatus status) => status;
+        /// <summary>Conditional aborts are not evaluated by this stand-in, so this is never called.</summary>
+        public virtual void OnConditionalAbort(int childIndex) { }
+    }
+
+    public abstract class Composite : ParentTask { }
+
+    /// <summary>Runs its children in order; fails at the first failure, succeeds when all succeed.</summary>
+    public class Sequence : Composite
+    {
+        int index_;
+        TaskStatus status_ = TaskStatus.Inactive;
+
+        public override int CurrentChildIndex() => index_;
+        public override bool CanExecute() => index_ < children.Count && status_ != TaskStatus.Failure;
+        public override void OnChildExecuted(TaskStatus childStatus) { index_++; status_ = childStatus; }
+        public override void OnConditionalAbort(int childIndex) { index_ = childIndex; status_ = TaskStatus.Inactive; }
+        public override void OnEnd() { index_ = 0; status_ = TaskStatus.Inactive; }
+    }
+
+    /// <summary>Runs its children in order; succeeds at the first success, fails when all fail.</summary>
+    public class Selector : Composite
+    {
+        int index_;
+        TaskStatus status_ = TaskStatus.Inactive;
+
+        public override int CurrentChildIndex() => index_;
+        public override bool CanExecute() => index_ < children.Count && status_ != TaskStatus.Success;
+        public override void OnChildExecuted(TaskStatus childStatus) { index_++; status_ = childStatus; }
+        public override void OnConditionalAbort(int childIndex) { index_ = childIndex; status_ = TaskStatus.Inactive; }
+        public override void OnEnd() { index_ = 0; status_ = TaskStatus.Inactive; }
+    }
+}

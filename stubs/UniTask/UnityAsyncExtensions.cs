@@ -1,0 +1,58 @@
+// Stand-in for Cysharp UniTask's Unity bridges: destroy tokens, AsyncOperation awaiting, completion sources (plain .NET, no engine).
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+
+namespace Cysharp.Threading.Tasks
+{
+    public static class UniTaskCancellationExtensions
+    {
+        private static readonly ConditionalWeakTable<GameObject, CancellationTokenSource> sources_ =
+            new ConditionalWeakTable<GameObject, CancellationTokenSource>();
+
+        /// <summary>A token cancelled when the object is really destroyed (already cancelled if it is).</summary>
+        public static CancellationToken GetCancellationTokenOnDestroy(this GameObject gameObject)
+        {
+            if (gameObject.IsDestroyed) return new CancellationToken(true);
+            if (!sources_.TryGetValue(gameObject, out var source)) {
+                source = new CancellationTokenSource();
+                sources_.Add(gameObject, source);
+                gameObject.Destroyed += () => source.Cancel();
+            }
+            return source.Token;
+        }
+
+        public static CancellationToken GetCancellationTokenOnDestroy(this Component component) =>
+            component.IsDestroyed ? new CancellationToken(true) : component.gameObject.GetCancellationTokenOnDestroy();
+    }
+
+    public static class UnityAsyncExtensions
+    {
+        /// <summary>Completes at the first Update run that sees the operation done (scene loads, web requests).</summary>
+        public static UniTask ToUniTask(this AsyncOperation asyncOperation, CancellationToken cancellationToken = default) =>
+            asyncOperation.isDone ? UniTask.CompletedTask
+                : UniTask.poll((int)PlayerLoopTiming.Update, cancellationToken, () => asyncOperation.isDone);
+
+        public static UniTask.Awaiter GetAwaiter(this AsyncOperation asyncOperation) => asyncOperation.ToUniTask().GetAwaiter();
+    }
+
+    /// <summary>A UniTask completed by hand, for callback-based sources.</summary>
+    public class UniTaskCompletionSource
+    {
+        private readonly UniTaskPromise promise_ = new UniTaskPromise();
+        public UniTask Task => new UniTask(promise_);
+        public bool TrySetResult() => promise_.TrySetResult();
+        public bool TrySetException(Exception exception) => promise_.TrySetException(exception);
+        public bool TrySetCanceled(CancellationToken cancellationToken = default) => promise_.TrySetCanceled(cancellationToken);
+    }
+
+    public class UniTaskCompletionSource<T>
+    {
+        private readonly UniTaskPromise<T> promise_ = new UniTaskPromise<T>();
+        public UniTask<T> Task => new UniTask<T>(promise_);
+        public bool TrySetResult(T result) => promise_.TrySetResult(result);
+        public bool TrySetException(Exception exception) => promise_.TrySetException(exception);
+        public bool TrySetCanceled(CancellationToken cancellationToken = default) => promise_.TrySetCanceled(cancellationToken);
+    }
+}
