@@ -27,7 +27,7 @@ namespace UnityEngine
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
         /// <summary>The host stops running frames once this is set.</summary>
-        internal static bool QuitRequested;
+        public static bool QuitRequested { get; internal set; }
 
         /// <summary>Asks the host to stop, after OnApplicationQuit on every live component.</summary>
         public static void Quit()

@@ -148,6 +148,9 @@ namespace UnityEngine
             enter(stateName, layer, out _).time = fixedTimeOffset;
         }
 
+        /// <summary>Host: the full path of the state the layer plays ("" before any).</summary>
+        public string CurrentStateName(int layerIndex) => layers_.TryGetValue(layerIndex, out var ls) ? ls.fullPath : "";
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             var info = new AnimatorStateInfo { speed = speed };
