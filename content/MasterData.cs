@@ -75,11 +75,12 @@ public static class MasterData
             attack("SwordLight3", "Attack3", 20, 36, 30, 2f, 60),
             attack("ClawAttack", "Attack1", 20, 40, 30, 1f, 20),
             new() { Id = "GuardStart", Animation = "Guard", ActionFrame = 4, RecoveryFrame = 4, PlaySkillEvents = {
-                new Ev { Type = SkillEventType.SetStatus, Status = FigureStatus.Guard, ActiveF = 600, Count = 1 },
+                new Ev { Type = SkillEventType.SetStatus, Status = FigureStatus.Guard, ActiveF = 600, Count = 1, SkillId = "Blocking" },
                 new Ev { Type = SkillEventType.SetStatus, Status = FigureStatus.Perfect, ActiveF = 10, SkillId = "Parry" } } },
             new() { Id = "GuardEnd", Animation = "Idle", ActionFrame = 1, RecoveryFrame = 1 },
             new() { Id = "Parry", Animation = "Parry", ActionFrame = 20, RecoveryFrame = 20, HitScope = { new HitScope { Type = ScopeType.HitTarget } } },
-            new() { Id = "Blocking", Animation = "Block", ActionFrame = 10, RecoveryFrame = 10 },
+            new() { Id = "Blocking", Animation = "Block", ActionFrame = 10, RecoveryFrame = 10, PlaySkillEvents = {
+                new Ev { Type = SkillEventType.SetStatus, Status = FigureStatus.Blocking, ActiveF = 10 } } },
             new() { Id = "HeadReaction", Animation = "HeadKnockback", ActionFrame = 20, RecoveryFrame = 20 },
             new() { Id = "Roll", Animation = "Roll", ActionFrame = 20, RecoveryFrame = 20, PlaySkillEvents = {
                 new Ev { Type = SkillEventType.MoveSkill, ActiveF = 20, Dist = 4f, Dir = Directions.Front },
@@ -98,6 +99,13 @@ public static class MasterData
             new() { Id = "DebugShockWave", Animation = "Attack3", Prefab = "ShockWave", ActionFrame = 40, RecoveryFrame = 40,
                 HitScope = { new HitScope { Type = ScopeType.HitTarget } }, HitSkillEvents = { damage(1f), knockback(40f) },
                 PlaySkillEvents = { new Ev { Type = SkillEventType.CameraShake, ActiveF = 20, Power = 0.3f }, new Ev { Type = SkillEventType.PlaySe, Name = "Damage" } } },
+            shape("DebugStraight", "Straight"),
+            shape("DebugRotate", "Rotate"),
+            shape("DebugRotateAround", "RotateAround"),
+            shape("DebugAround", "Around", new Ev { Type = SkillEventType.Effect, Name = "Aura", IsStick = EvT.BoolParam.True }),
+            shape("DebugRandomInRange", "RandomInRange"),
+            new() { Id = "Smite", Name = "Smite", Animation = "Attack2", ActionFrame = 20, RecoveryFrame = 20, HitScope = { new HitScope { Type = ScopeType.Target } },
+                HitSkillEvents = { damage(2f), new Ev { Type = SkillEventType.Effect, Name = "Spark" } } },
             new() { Id = "OgreDead", Animation = "HeavyKnockbackEnd", ActionFrame = 60, RecoveryFrame = 60 },
         },
         ["Master_ActionStyle.pb"] = new List<ActionStyle>
@@ -191,6 +199,20 @@ public static class MasterData
         PlaySkillEvents = { new Ev { Type = SkillEventType.MoveSkill, ActiveF = 5, Dist = 0.3f, Dir = Directions.Front } },
         HitSkillEvents = { damage(power), knockback(knockbackPower), new Ev { Type = SkillEventType.Hate, Count = 10 }, new Ev { Type = SkillEventType.PlaySe, Name = "Damage" } },
     };
+
+    /// <summary>
+    /// A skill whose hit box is the "ActionSkill/&lt;prefab&gt;" shape, started by the Attack3 clip's activeSkill event.
+    /// </summary>
+    static ActionSkillTemplate shape(string id, string prefab, params Ev[] playEvents)
+    {
+        var skill = new ActionSkillTemplate
+        {
+            Id = id, Name = prefab, Animation = "Attack3", Prefab = prefab, ActionFrame = 40, RecoveryFrame = 40,
+            HitScope = { new HitScope { Type = ScopeType.HitTarget } }, HitSkillEvents = { damage(1f), knockback(30f) },
+        };
+        skill.PlaySkillEvents.AddRange(playEvents);
+        return skill;
+    }
 
     static ActionStyle style(string id, string actionType, ActionCondition condition, params string[] skills)
     {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,9 +11,72 @@ using Game;
 /// </summary>
 public static class Program
 {
+    /// <summary>
+    /// The host list: display name and bare tag. The game stores "&lt;CfsTitle&gt;-&lt;tag&gt;" as its Cfs tag;
+    /// the first is the tag it falls back to ("&lt;CfsTitle&gt;-master").
+    /// </summary>
+    public static readonly (string Name, string Tag)[] Hosts = { ("Local", "master"), ("Local staging", "staging") };
+
+    /// <summary>
+    /// The debug menu and the messages come only from the Cfs bucket; the other tables also ship in the initial packs,
+    /// so a first boot downloads just these.
+    /// </summary>
+    public static readonly string[] ServerOnly = { "Master_DebugMenuInfo.pb", "Master_I18nMessage.pb" };
+
     public static void Main(string[] args)
     {
-        WriteMaster(Directory.CreateDirectory(args[0]).FullName);
+        WriteAll(args[0]);
+    }
+
+    /// <summary>
+    /// Everything the content server serves, in the layout of the Cfs stand-in (CfsDownloader.cs), for each host tag:
+    /// buckets/&lt;tag&gt;-initialpack (the .tp packs of PackDownloadHelper) and buckets/&lt;tag&gt;-&lt;title&gt;-&lt;platform&gt;
+    /// (every table file); then host_list_&lt;title&gt;.txt and res/&lt;title&gt;-cfs-fixed.txt.
+    /// </summary>
+    public static void WriteAll(string outDir)
+    {
+        var root = Directory.CreateDirectory(outDir).FullName;
+        var title = GameSetting.CfsTitle;
+        var platform = ResourceCache.PlatformDir().ToLowerInvariant();
+        var buckets = Path.Combine(root, "buckets");
+        if (Directory.Exists(buckets)) Directory.Delete(buckets, true);
+
+        foreach (var (_, tag) in Hosts)
+        {
+            var cfsTag = title + "-" + tag;
+            var tables = Directory.CreateDirectory(Path.Combine(buckets, cfsTag + "-" + title + "-" + platform, "files")).FullName;
+            WriteMaster(tables);
+            var packed = Directory.GetFiles(tables).ToDictionary(Path.GetFileName, File.ReadAllBytes);
+
+            var packs = Directory.CreateDirectory(Path.Combine(buckets, cfsTag + "-initialpack", "files")).FullName;
+            WritePack(Path.Combine(packs, $"common-{title}-all.tp"),
+                packed.Where(f => f.Key.StartsWith("Master_") && !ServerOnly.Contains(f.Key)).ToDictionary());
+            WritePack(Path.Combine(packs, $"{platform}-{title}-all.tp"), packed.Where(f => f.Key.StartsWith("BasicRule_")).ToDictionary());
+            // The language packs (PackDownloadHelper.GetFileList); the data set has no language assets.
+            foreach (var part in new[] { "jp", "us", "zh", "ch", "all" })
+                WritePack(Path.Combine(packs, $"{platform}-{title}-additional_{part}.tp"), new Dictionary<string, byte[]>());
+
+            writeManifest(tables);
+            writeManifest(packs);
+        }
+
+        File.WriteAllLines(Path.Combine(root, $"host_list_{title}.txt"), Hosts.Select(h => h.Name + "," + h.Tag));
+        Directory.CreateDirectory(Path.Combine(root, "res"));
+        // "<commit id> <tag>" lines, read when GameSetting.CommitId is set and no tag is stored.
+        File.WriteAllLines(Path.Combine(root, "res", $"{title}-cfs-fixed.txt"), Hosts.Select(h => h.Tag + " " + title + "-" + h.Tag));
+    }
+
+    /// <summary>
+    /// The bucket's manifest.txt beside its files folder: "path\tsize\tmd5" per file.
+    /// </summary>
+    static void writeManifest(string files)
+    {
+        var lines = Directory.GetFiles(files, "*", SearchOption.AllDirectories).Order().Select(f =>
+        {
+            var data = File.ReadAllBytes(f);
+            return $"{Path.GetRelativePath(files, f).Replace('\\', '/')}\t{data.Length}\t{Convert.ToHexStringLower(MD5.HashData(data))}";
+        });
+        File.WriteAllLines(Path.Combine(Path.GetDirectoryName(files), "manifest.txt"), lines);
     }
 
     /// <summary>

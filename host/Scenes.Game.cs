@@ -1,9 +1,39 @@
 using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.Playables;
+using Zenject;
 
 public static partial class Scenes
 {
+    /// <summary>
+    /// "GameScene": the SceneContext running GameSceneInstaller, GameManager, Dungeon with its field
+    /// UI root, WorldRule, AudioSystem, the player input objects, KillingEvent and "Browser" (the
+    /// canvas the camera adjuster goes under); then the camera and the HUD.
+    /// </summary>
     static void buildGameScene()
     {
+        var dungeon = new GameObject("Dungeon").AddComponent<Dungeon>();
+        dungeon.FieldUiRoot = Prefabs.Child(dungeon.gameObject, "FieldUiRoot").transform;
+
+        var context = new GameObject("SceneContext", typeof(SceneContext), typeof(GameSceneInstaller));
+        var installer = context.GetComponent<GameSceneInstaller>();
+        installer.Dungeon = dungeon;
+        context.GetComponent<SceneContext>().Installers.Add(installer);
+
+        new GameObject("GameManager", typeof(GameManager));
+        new GameObject("WorldRule", typeof(WorldRule));
+        new GameObject("AudioSystem", typeof(AudioSystem));
+
+        var input = new GameObject("PlayerInput", typeof(PlayerInput), typeof(TdInputAction), typeof(TdInputSystem));
+        var inputSystem = input.GetComponent<TdInputSystem>();
+        inputSystem.PlayerInput = input.GetComponent<PlayerInput>();
+        inputSystem.TdInputAction = input.GetComponent<TdInputAction>();
+
+        var killing = new GameObject("KillingEvent", typeof(PlayableDirector), typeof(KillingEvent));
+        killing.GetComponent<KillingEvent>().PlayableDirector = killing.GetComponent<PlayableDirector>();
+
+        new GameObject("Browser", typeof(RectTransform), typeof(Canvas));
+
         buildCamera();
         buildHud();
     }

@@ -9,5 +9,6 @@ public static partial class Scenes
     {
         SceneManager.RegisterBuilder("Initialize", buildInitialize);
         SceneManager.RegisterBuilder("GameScene", buildGameScene);
+        SceneManager.RegisterBuilder("TestRoom", buildTestRoom);
     }
 }

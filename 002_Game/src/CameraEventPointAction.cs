@@ -100,6 +100,7 @@ public class CameraEventPointAction : MonoBehaviour
     {
         if (this.Info_.EventType != CameraEventPointInfo.EventPointType.Trigger) return;
         // Trigger points end as soon as the collider leaves, skipping the timed return blend.
+        playerCamera_.EndCameraEvent();
         this.Info_.ChangeState(CameraEventPointInfo.EventPointState.End);
         this.playTimeCheck();
     }
@@ -262,7 +263,7 @@ public class CameraEventPointAction : MonoBehaviour
     public void ResetEvent()
     {
         // Restores the settings copied in Awake and immediately replays the event.
-        this.Info_ = defaultInfo_;
+        this.Info_ = defaultInfo_.Clone();
         defaultEventAncher_ = null;
         this.PlayEvent();
 

@@ -116,7 +116,7 @@ public class CameraPinchAction : MonoBehaviour
         // Removal is terminal; other setup is skipped so no pattern or timer is started.
         if (cameraPinchState_ == CameraPinchState.RemoveStateMachine || nextState == CameraPinchState.RemoveStateMachine)
         {
-            cameraPinchState_ = nextState;
+            cameraPinchState_ = CameraPinchState.RemoveStateMachine;
             return;
         }
 

@@ -7,7 +7,8 @@ using UnityEngine.AI;
 public class Character : FigureBase, ICharacter
 {
     /// <summary>
-    /// Looks under WeaponRoot first, then RightWeaponRoot, and caches the first child's Weapon.
+    /// Looks under WeaponRoot first, then RightWeaponRoot, and caches the first child's Weapon;
+    /// null for a figure without a weapon root or weapon.
     /// </summary>
     public Weapon Weapon {
         get {
@@ -15,6 +16,9 @@ public class Character : FigureBase, ICharacter
                 var weaponRoot = Figure.transform.Find("WeaponRoot");
                 if (weaponRoot == null) {
                     weaponRoot = Figure.transform.Find("RightWeaponRoot");
+                }
+                if (weaponRoot == null || weaponRoot.childCount == 0) {
+                    return null;
                 }
                 weapon_ = weaponRoot.GetChild(0).gameObject.GetComponent<Weapon>();
             }

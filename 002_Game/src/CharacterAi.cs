@@ -87,7 +87,8 @@ public class CharacterAi : CharacterCommandResponseHandler
         const int start = (int)KeyCode.Alpha1;
         for (int i = 0; i < 10; i++)
         {
-            if (Input.GetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), (start + i).ToString())))
+            var key = i < 9 ? start + i : (int)KeyCode.Alpha0;
+            if (Input.GetKeyDown((KeyCode)System.Enum.Parse(typeof(KeyCode), key.ToString())))
             {
                 behaviorTree_.SendEvent($"key{(i + 1 < 10 ? i + 1 : 0)}");
             }

@@ -37,7 +37,7 @@ public class CharacterAnimator : CharacterCommandResponseHandler
                 }
                 else if (toTarget.x < 0f && toTarget.x < -0.8f)
                 {
-                    direction = figureViewModel_.Velocity.z > 0 ? -1 : 1;
+                    direction = figureViewModel_.Velocity.z > 0 ? 1 : -1;
                 }
             }
 

@@ -169,8 +169,8 @@ public partial class CharacterMover
             : QuabetroDirection.DirectionToVector3(Game.G.MasterDirectionToQuabetroDirection(res.Direction), transform.forward);
 
         // カーブターゲット方向
-        Vector3 directionRight = Quaternion.Euler(direction) * Vector3.right;
-        Vector3 directionTop = Quaternion.Euler(direction) * Vector3.up;
+        Vector3 directionRight = Quaternion.LookRotation(direction) * Vector3.right;
+        Vector3 directionTop = Quaternion.LookRotation(direction) * Vector3.up;
 
         Vector3 endDirection = direction;
         switch (res.Curve)
@@ -239,6 +239,9 @@ public partial class CharacterMover
 
         while (WorldRule.Frame - startFrame < moveFrame)
         {
+            // The step is the elapsed frame count tested above; WorldRule may count this fixed
+            // step before the await returns.
+            int step = WorldRule.Frame - startFrame;
             await UniTask.WaitForFixedUpdate();
             
             // The gravity flag is cleared before the throw so a cancelled jump does not leave
@@ -252,7 +255,7 @@ public partial class CharacterMover
 
             // Advances by the distance between consecutive curve points for the elapsed frame
             // count.
-            var delta = curvePositions[WorldRule.Frame - startFrame + 1] - curvePositions[WorldRule.Frame - startFrame];
+            var delta = curvePositions[step + 1] - curvePositions[step];
 
             //エフェクトターゲット追尾
             if (res.IsTargetTracking)

@@ -19,9 +19,9 @@ public class ColliderTester : MonoBehaviourEx
             Debug.Log("RU: true");
         }
 
-        if (isHit(transform.position - (new Vector3(-size.x, 0, -size.z) / 2), other.transform.position))
+        if (isHit(transform.position - (new Vector3(size.x, 0, size.z) / 2), other.transform.position))
         {
-            Debug.Log("RU: true");
+            Debug.Log("LD: true");
         }
 
 

@@ -292,10 +292,10 @@ public class DebugMenu : MonoSingleton<DebugMenu>
 
     void redraw()
     {
-        // Only button and separator pools are released here; value and select boxes are not
-        // released.
         ButtonPool.ReleaseAll();
         SeparatorPool.ReleaseAll();
+        ValueBoxPool.ReleaseAll();
+        SelectBoxPool.ReleaseAll();
 
         if (menuStack_.Count > 1)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Google.ProtocolBuffers;
 using Cysharp.Threading.Tasks;
 using FieldModel = Game.Field;
@@ -88,8 +89,9 @@ public class DungeonSystem : BaseViewModel, IDungeonSystem, ICommandExecuter
 
     public void DebugForceKillByPlayer( int playerId )
     {
-        // No null check, so a player id with no figure fails here.
-        var fig = FieldModel.Instance.FindFigureByPlayerId( playerId );
+        // Before the first player figure there is nothing to kill.
+        var fig = FieldModel.Instance.Figures.FirstOrDefault( f => f.IsAlive && f.PlayerId == playerId );
+        if ( fig == null ) return;
         executeAllSubject_.OnNext( (fig.FigureId, new Command.ForceKillCommand() { FigureId = fig.FigureId } ) );
     }
 

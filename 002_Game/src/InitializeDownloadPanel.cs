@@ -70,8 +70,9 @@ public class InitializeDownloadPanel : MonoBehaviour
                 {
                     var path = downloader.Cfs.LocalPathFromFile(f);
                     
+                    // Every language pack has its own copy of additional_all.tp; one of them is enough.
                     var pfs = new PackFileSystem(path);
-                    if (!fs.Exists(p => p == pfs))
+                    if (!fs.Exists(p => p is PackFileSystem added && Path.GetFileName(added.FilePath) == Path.GetFileName(path)))
                     {
                         Debug.Log("Add " + path + " to filesystem");
                         fs.Add(pfs);

@@ -49,6 +49,12 @@ public class InitializeScene : MonoBehaviour
         DownloadPanel.CfsProgressCallback = cfsProgressCallback;
         yield return DownloadPanel.DownloadInitialPack();
         yield return DownloadPanel.DownloadCfs();
+        if (CommandLineParser.DownloadOnly)
+        {
+            // --download-only: the downloads were all that was asked for.
+            Application.Quit();
+            yield break;
+        }
 
         // The file system can only switch once both downloads have completed, because the data it
         // serves comes from them.

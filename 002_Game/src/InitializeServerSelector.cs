@@ -34,7 +34,7 @@ public class InitializeServerSelector : MonoBehaviour, ScrollListBehaviour.IScro
         currentTag_ = PrefsFormatter.GetString("CfsTag.2", GameSetting.CfsTag)
             .Replace(GameSetting.CfsTitle + "-", "");
 
-        RSG.PromiseEx.StartWWW("http://203.0.113.10:7000/host_list_" + GameSetting.CfsTitle + ".txt")
+        RSG.PromiseEx.StartWWW(GameSetting.HostListUrl + "host_list_" + GameSetting.CfsTitle + ".txt")
             .WithScreenLock()
             .Done(www =>
             {

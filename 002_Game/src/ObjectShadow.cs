@@ -32,10 +32,10 @@ public class ObjectShadow : MonoBehaviourEx
         baseScale_ = scale / 2;
 
         // X!=90なら、寝ている扱い
-        if (source.localPosition.x < 90f)
+        if (source.localEulerAngles.x < 90f)
         {
             // 寝てたら縦に見せる
-            transform.SetlocalRotationX(source.localRotation.x + 90f);
+            transform.SetlocalRotationX(source.localEulerAngles.x + 90f);
         }
         
         // レイを飛ばして、当たってるところだけセットする
@@ -44,7 +44,8 @@ public class ObjectShadow : MonoBehaviourEx
         var hitInfo = hit.FirstOrDefaultFast(v => v.collider.gameObject.CompareTag(Map.GroundTag));
         // Throws if nothing under the object is tagged as ground, since the default hit has no
         // collider.
-        transform.SetPositonY(hitInfo.collider.transform.position.y + scale.y / 2);
+        ground_ = hitInfo.collider.transform.position.y;
+        transform.SetPositonY(ground_ + scale.y / 2);
 
         gameObject.SetActive(true);
 

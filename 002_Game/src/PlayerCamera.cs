@@ -139,8 +139,8 @@ public class PlayerCamera : MonoBehaviour
     private async UniTaskVoid shake(float durationFrame, float delayFrame, float magnitude)
     {
         var originalPosition = GameCamera.transform.localPosition;
-        // The delay is passed through Timer.ToMilliseconds into a frame-count wait.
-        await UniTask.DelayFrame(Timer.ToMilliseconds(delayFrame), PlayerLoopTiming.FixedUpdate);
+        // The delay is counted in fixed-update frames.
+        await UniTask.DelayFrame((int)delayFrame, PlayerLoopTiming.FixedUpdate);
 
         // Duration is counted in WorldRule frames, which stop advancing while the time scale is
         // zero.
@@ -171,7 +171,7 @@ public class PlayerCamera : MonoBehaviour
         cameraFollowAction_.ChangeState(CameraFollowAction.CameraFollowState.Following);
         // A distance of zero keeps the camera on the focus figure alone.
         cameraFollowAction_.CameraABDistance = 0;
-        await UniTask.DelayFrame(Timer.ToMilliseconds(durationFrame), PlayerLoopTiming.FixedUpdate);
+        await UniTask.DelayFrame((int)durationFrame, PlayerLoopTiming.FixedUpdate);
         // If there was no previous target, the focus figure stays as the target after the focus
         // ends.
         if (defaultTarget != null)
@@ -186,7 +186,7 @@ public class PlayerCamera : MonoBehaviour
     {
         if (cameraPinchAction_ == null)
         {
-            throw new System.Exception("cameraFollowAction == null");
+            throw new System.Exception("cameraPinchAction == null");
         }
     }
 }

@@ -99,7 +99,7 @@ public class TdInputAction : BaseActionInput
         {
             // Release time minus press time, in Input System seconds; at or under the threshold
             // counts as a tap.
-            if (context.startTime - startTime_ <= Game.G.Player.DashAvoidanceThreshold)
+            if (context.time - startTime_ <= Game.G.Player.DashAvoidanceThreshold)
             {
                 var dir = leftDirection;
                 if (dir == QuabetroDirection.Directions.Center)

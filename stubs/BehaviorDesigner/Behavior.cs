@@ -95,6 +95,7 @@ namespace BehaviorDesigner.Runtime
         readonly Dictionary<string, SharedVariable> variables_ = new Dictionary<string, SharedVariable>();
         readonly Dictionary<string, List<System.Action>> events_ = new Dictionary<string, List<System.Action>>();
         readonly List<Task> tasks_ = new List<Task>(); // depth first, parents before children
+        readonly List<(Conditional task, TaskStatus status)> watched_ = new List<(Conditional, TaskStatus)>();
         readonly Task root_;
         bool awoken_;
         bool running_;
@@ -178,6 +179,7 @@ namespace BehaviorDesigner.Runtime
             generation_++;
             running_ = false;
             Paused = false;
+            watched_.Clear();
             ExecutionStatus = TaskStatus.Inactive;
             for (int i = tasks_.Count - 1; i >= 0; i--)
             {
@@ -195,6 +197,8 @@ namespace BehaviorDesigner.Runtime
             if (!running_ || Paused) return;
             tick_++;
             int generation = generation_;
+            reevaluate();
+            if (generation != generation_) return;
             var status = run(root_, generation);
             if (generation != generation_ || status == TaskStatus.Running) return;
             ExecutionStatus = status;
@@ -220,7 +224,62 @@ namespace BehaviorDesigner.Runtime
             task.Status = status;
             task.EndedTick = tick_;
             task.OnEnd();
+            if (task is Conditional c && c.Parent is Composite { AbortType: not AbortType.None })
+            {
+                watched_.RemoveAll(w => w.task == c);
+                watched_.Add((c, status));
+            }
             return status;
+        }
+
+        /// <summary>
+        /// Conditional aborts: evaluates again each watched conditional whose scope runs a later branch;
+        /// the first whose result changed (for LowerPriority: turned to Success) ends that branch and
+        /// sends its scope back to it.
+        /// </summary>
+        void reevaluate()
+        {
+            for (int i = 0; i < watched_.Count; i++)
+            {
+                var (task, status) = watched_[i];
+                var composite = (Composite)task.Parent;
+                var type = composite.AbortType;
+                ParentTask scope;
+                int index;
+                if (composite.Status == TaskStatus.Running)
+                {
+                    if (type != AbortType.Self && type != AbortType.Both) continue;
+                    (scope, index) = (composite, composite.Children.IndexOf(task));
+                }
+                else if ((type == AbortType.LowerPriority || type == AbortType.Both) && composite.Parent?.Status == TaskStatus.Running)
+                {
+                    (scope, index) = (composite.Parent, composite.Parent.Children.IndexOf(composite));
+                }
+                else
+                {
+                    watched_.RemoveAt(i--);
+                    continue;
+                }
+                if (scope.RunningChild == null || scope.Children.IndexOf(scope.RunningChild) <= index) continue;
+                var now = task.OnUpdate();
+                if (now == status || (scope != composite && now != TaskStatus.Success))
+                {
+                    watched_[i] = (task, now);
+                    continue;
+                }
+                watched_.RemoveAt(i);
+                var running = new List<Task>();
+                for (var t = scope.RunningChild; t != null; t = (t as ParentTask)?.RunningChild) running.Add(t);
+                scope.RunningChild = null;
+                for (int j = running.Count - 1; j >= 0; j--)
+                {
+                    running[j].Status = TaskStatus.Inactive;
+                    if (running[j] is ParentTask p) p.RunningChild = null;
+                    running[j].OnEnd();
+                }
+                scope.OnConditionalAbort(index);
+                return;
+            }
         }
 
         TaskStatus runChildren(ParentTask parent, int generation)
@@ -276,7 +335,12 @@ namespace BehaviorDesigner.Runtime
             {
                 var children = ((ParentTask)copy).Children;
                 children.Clear();
-                foreach (var child in parent.Children) children.Add(cloneTask(child));
+                foreach (var child in parent.Children)
+                {
+                    var childCopy = cloneTask(child);
+                    childCopy.Parent = (ParentTask)copy;
+                    children.Add(childCopy);
+                }
             }
             return copy;
         }

@@ -7,6 +7,9 @@ namespace BehaviorDesigner.Runtime.Tasks
 {
     public enum TaskStatus { Inactive, Failure, Success, Running }
 
+    /// <summary>Which running tasks a composite's conditional children may abort when their result changes.</summary>
+    public enum AbortType { None, Self, LowerPriority, Both }
+
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
     public class TaskCategoryAttribute : Attribute
     {
@@ -35,6 +38,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         internal TaskStatus Status;
         internal int EndedTick = -1;
+        internal ParentTask Parent;
 
         internal void Attach(Behavior owner)
         {
@@ -78,11 +82,20 @@ namespace BehaviorDesigner.Runtime.Tasks
         public virtual bool CanExecute() => true;
         public virtual void OnChildExecuted(TaskStatus childStatus) { }
         public virtual TaskStatus OverrideStatus(TaskStatus status) => status;
-        /// <summary>Conditional aborts are not evaluated by this stand-in, so this is never called.</summary>
+        /// <summary>A conditional abort restarts this parent at child childIndex (its running child has ended).</summary>
         public virtual void OnConditionalAbort(int childIndex) { }
     }
 
-    public abstract class Composite : ParentTask { }
+    /// <summary>
+    /// A parent whose Conditional children, once ended, are evaluated again each tick: with Self while
+    /// a later child of it runs, with LowerPriority while a later sibling branch of it runs. A changed
+    /// result (LowerPriority: a turn to Success) ends the running branch and goes back to that
+    /// conditional (Self) or composite (LowerPriority).
+    /// </summary>
+    public abstract class Composite : ParentTask
+    {
+        public AbortType AbortType;
+    }
 
     /// <summary>Runs its children in order; fails at the first failure, succeeds when all succeed.</summary>
     public class Sequence : Composite
@@ -108,5 +121,16 @@ namespace BehaviorDesigner.Runtime.Tasks
         public override void OnChildExecuted(TaskStatus childStatus) { index_++; status_ = childStatus; }
         public override void OnConditionalAbort(int childIndex) { index_ = childIndex; status_ = TaskStatus.Inactive; }
         public override void OnEnd() { index_ = 0; status_ = TaskStatus.Inactive; }
+    }
+
+    /// <summary>Succeeds when an event of that name was sent to the tree since the task last ended.</summary>
+    public class HasReceivedEvent : Conditional
+    {
+        public SharedString eventName = "";
+        bool received_;
+
+        public override void OnAwake() => Owner.RegisterEvent(eventName.Value, () => received_ = true);
+        public override TaskStatus OnUpdate() => received_ ? TaskStatus.Success : TaskStatus.Failure;
+        public override void OnEnd() => received_ = false;
     }
 }

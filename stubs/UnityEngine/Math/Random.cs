@@ -10,7 +10,8 @@ namespace UnityEngine
             internal uint s0, s1, s2, s3;
         }
 
-        static State state_ = Seeded(Environment.TickCount);
+        // A fixed seed, so that runs of the host repeat exactly.
+        static State state_ = Seeded(0);
 
         static State Seeded(int seed)
         {

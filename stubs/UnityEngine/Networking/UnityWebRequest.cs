@@ -125,6 +125,9 @@ namespace UnityEngine.Networking
         private static void poll(EnginePhase phase)
         {
             if (phase != EnginePhase.EarlyUpdate || pending_.Count == 0) return;
+            // The host runs frames faster than real time; while requests are in flight a frame lasts at least the
+            // engine's 1/60 s, so a request spans about as many frames as it would in the engine.
+            Task.WaitAny(pending_.ConvertAll(r => (Task)r.task_).ToArray(), TimeSpan.FromSeconds(1 / 60.0));
             foreach (var r in pending_.ToArray())
             {
                 if (!r.task_.IsCompleted) continue;

@@ -62,6 +62,19 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
+        static readonly HashSet<int> ignoredLayers_ = new HashSet<int>();
+
+        /// <summary>The layer collision matrix (a project setting): colliders of two ignored layers neither touch nor push.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) ignoredLayers_.Add(layerPair(layer1, layer2));
+            else ignoredLayers_.Remove(layerPair(layer1, layer2));
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers_.Contains(layerPair(layer1, layer2));
+
+        static int layerPair(int a, int b) => Math.Min(a, b) * 32 + Math.Max(a, b);
+
         /// <summary>The nearest hit along the ray (colliders holding the origin are not hit, as in the engine).</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

@@ -97,6 +97,7 @@ namespace UnityEngine
                     Collider a = cols[i], b = cols[j];
                     Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra != null && ReferenceEquals(ra, rb)) continue;
+                    if (Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool eligible = trigger ? ra != null || rb != null : isDynamic(ra) || isDynamic(rb);
                     if (!eligible || !touching(shapes[i], shapes[j], trigger ? 0f : ContactOffset)) continue;
@@ -118,7 +119,8 @@ namespace UnityEngine
                 }
             }
 
-            // Pairs not touching this step (apart, disabled, deactivated or destroyed) end.
+            // Pairs not touching this step (apart, disabled, deactivated or destroyed) end; as in the engine, a
+            // pair whose collider was destroyed or deactivated ends without an exit message.
             var ended = new List<long>();
             foreach (var entry in pairs_)
             {
@@ -126,7 +128,8 @@ namespace UnityEngine
             }
             foreach (var key in ended)
             {
-                events.Add((pairs_[key], "Exit"));
+                var pair = pairs_[key];
+                if (present(pair.A) && present(pair.B)) events.Add((pair, "Exit"));
                 pairs_.Remove(key);
             }
 
@@ -137,6 +140,8 @@ namespace UnityEngine
                 deliver(pair.B, pair.A, name, pair.Trigger);
             }
         }
+
+        static bool present(Collider c) => c != null && c.gameObject.activeInHierarchy;
 
         /// <summary>Sends the message to self's object and to its rigidbody's object (when another), as the engine does.</summary>
         static void deliver(Collider self, Collider other, string name, bool trigger)
@@ -165,6 +170,7 @@ namespace UnityEngine
                 for (int j = 0; j < cols.Count; j++)
                 {
                     if (j == i || cols[j].isTrigger || ReferenceEquals(bodies[j], body)) continue;
+                    if (Physics.GetIgnoreLayerCollision(cols[i].gameObject.layer, cols[j].gameObject.layer)) continue;
                     Bounds a = cols[i].bounds, b = cols[j].bounds;
                     float best = float.PositiveInfinity, sign = 0f;
                     int axis = -1;

@@ -89,6 +89,8 @@ namespace UnityEngine
             internal string fullPath;
             internal string shortName;
             internal float time;
+            /// <summary>Seconds left of the cross-fade into this state.</summary>
+            internal float fade;
         }
 
         // Runtime state (a copy made by Instantiate starts without it, as in the engine).
@@ -124,13 +126,14 @@ namespace UnityEngine
         public float GetLayerWeight(int layerIndex)
             => layerIndex == 0 ? 1f : weights_.TryGetValue(layerIndex, out var w) ? w : 0f;
 
-        /// <summary>Transitions are instant here, so a layer is never between two states.</summary>
-        public bool IsInTransition(int layerIndex) => false;
+        /// <summary>True while the layer cross-fades into its state (for the duration the fade asked).</summary>
+        public bool IsInTransition(int layerIndex) => layers_.TryGetValue(layerIndex, out var ls) && ls.fade > 0f;
 
         /// <summary>Goes to the state; a state already playing keeps its time unless normalizedTime is given.</summary>
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             var ls = enter(stateName, layer, out bool same);
+            ls.fade = 0f;
             if (!float.IsNegativeInfinity(normalizedTime)) ls.time = normalizedTime * clipLength(ls);
             else if (!same) ls.time = 0f;
         }
@@ -140,12 +143,15 @@ namespace UnityEngine
         {
             var ls = enter(stateName, layer, out _);
             ls.time = float.IsNegativeInfinity(normalizedTimeOffset) ? 0f : normalizedTimeOffset * clipLength(ls);
+            ls.fade = normalizedTransitionDuration * clipLength(ls);
         }
 
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1,
             float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
         {
-            enter(stateName, layer, out _).time = fixedTimeOffset;
+            var ls = enter(stateName, layer, out _);
+            ls.time = fixedTimeOffset;
+            ls.fade = fixedTransitionDuration;
         }
 
         /// <summary>Host: the full path of the state the layer plays ("" before any).</summary>
@@ -189,6 +195,7 @@ namespace UnityEngine
                 var ls = kv.Value;
                 float from = ls.time, to = ls.time + dt;
                 ls.time = to;
+                ls.fade -= dt;
                 var clip = clipOf(ls);
                 if (clip == null || to <= from || GetLayerWeight(kv.Key) <= 0f) continue;
                 foreach (var e in clip.eventsView)
