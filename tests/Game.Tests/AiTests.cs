@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -11,8 +9,9 @@ using Game;
 using Quabetro.BehaviorDesigner;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Rig;
+using static Ui;
 using Task = BehaviorDesigner.Runtime.Tasks.Task;
 
 /// <summary>
@@ -33,7 +32,7 @@ public class AiTests
         var output = HostRun.Run(input);
 
         var goblin = Regex.Matches(output, @"\[show\] Goblin\(Clone\) active=True position=\(([-\d.]+), [-\d.]+, ([-\d.]+)\) rotation=\([-\d.]+, ([-\d.]+), [-\d.]+\) state=Base Layer\.(\w+)")
-            .Select(m => (Distance: new Vector2(f(m, 1) + 4f, f(m, 2) + 6.5f).magnitude, Yaw: f(m, 3), State: m.Groups[4].Value)).ToList();
+            .Select(m => (Distance: new Vector2(F(m, 1) + 4f, F(m, 2) + 6.5f).magnitude, Yaw: F(m, 3), State: m.Groups[4].Value)).ToList();
         Assert.Equal(12, goblin.Count);
         // Spawned facing 260 degrees, 9.7 away; the player lies at 235.
         Assert.InRange(goblin[0].Yaw, 230f, 240f);
@@ -43,77 +42,26 @@ public class AiTests
         Assert.InRange(float.Parse(Regex.Match(output, @"HealthBar active=True .* value=([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture), 0f, 0.95f);
     }
 
-    static float f(Match m, int group) => float.Parse(m.Groups[group].Value, CultureInfo.InvariantCulture);
-
     // ---- The tasks' branches ----
-
-    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-    /// <summary>
-    /// A view model answering getters from Values and IsActiveStatus from Statuses; the other calls
-    /// but moves and commands are recorded with their list sizes and ids.
-    /// </summary>
-    public class FakeAi : DispatchProxy
-    {
-        public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
-        public readonly HashSet<FigureStatus> Statuses = new HashSet<FigureStatus>();
-        public readonly List<string> Calls = new List<string>();
-
-        protected override object Invoke(MethodInfo method, object[] args)
-        {
-            if (method.Name == "IsActiveStatus") return Statuses.Contains((FigureStatus)args[0]);
-            if (!method.Name.StartsWith("get_") && method.Name != "UpdateVelocity" && method.Name != "Execute")
-                Calls.Add(method.Name + string.Concat(args.Select(a => a is ICollection c ? " " + c.Count : a is int i ? " " + i : "")));
-            if (method.Name == "ClearTarget") Values["IsTargeting"] = false;
-            return Values.TryGetValue(method.Name.Replace("get_", ""), out var value) ? value
-                : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-        }
-    }
-
-    static void set(object target, string field, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, Fields | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(field);
-    }
-
-    static void frames(int count)
-    {
-        for (var i = 0; i < count; i++) EngineLoop.RunFrame();
-    }
 
     /// <summary>
     /// A goblin at the origin facing +z running `root` once (its view model fake, targeting figure 2,
     /// a character at `target`), with the tree variables CharacterAi sets and the WorldRule frame counter.
     /// </summary>
-    static (BehaviorTree Tree, FakeAi Ai) rig(Task root, Vector3 target)
+    static (BehaviorTree Tree, FakeViewModel Ai) rig(Task root, Vector3 target)
     {
-        TestData.Load();
-        SceneManager.RegisterBuilder("AiRig", () => { });
-        SceneManager.LoadScene("AiRig");
-        EngineLoop.RunFrame();
+        EmptyScene("AiRig");
         Time.timeScale = 1f;
         // The game's frame counter the tasks' timers read.
-        var rule = new GameObject("WorldRule");
-        rule.SetActive(false);
-        set(rule.AddComponent<WorldRule>(), "dungeonSystem_", new DungeonSystem());
-        rule.SetActive(true);
-        var viewModel = DispatchProxy.Create<IFigureViewModel, FakeAi>();
-        var fake = (FakeAi)(object)viewModel;
+        AddWorldRule();
+        var viewModel = DispatchProxy.Create<IFigureViewModel, FakeViewModel>();
+        var fake = (FakeViewModel)(object)viewModel;
         fake.Values["Template"] = G.FindFigureById(MasterData.GoblinId, true);
         fake.Values["IsTargeting"] = true;
         fake.Values["TargetFigureId"] = 2;
         fake.Values["IsNextAction"] = true;
-        var holder = new GameObject("Dungeon");
-        holder.SetActive(false);
-        var dungeon = holder.AddComponent<Dungeon>();
-        var other = new GameObject("Target").AddComponent<Character>();
+        var (dungeon, other) = TargetDungeon(target);
         other.tag = Character.CharacterTag;
-        other.transform.position = target;
-        ((Dictionary<int, IFigureBase>)typeof(Dungeon).GetField("figures_", Fields).GetValue(dungeon))[2] = other;
 
         var go = new GameObject("Goblin");
         go.SetActive(false);
@@ -121,14 +69,14 @@ public class AiTests
         var agent = go.AddComponent<NavMeshAgent>();
         agent.updatePosition = false;
         typeof(Character).GetProperty("NavMeshAgent").SetValue(character, agent);
-        set(character, "figureViewModel_", viewModel);
+        Reflect.Set(character, "figureViewModel_", viewModel);
         var input = go.AddComponent<AiActionInput>();
         input.SetFigureViewModel(viewModel);
         var tree = go.AddComponent<BehaviorTree>();
         tree.RestartWhenComplete = false;
         var ai = go.AddComponent<CharacterAi>();
         foreach (var (field, value) in new (string, object)[] { ("figureViewModel_", viewModel), ("aiThinkingViewModel_", viewModel), ("figureBase_", character), ("dungeon_", dungeon), ("behaviorTree_", tree) })
-            set(ai, field, value);
+            Reflect.Set(ai, field, value);
         typeof(CharacterAi).GetProperty("AiActionInput").SetValue(ai, input);
         go.SetActive(true);
 
@@ -152,25 +100,25 @@ public class AiTests
     public void SeekArrivesInReachAndFailsOnTimeoutOrALostTarget()
     {
         var (tree, _) = rig(new SeekAction { ArriveDistance = 4f }, new Vector3(0f, 0f, 3f));
-        frames(1);
+        Frames(1);
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
 
         // The fake figure does not move: the chase times out after SeekDurationFrame.
         (tree, _) = rig(new SeekAction { SeekDurationFrame = 30 }, new Vector3(0f, 0f, 10f));
-        frames(25);
+        Frames(25);
         Assert.Equal(TaskStatus.Running, tree.ExecutionStatus);
-        frames(10);
+        Frames(10);
         Assert.Equal(TaskStatus.Failure, tree.ExecutionStatus);
 
         // Beyond LostTargetDistance (20), or nothing targeted.
         (tree, _) = rig(new SeekAction(), new Vector3(0f, 0f, 25f));
-        frames(1);
+        Frames(1);
         Assert.Equal(TaskStatus.Failure, tree.ExecutionStatus);
-        var ai = default(FakeAi);
+        var ai = default(FakeViewModel);
         (tree, ai) = rig(new EscapeAction { DurationFrame = 30 }, new Vector3(0f, 0f, 3f));
-        frames(5);
+        Frames(5);
         ai.Values["IsTargeting"] = false;
-        frames(1);
+        Frames(1);
         Assert.Equal(TaskStatus.Failure, tree.ExecutionStatus);
     }
 
@@ -179,9 +127,9 @@ public class AiTests
     {
         var (tree, ai) = rig(node(new Sequence(), new ObserveAction { ObserveFrame = 20 }, new EscapeAction { DurationFrame = 20 }, new LostTargetAction()),
             new Vector3(0f, 0f, 3f));
-        frames(38);
+        Frames(38);
         Assert.Equal(TaskStatus.Running, tree.ExecutionStatus);
-        frames(4);
+        Frames(4);
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         Assert.Contains("ClearTarget", ai.Calls);
         Assert.False((bool)ai.Values["IsTargeting"]);
@@ -194,7 +142,7 @@ public class AiTests
             new ResetTargetAction(), new LostTargetAction());
         var (tree, ai) = rig(selector(), Vector3.forward);
         ai.Statuses.Add(FigureStatus.Stun);
-        frames(1);
+        Frames(1);
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         Assert.Equal(new[] { "ClearTarget" }, ai.Calls);
 
@@ -202,12 +150,12 @@ public class AiTests
         ai.Statuses.Add(FigureStatus.Knockdown);
         ai.Statuses.Add(FigureStatus.Stun);
         tree.SetVariableValue("AttackerId", 7);
-        frames(1);
+        Frames(1);
         Assert.Equal(new[] { "UpdateTargetForOneTime 7" }, ai.Calls);
 
         // No listed status active: no child runs.
         (tree, ai) = rig(selector(), Vector3.forward);
-        frames(1);
+        Frames(1);
         Assert.Equal(TaskStatus.Failure, tree.ExecutionStatus);
         Assert.Empty(ai.Calls);
     }
@@ -218,14 +166,14 @@ public class AiTests
         // The other character stands 5 behind: out of the 120 degree sight, within the 12 around.
         var (tree, ai) = rig(new SetTargetAction { SeeMode = SetTargetAction.SeeModes.SawClosest }, new Vector3(0f, 0f, -5f));
         ai.Values["IsSawTarget"] = true;
-        frames(1);
+        Frames(1);
         Assert.Equal(new[] { "IsSawTarget 0", "UpdateSawClosestTarget 0" }, ai.Calls);
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
 
         (tree, ai) = rig(new SetTargetAction { SeeMode = SetTargetAction.SeeModes.AroundClosest }, new Vector3(0f, 0f, -5f));
         ai.Values["IsSawTarget"] = true;
         ai.Values["IsTargeting"] = false;
-        frames(1);
+        Frames(1);
         Assert.Equal(new[] { "IsSawTarget 1", "UpdateAroundClosestTarget 1" }, ai.Calls);
         Assert.Equal(TaskStatus.Failure, tree.ExecutionStatus);
     }
@@ -238,18 +186,18 @@ public class AiTests
             node(new Sequence { AbortType = AbortType.LowerPriority }, new HasReceivedEvent { eventName = "key0" }, new LostTargetAction()),
             new SeekAction { SeekDurationFrame = 600 });
         var (tree, ai) = rig(root(), new Vector3(0f, 0f, 10f));
-        frames(5);
+        Frames(5);
         tree.SetVariableValue("AttackerId", 7);
         tree.SendEvent("IsTakeDamage");
-        frames(1);
+        Frames(1);
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         Assert.Contains("UpdateTargetForOneTime 7", ai.Calls);
 
         (tree, ai) = rig(root(), new Vector3(0f, 0f, 10f));
-        frames(5);
+        Frames(5);
         GameManager.DebugControlFigureId = 0;
         Input.SetKey(KeyCode.Alpha0, true);
-        frames(2);
+        Frames(2);
         Input.SetKey(KeyCode.Alpha0, false);
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         Assert.Equal(new[] { "ClearTarget" }, ai.Calls);

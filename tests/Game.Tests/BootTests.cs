@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Rig;
+using static Ui;
 
 /// <summary>
 /// The boot (B1-B6) run through the host as a user starts it, against the content server.
@@ -12,9 +14,6 @@ using Xunit;
 [Collection("host")]
 public class BootTests
 {
-    const string Title = "InitializeScene/Canvas/TitleSelector/";
-    const string Start = "click " + Title + "StartButton\n";
-
     static readonly string Platform = ResourceCache.PlatformDir().ToLowerInvariant();
 
     static string persistent(string data, params string[] path) => Path.Combine(new[] { data, "persistent" }.Concat(path).ToArray());
@@ -140,7 +139,7 @@ public class BootTests
         SceneManager.RegisterBuilder("DebugCanvas", () =>
             typeof(Scenes).GetMethod("buildDebugCanvas", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null));
         SceneManager.LoadScene("DebugCanvas", LoadSceneMode.Additive);
-        for (var i = 0; i < 2; i++) EngineLoop.RunFrame();
+        Frames(2);
         var value = 0;
         DebugMenu.ViewItem[] page() => new[]
         {

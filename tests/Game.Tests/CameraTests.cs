@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -9,6 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
+using static Rig;
 
 /// <summary>
 /// G11 camera and G12 camera adjuster: one run each through the host, then the camera's state
@@ -20,7 +20,6 @@ public class CameraTests
     const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
     const string Start = "click InitializeScene/Canvas/TitleSelector/StartButton\nframes 300\nclick DebugCanvas/DebugMenu/ShowButton\n";
     const string Menu = "click DebugCanvas/DebugMenu/MenuPanel/Scroll View/Content/Button:";
-    const string Back = "click DebugCanvas/DebugMenu/MenuPanel/BackButton\n";
     const string Panel = "Browser/CameraAdjuster(Clone)/Container/";
 
     /// <summary>
@@ -28,9 +27,7 @@ public class CameraTests
     /// </summary>
     static List<Vector3> positions(string output, string path) =>
         Regex.Matches(output, Regex.Escape($"[show] {path} active=True position=(") + @"([-\d.]+), ([-\d.]+), ([-\d.]+)\)")
-            .Select(m => new Vector3(f(m, 1), f(m, 2), f(m, 3))).ToList();
-
-    static float f(Match m, int group) => float.Parse(m.Groups[group].Value, CultureInfo.InvariantCulture);
+            .Select(m => new Vector3(Ui.F(m, 1), Ui.F(m, 2), Ui.F(m, 3))).ToList();
 
     /// <summary>
     /// The index of a skill in the debug menu's list (Debug ones or the others, in table order).
@@ -43,9 +40,9 @@ public class CameraTests
     {
         const string camera = "show PlayerCamera\nshow PlayerCamera/Main Camera\n";
         var input = Start + $"{Menu}1\n{Menu}1\n{Menu}0\nframes 60\n{camera}frames 340\n{camera}" +
-            $"{Back}{Menu}0\n{Menu}2\nframes 200\n{camera}" +
-            $"{Back}{Back}{Menu}2\n{Menu}1\n{Menu}{skill("DebugShockWave")}\n{camera}frames 90\n{camera}" +
-            $"{Back}{Menu}0\n{Menu}{skill("MagicalChanting")}\nframes 30\n{camera}";
+            $"{Ui.Back}{Menu}0\n{Menu}2\nframes 200\n{camera}" +
+            $"{Ui.Back}{Ui.Back}{Menu}2\n{Menu}1\n{Menu}{skill("DebugShockWave")}\n{camera}frames 90\n{camera}" +
+            $"{Ui.Back}{Menu}0\n{Menu}{skill("MagicalChanting")}\nframes 30\n{camera}";
         var output = HostRun.Run(input);
         var rig = positions(output, "PlayerCamera");
         var lens = positions(output, "PlayerCamera/Main Camera");
@@ -91,11 +88,6 @@ public class CameraTests
     IDungeonSystem system_;
     Dungeon dungeon_;
 
-    static void frames(int count)
-    {
-        for (var i = 0; i < count; i++) EngineLoop.RunFrame();
-    }
-
     static void near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.05f, $"{expected} != {actual}");
 
     /// <summary>
@@ -114,7 +106,7 @@ public class CameraTests
             typeof(Scenes).GetMethod("buildCamera", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
         });
         SceneManager.LoadScene("CameraRig");
-        frames(2);
+        Frames(2);
         rig_ = Object.FindObjectOfType<CameraController>();
         follow_ = rig_.GetComponent<CameraFollowAction>();
         dungeon_ = Object.FindObjectOfType<Dungeon>();
@@ -150,9 +142,9 @@ public class CameraTests
         system_.Execute(new ChangeCameraTargetCommand { FollowFigureId = 1 });
         Assert.Same(player.transform, rig_.Anchor);
         Assert.Equal(CameraFollowAction.CameraFollowState.OnEventPointAction, follow_.GetCameraFollowState);
-        frames(60);
+        Frames(60);
         Assert.True(rig_.ActiveMotor.MaxDistance > 11f);
-        frames(400);
+        Frames(400);
         Assert.NotEqual(CameraFollowAction.CameraFollowState.OnEventPointAction, follow_.GetCameraFollowState);
         near(new Vector3(0f, 1f, 0f), rig_.AnchorOffset);
         Assert.Equal(8f, rig_.ActiveMotor.MaxDistance, 1);
@@ -160,39 +152,39 @@ public class CameraTests
 
         // Lock-on: pinch out, then in, the anchor offset halfway to the target.
         system_.Execute(new ChangeCameraTargetCommand { TargetFigureId = 2 });
-        frames(20);
+        Frames(20);
         Assert.True(rig_.ActiveMotor.MaxDistance > 12f);
-        frames(300);
+        Frames(300);
         Assert.Equal(3f, rig_.AnchorOffset.x, 1);
         Assert.Equal(13f, rig_.ActiveMotor.MaxDistance, 1);
 
         // Shake: 5 frames of delay, 10 of shaking, then back in place.
         system_.Execute(new CameraShakeCommand { DelayFrame = 5, DurationFrame = 10, ShakePower = 1f });
-        frames(3);
+        Frames(3);
         Assert.True(camera.localPosition == Vector3.zero);
-        frames(5);
+        Frames(5);
         Assert.False(camera.localPosition == Vector3.zero);
-        frames(10);
+        Frames(10);
         Assert.True(camera.localPosition == Vector3.zero);
 
         // Focus: 30 frames on the focus figure, then the lock-on distance returns.
         system_.Execute(new CameraFocusCommand { FocusFigureId = 2, DurationFrame = 30 });
         Assert.Equal(0f, follow_.CameraABDistance);
-        frames(35);
+        Frames(35);
         Assert.Equal(0.5f, follow_.CameraABDistance);
 
         // Lock-off: back to the default offset and distance.
         system_.Execute(new ChangeCameraTargetCommand());
-        frames(400);
+        Frames(400);
         near(new Vector3(0f, 1f, 0f), rig_.AnchorOffset);
         Assert.Equal(8f, rig_.ActiveMotor.MaxDistance, 1);
 
         // A removed pinch stays removed: later lock-ons move the offset but not the distance.
         rig_.GetComponent<CameraPinchAction>().StateChange(CameraPinchAction.CameraPinchState.RemoveStateMachine);
         system_.Execute(new ChangeCameraTargetCommand { TargetFigureId = 2 });
-        frames(10);
+        Frames(10);
         system_.Execute(new ChangeCameraTargetCommand { TargetFigureId = 2 });
-        frames(120);
+        Frames(120);
         Assert.True(rig_.AnchorOffset.x > 2f);
         Assert.Equal(8f, rig_.ActiveMotor.MaxDistance, 1);
     }
@@ -204,7 +196,7 @@ public class CameraTests
         Object.DestroyImmediate(Object.FindObjectOfType<CameraEventPointAction>().gameObject);
         var player = figure(1, new Vector3(20f, 0f, 0f));
         system_.Execute(new ChangeCameraTargetCommand { FollowFigureId = 1 });
-        frames(2);
+        Frames(2);
 
         var go = new GameObject("TriggerPoint");
         go.SetActive(false);
@@ -217,15 +209,15 @@ public class CameraTests
         go.AddComponent<BoxCollider>().isTrigger = true;
         var point = go.AddComponent<CameraEventPointAction>();
         go.SetActive(true);
-        frames(2);
+        Frames(2);
 
         void pass()
         {
             player.transform.position = Vector3.zero;
-            frames(3);
+            Frames(3);
             Assert.Equal(CameraFollowAction.CameraFollowState.OnEventPointAction, follow_.GetCameraFollowState);
             player.transform.position = new Vector3(20f, 0f, 0f);
-            frames(3);
+            Frames(3);
             Assert.NotEqual(CameraFollowAction.CameraFollowState.OnEventPointAction, follow_.GetCameraFollowState);
         }
         pass();

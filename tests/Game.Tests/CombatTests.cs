@@ -10,8 +10,9 @@ using Master;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Animations;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Rig;
+using static Ui;
 using Scope = Master.HitBoxInfo.Types.Scope;
 
 /// <summary>
@@ -22,23 +23,13 @@ using Scope = Master.HitBoxInfo.Types.Scope;
 [Collection("host")]
 public class CombatTests
 {
-    const string Menu = "DebugCanvas/DebugMenu/MenuPanel/";
-    const string Back = "click " + Menu + "BackButton\n";
-    const string Hide = "click " + Menu + "HideButton\n";
-    const string Player = "Swordsman(Clone)";
     const string Goblin = "Goblin(Clone)";
     const string GoblinBar = "Hud/ResidentUiSystem/FigureStatusView:2/Health/HealthBar";
     const string PlayerBar = "Hud/ResidentUiSystem/FigureStatusView:1/Health/HealthBar";
     const string Swing = "key j down\nkey j up\n";
 
-    static string pick(params int[] buttons) => string.Concat(buttons.Select(b => $"click {Menu}Scroll View/Content/Button:{b}\n"));
-
-    /// <summary>Boot; the Swordsman (figure 1, at (-4, -6.5)) from the menu, left on its Figure page.</summary>
-    static readonly string Booted = "click InitializeScene/Canvas/TitleSelector/StartButton\nframes 60\nclick DebugCanvas/DebugMenu/ShowButton\n" +
-        pick(1, 1, 0) + Back;
-
     /// <summary>Then a goblin (figure 2, 9.7 m away); enemy attacks off (key i); the menu at its root.</summary>
-    static readonly string Spawned = Booted + pick(0, 2) + Back + Back + "key i down\nkey i up\n";
+    static readonly string Spawned = SpawnPlayer + Pick(0, 2) + Back + Back + "key i down\nkey i up\n";
 
     /// <summary>The goblin walks up to the player and stays there.</summary>
     const string Close = "frames 240\n";
@@ -102,10 +93,10 @@ public class CombatTests
     {
         const string smite = "click " + Menu + "Scroll View/Content/Button:20\n";
         const string playerSmite = "click " + Menu + "Scroll View/Content/Button:14\nframes 30\n";
-        var output = HostRun.Run(Spawned + Close + pick(2, 2, 1) + smite + $"frames 30\nshow {PlayerBar}\n" +
+        var output = HostRun.Run(Spawned + Close + Pick(2, 2, 1) + smite + $"frames 30\nshow {PlayerBar}\n" +
             "key k down\nframes 20\n" + smite + $"frames 2\nshow {Player}\nframes 28\nshow {PlayerBar}\nkey k up\nframes 30\n" +
             "key k down\n" + smite + $"frames 2\nshow {Player}\nframes 28\nshow {PlayerBar}\nkey k up\nframes 30\n" +
-            Back + Back + pick(0) + playerSmite + playerSmite + "show Hud/ResidentUiSystem/FigureStatusView:2/Chance/ChanceMarker\n" +
+            Back + Back + Pick(0) + playerSmite + playerSmite + "show Hud/ResidentUiSystem/FigureStatusView:2/Chance/ChanceMarker\n" +
             playerSmite + "show GiantKilling(Clone)\nframes 100\n" + $"show {Goblin}\nframes 70\nshow {Goblin}\nshow GiantKilling(Clone)\n");
         Assert.Equal(new[] { "0.8", "0.8", "0.8" }, shown(output, PlayerBar, "value"));
         Assert.Equal(new[] { "Base Layer.Block", "Base Layer.Parry" }, shown(output, Player, "state"));
@@ -125,8 +116,8 @@ public class CombatTests
     [Fact]
     public void G15EffectsFollowTheSwingAndEverySkillShapeRunsAndEnds()
     {
-        var shapes = string.Concat(Enumerable.Range(0, 6).Select(i => pick(i) + "frames 20\ntree\nframes 100\n"));
-        var output = HostRun.Run(Booted + Back + pick(2, 1) + shapes + "frames 200\ntree\n" + Hide + Swing +
+        var shapes = string.Concat(Enumerable.Range(0, 6).Select(i => Pick(i) + "frames 20\ntree\nframes 100\n"));
+        var output = HostRun.Run(SpawnPlayer + Back + Pick(2, 1) + shapes + "frames 200\ntree\n" + Hide + Swing +
             $"frames 8\ntree slash\nshow {Player}\nshow Dungeon/FieldUiRoot/CharacterShadow(Clone)\nframes 20\nshow OldSlash\nframes 20\nshow OldSlash\n");
         Assert.Contains("\nslash\n", output);
         Assert.Contains("[show] OldSlash active=True", output);
@@ -147,8 +138,6 @@ public class CombatTests
     }
 
     // ---- The view model's rules (no scene): the world of DungeonSystem with figure view models ----
-
-    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
     /// <summary>The player (1, party 1), a goblin (2), an orc (3) and a second goblin (4) of the goblin's party.</summary>
     static (DungeonSystem Dungeon, FigureViewModel[] Figures) world()
@@ -242,19 +231,11 @@ public class CombatTests
 
     static void scene()
     {
-        TestData.Load();
         Time.timeScale = 1f;
-        SceneManager.RegisterBuilder("CombatRig", () => { });
-        SceneManager.LoadScene("CombatRig");
-        EngineLoop.RunFrame();
+        EmptyScene("CombatRig");
     }
 
-    static void frames(int count)
-    {
-        for (var i = 0; i < count; i++) EngineLoop.RunFrame();
-    }
-
-    static T get<T>(object target, string field) => (T)target.GetType().GetField(field, Fields).GetValue(target);
+    static T get<T>(object target, string field) => (T)target.GetType().GetField(field, Reflect.Fields).GetValue(target);
 
     [Fact]
     public void HitBoxesSweepAndGrowOverTheirActiveFramesThenEnd()
@@ -272,14 +253,14 @@ public class CombatTests
         var rotate = run(new HitBoxInfo { Scope = Scope.Rotate, Scale = new QuabetroVector3(2f, 1f, 1f), StartupFrame = 2, ActiveFrame = 9, StartAngle = -90f });
         var around = run(new HitBoxInfo { Scope = Scope.Around, Shape = HitBoxInfo.Types.Shape.Sphere, Scale = new QuabetroVector3(4f, 1f, 4f), ActiveFrame = 8 });
         var straight = run(new HitBoxInfo { Scope = Scope.Straight, Scale = new QuabetroVector3(3f, 1f, 1f), ActiveFrame = 4 });
-        frames(5);
+        Frames(5);
         // Rotate: -90 degrees, then 10 a frame; Around: X and Z grow 0.5 a frame from 0, Y stays 0.
         Assert.Equal(-70f, rotate.localEulerAngles.y - 360f, 2);
         Assert.Equal(new Vector3(1.5f, 0f, 1.5f), around.Find("Collision").localScale);
         Assert.Equal(new Vector3(1f, 0f, 0f), straight.Find("Collision").localPosition);
         Assert.True(straight.Find("Collision").GetComponent<BoxCollider>().isTrigger);
         Assert.Equal(SkillEntity.SkillTag, around.Find("Collision").tag);
-        frames(10);
+        Frames(10);
         Assert.Equal(3, ended);
         Assert.Equal(0, skill.childCount);
     }
@@ -300,15 +281,15 @@ public class CombatTests
         triggers.SetEnterAction(c => seen.Add("enter " + c.name));
         triggers.SetStayAction(c => seen.Add("stay " + c.name));
         triggers.SetExitAction(c => seen.Add("exit " + c.name));
-        frames(2);
+        Frames(2);
         Assert.Empty(seen);
         var other = new GameObject("Other");
         other.transform.position = new Vector3(0.8f, 0f, 0f);
         other.AddComponent<Rigidbody>().useGravity = false;
         other.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-        frames(2);
+        Frames(2);
         other.transform.position = new Vector3(5f, 0f, 0f);
-        frames(1);
+        Frames(1);
         Assert.Equal(new[] { "enter Other", "stay Other", "exit Other" }, seen);
     }
 
@@ -336,7 +317,7 @@ public class CombatTests
         shadow.Activate(block.transform, new Vector3(2f, 2f, 2f));
         Assert.Equal(90f, go.transform.localEulerAngles.x, 2);
         Assert.Equal(3f, go.transform.position.y, 3);
-        frames(1);
+        Frames(1);
         Assert.Equal(100f, go.transform.position.x, 3);
         // Height 6 less the half size 1 and the ground 2: 0.5 + 1/3.
         Assert.Equal(0.8333f, go.transform.localScale.x, 3);
@@ -355,14 +336,14 @@ public class CombatTests
         slash.TopPointer.localPosition = Vector3.up;
         slash.SlashMaterial = new Material(Shader.Find("Slash"));
         slash.SlashMaterial.SetFloat("_AlphaMaskAmoumt", 1f);
-        frames(1);
+        Frames(1);
         slash.StartSlash();
         for (var i = 0; i < 5; i++)
         {
-            frames(1);
+            Frames(1);
             weapon.transform.position += new Vector3(0.2f, 0f, 0f);
         }
-        frames(1);
+        Frames(1);
         var trail = GameObject.Find("slash");
         // Six points recorded, five used: four quads of four corners and two triangles each.
         var mesh = trail.GetComponent<MeshFilter>().mesh;
@@ -370,10 +351,10 @@ public class CombatTests
         var material = trail.GetComponent<MeshRenderer>().materials[0];
         Assert.NotSame(slash.SlashMaterial, material);
         slash.EndSlash(0.1f);
-        frames(3);
+        Frames(3);
         Assert.Equal("OldSlash", trail.name);
         Assert.InRange(material.GetFloat("_AlphaMaskAmoumt"), 0.01f, 0.99f);
-        frames(5);
+        Frames(5);
         Assert.True(trail == null);
 
         var figure = new GameObject("Figure");
@@ -384,20 +365,20 @@ public class CombatTests
         var flash = figure.AddComponent<FigureDamageEffect>();
         flash.DamageMaterial = new Material(Shader.Find("Flash")) { name = "Damage" };
         flash.CriticalDamageMaterial = new Material(Shader.Find("Flash")) { name = "Critical" };
-        var viewModel = DispatchProxy.Create<IFigureViewModel, FigureTests.FakeViewModel>();
+        var viewModel = DispatchProxy.Create<IFigureViewModel, FakeViewModel>();
         var damage = new Subject<TakeDamageResponse>();
-        ((FigureTests.FakeViewModel)(object)viewModel).Values["OnTakeDamage"] = damage;
-        typeof(FigureUiCommandResponseHandler).GetField("figureViewModel_", Fields).SetValue(flash, viewModel);
-        typeof(FigureCommandResponseHandler).GetField("figureBase_", Fields).SetValue(flash, character);
+        ((FakeViewModel)(object)viewModel).Values["OnTakeDamage"] = damage;
+        typeof(FigureUiCommandResponseHandler).GetField("figureViewModel_", Reflect.Fields).SetValue(flash, viewModel);
+        typeof(FigureCommandResponseHandler).GetField("figureBase_", Reflect.Fields).SetValue(flash, character);
         figure.SetActive(true);
         flash.Init();
         flash.SetupSubscribe();
         damage.OnNext(new TakeDamageResponse { Damage = 30, DamageRate = 2f });
         var renderer = character.Figure.GetComponent<MeshRenderer>();
         Assert.Equal("Critical", renderer.materials[1].name);
-        frames(2);
+        Frames(2);
         Assert.Equal(0.75f, renderer.materials[1].GetFloat("_RimFade"));
-        frames(15);
+        Frames(15);
         Assert.Single(renderer.materials);
     }
 
@@ -410,7 +391,7 @@ public class CombatTests
         blur.MotionBlurShader = Shader.Find("Blur");
         blur.Mask = new Texture2D(4, 4);
         blur.SampleCount = 6;
-        frames(2);
+        Frames(2);
         var material = get<Material>(blur, "material_");
         Assert.Equal((6f, 0.5f, 1f), (material.GetFloat("_SampleCount"), material.GetFloat("_Strength"), material.GetFloat("_MaskPower")));
         Assert.Same(blur.Mask, material.GetTexture("_Mask"));
@@ -428,9 +409,9 @@ public class CombatTests
         destroy.useParticleDuration = true;
         destroy.ForceDestoryTime = 1f;
         // 2 s and its death sub-emitter's 1.5 s after it: 3.5 s, longer than the fixed 1 s.
-        frames(205);
+        Frames(205);
         Assert.True(effect != null);
-        frames(10);
+        Frames(10);
         Assert.True(effect == null);
     }
 }

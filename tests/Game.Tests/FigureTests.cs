@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static Rig;
+using static Ui;
 
 /// <summary>
 /// Figures in GameScene (G1, G2, G3, G4, G5, G10, G14) driven through the host as a user does:
@@ -18,24 +18,10 @@ using Xunit;
 [Collection("host")]
 public class FigureTests
 {
-    const string Menu = "DebugCanvas/DebugMenu/MenuPanel/";
-    const string Back = "click " + Menu + "BackButton\n";
-    const string Hide = "click " + Menu + "HideButton\n";
-    const string Player = "Swordsman(Clone)";
-    const string Boot = "click InitializeScene/Canvas/TitleSelector/StartButton\nframes 60\nclick DebugCanvas/DebugMenu/ShowButton\n";
-
-    /// <summary>Menu buttons by index, in order.</summary>
-    static string pick(params int[] buttons) => string.Concat(buttons.Select(b => $"click {Menu}Scroll View/Content/Button:{b}\n"));
-
-    /// <summary>Figure > SpawnPlayer > Swordsman; the menu stays on the Figure page.</summary>
-    static readonly string SpawnPlayer = Boot + pick(1, 1, 0) + Back;
-
     /// <summary>The position and yaw of each "show PATH" line of that path, in order.</summary>
     static List<(Vector3 Position, float Yaw)> shown(string output, string path) =>
         Regex.Matches(output, Regex.Escape($"[show] {path} ") + @"active=True position=\(([-\d.]+), ([-\d.]+), ([-\d.]+)\) rotation=\([-\d.]+, ([-\d.]+),")
-            .Select(m => (new Vector3(f(m, 1), f(m, 2), f(m, 3)), f(m, 4))).ToList();
-
-    static float f(Match m, int group) => float.Parse(m.Groups[group].Value, CultureInfo.InvariantCulture);
+            .Select(m => (new Vector3(F(m, 1), F(m, 2), F(m, 3)), F(m, 4))).ToList();
 
     static void near(float expected, float actual, float tolerance = 0.15f) =>
         Assert.True(Math.Abs(expected - actual) <= tolerance, $"{expected} != {actual}");
@@ -52,8 +38,8 @@ public class FigureTests
     [Fact]
     public void G2MenuSpawnsPlayerEnemyAndBarrelAndKillAllReleasesAllButThePlayer()
     {
-        var output = HostRun.Run(SpawnPlayer + pick(0, 2, 5) + Back + "frames 5\nshow Goblin(Clone)\nshow Barrel(Clone)\n" +
-            pick(2) + "frames 90\nshow Goblin(Clone)\nshow Barrel(Clone)\nshow " + Player + "\ntree Dungeon/FieldUiRoot");
+        var output = HostRun.Run(SpawnPlayer + Pick(0, 2, 5) + Back + "frames 5\nshow Goblin(Clone)\nshow Barrel(Clone)\n" +
+            Pick(2) + "frames 90\nshow Goblin(Clone)\nshow Barrel(Clone)\nshow " + Player + "\ntree Dungeon/FieldUiRoot");
         Assert.Contains("[show] Goblin(Clone) active=True", output);
         Assert.Contains("[show] Barrel(Clone) active=True position=(4.00, 1.00, -1.00)", output);
         Assert.Contains("show Goblin(Clone): no object Goblin(Clone)", output);
@@ -69,9 +55,9 @@ public class FigureTests
     {
         const string button = "[show] " + Menu + "Scroll View/Content/Button:0/Text active=True position=(0.00, 0.00, 0.00) rotation=(0.00, 0.00, 0.00) text=";
         const string first = "show " + Menu + "Scroll View/Content/Button:0/Text\n";
-        var output = HostRun.Run(SpawnPlayer + pick(3) + first + pick(0) + Back + Back +
-            pick(2, 0) + first + pick(0) + "show " + Player + "\n" + Back + pick(1) + first + Back + pick(2) + first + pick(0) + first + Back + Back + Back +
-            pick(3, 3) + first + pick(0) + Back + pick(1) + "show DebugCanvas/Logger");
+        var output = HostRun.Run(SpawnPlayer + Pick(3) + first + Pick(0) + Back + Back +
+            Pick(2, 0) + first + Pick(0) + "show " + Player + "\n" + Back + Pick(1) + first + Back + Pick(2) + first + Pick(0) + first + Back + Back + Back +
+            Pick(3, 3) + first + Pick(0) + Back + Pick(1) + "show DebugCanvas/Logger");
         Assert.Contains(button + "1: Swordsman", output);
         Assert.Contains(": DebugControlFigureId: Swordsman 1", output);
         Assert.Contains(button + "SwordLight1: SwordLight1", output);
@@ -123,9 +109,9 @@ public class FigureTests
     [Fact]
     public void G10AnimatorStatesFollowTheFigureAndSePlaysOnAFreeChannel()
     {
-        var output = HostRun.Run(SpawnPlayer + pick(0, 2) + Back + Back + Hide + "key space down\nkey space up\nframes 15\nshow " + Player +
+        var output = HostRun.Run(SpawnPlayer + Pick(0, 2) + Back + Back + Hide + "key space down\nkey space up\nframes 15\nshow " + Player +
             "\nframes 30\nshow " + Player + "\nclick DebugCanvas/DebugMenu/ShowButton\n" +
-            pick(1, 2) + "show Goblin(Clone)\n" + Back + pick(2, 1, 0) + "show AudioSystem/SeChannel0\nframes 45\n" + pick(0) +
+            Pick(1, 2) + "show Goblin(Clone)\n" + Back + Pick(2, 1, 0) + "show AudioSystem/SeChannel0\nframes 45\n" + Pick(0) +
             "show AudioSystem/SeChannel0\nshow AudioSystem/SeChannel1\nframes 60\nshow AudioSystem/SeChannel0");
         // Up in the jump, then landed.
         Assert.Matches(@"Swordsman\(Clone\) active=True position=\(\S+ 0\.9\d, \S+\) .* state=Base Layer\.Jump\r?\n", output);
@@ -139,7 +125,7 @@ public class FigureTests
     public void G14ASkillSlowsWorldTimeForItsFramesThenRestoresIt()
     {
         const string frame = "show Hud/FigureDebugView/Frame\n";
-        var output = HostRun.Run(SpawnPlayer + Back + pick(2, 0) + frame + "frames 10\n" + frame + pick(13) + frame +
+        var output = HostRun.Run(SpawnPlayer + Back + Pick(2, 0) + frame + "frames 10\n" + frame + Pick(13) + frame +
             "frames 10\n" + frame + "frames 60\n" + frame + "frames 10\n" + frame);
         var counts = Regex.Matches(output, @"Frame active=True .* text=(\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToList();
         // MagicalChanting: TimeSpeed 0.5 for 30 frames.
@@ -150,47 +136,17 @@ public class FigureTests
 
     // ---- The branches, on a figure in a scene of its own ----
 
-    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-    /// <summary>A view model answering its property getters from Values (others: the type's default).</summary>
-    public class FakeViewModel : DispatchProxy
-    {
-        public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
-
-        protected override object Invoke(MethodInfo method, object[] args) =>
-            Values.TryGetValue(method.Name.Replace("get_", ""), out var value) ? value
-                : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-    }
-
-    static void set(object target, string field, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, Fields | BindingFlags.DeclaredOnly);
-            if (info != null) { info.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(field);
-    }
-
     /// <summary>
     /// An empty scene with a dungeon (its figure 2 at `target`) and a player figure at the origin
     /// facing +x with the handler T, wired to a fake view model.
     /// </summary>
     static (T Handler, FakeViewModel ViewModel) figure<T>(Vector3 target) where T : CharacterCommandResponseHandler
     {
-        TestData.Load();
-        SceneManager.RegisterBuilder("FigureRig", () => { });
-        SceneManager.LoadScene("FigureRig");
-        EngineLoop.RunFrame();
+        EmptyScene("FigureRig");
         var viewModel = DispatchProxy.Create<IFigureViewModel, FakeViewModel>();
         var fake = (FakeViewModel)(object)viewModel;
         fake.Values["IsPlayer"] = true;
-        var holder = new GameObject("Dungeon");
-        holder.SetActive(false);
-        var dungeon = holder.AddComponent<Dungeon>();
-        var other = new GameObject("Target").AddComponent<Character>();
-        other.transform.position = target;
-        ((Dictionary<int, IFigureBase>)typeof(Dungeon).GetField("figures_", Fields).GetValue(dungeon))[2] = other;
+        var (dungeon, _) = TargetDungeon(target);
 
         var go = new GameObject("Figure");
         go.SetActive(false);
@@ -198,11 +154,11 @@ public class FigureTests
         go.AddComponent<Rigidbody>().useGravity = false;
         var character = go.AddComponent<Character>();
         typeof(Character).GetProperty("Animator").SetValue(character, go.AddComponent<Animator>());
-        set(character, "figureViewModel_", viewModel);
+        Reflect.Set(character, "figureViewModel_", viewModel);
         var handler = go.AddComponent<T>();
-        set(handler, "figureViewModel_", viewModel);
-        set(handler, "figureBase_", character);
-        set(handler, "dungeon_", dungeon);
+        Reflect.Set(handler, "figureViewModel_", viewModel);
+        Reflect.Set(handler, "figureBase_", character);
+        Reflect.Set(handler, "dungeon_", dungeon);
         go.SetActive(true);
         return (handler, fake);
     }
@@ -216,7 +172,7 @@ public class FigureTests
             viewModel.Values["IsTargeting"] = true;
             viewModel.Values["TargetFigureId"] = 2;
             viewModel.Values["Velocity"] = new Vector3(0f, 0f, 1f);
-            typeof(CharacterAnimator).GetMethod("Update", Fields).Invoke(animator, null);
+            typeof(CharacterAnimator).GetMethod("Update", Reflect.Fields).Invoke(animator, null);
             return animator.GetComponent<Animator>().GetFloat("Direction");
         }
         Assert.Equal(-1f, strafe(5f));
@@ -228,19 +184,16 @@ public class FigureTests
     {
         var (mover, viewModel) = figure<CharacterMover>(Vector3.zero);
         viewModel.Values["OnGround"] = true;
-        var rule = new GameObject("WorldRule");
-        rule.SetActive(false);
-        set(rule.AddComponent<WorldRule>(), "dungeonSystem_", new DungeonSystem());
-        rule.SetActive(true);
+        AddWorldRule();
         var res = new Command.MoveSkillEventResponse
         {
             Direction = Master.Directions.Front, Curve = Master.CurveType.LeftCurve, MoveFrame = 10, MoveDistance = 4f,
         };
-        var move = (UniTask)typeof(CharacterMover).GetMethod("onMoveSkillEvent", Fields).Invoke(mover, new object[] { res, CancellationToken.None });
-        for (var i = 0; i < 6; i++) EngineLoop.RunFrame();
+        var move = (UniTask)typeof(CharacterMover).GetMethod("onMoveSkillEvent", Reflect.Fields).Invoke(mover, new object[] { res, CancellationToken.None });
+        Frames(6);
         // Facing +x, the left of the path is +z.
         Assert.True(mover.transform.position.z > 1f, mover.transform.position.ToString());
-        for (var i = 0; i < 10; i++) EngineLoop.RunFrame();
+        Frames(10);
         Assert.Equal(UniTaskStatus.Succeeded, move.Status);
         Assert.True((mover.transform.position - new Vector3(4f, 0f, 0f)).magnitude < 0.01f, mover.transform.position.ToString());
         Assert.Equal(180f, mover.transform.eulerAngles.y, 1);
