@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Selectable controls (Button, Toggle, Slider, Scrollbar, InputField, Dropdown):
+// Stand-in for UnityEngine.UI's Selectable controls (Button, Toggle, Slider, Scrollbar, InputField):
 // values, clamping and change events as the engine's; Press() lets the host act as a user.
 using System;
 using System.Collections.Generic;
@@ -168,53 +168,5 @@ namespace UnityEngine.UI
             text_ = input;
             if (notify) onValueChanged.Invoke(text_);
         }
-    }
-
-    public class Dropdown : Selectable
-    {
-        [Serializable]
-        public class OptionData
-        {
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
-            public string text { get; set; }
-        }
-
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
-
-        private List<OptionData> options_ = new List<OptionData>();
-        private int value_;
-
-        public Text captionText;
-
-        public List<OptionData> options { get => options_; set { options_ = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public int value { get => value_; set => assign(value, true); }
-
-        public void SetValueWithoutNotify(int input) => assign(input, false);
-
-        /// <summary>Ignored when unchanged or without options; else clamped to 0..Count-1 and announced.</summary>
-        private void assign(int input, bool notify)
-        {
-            if (input == value_ || options.Count == 0) return;
-            value_ = Mathf.Clamp(input, 0, options.Count - 1);
-            RefreshShownValue();
-            if (notify) onValueChanged.Invoke(value_);
-        }
-
-        public void RefreshShownValue()
-        {
-            if (captionText != null) captionText.text = value_ < options.Count ? options[value_].text ?? "" : "";
-        }
-
-        public void AddOptions(List<OptionData> list) { options.AddRange(list); RefreshShownValue(); }
-
-        public void AddOptions(List<string> list)
-        {
-            foreach (var s in list) options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions() { options.Clear(); value_ = 0; RefreshShownValue(); }
     }
 }
