@@ -36,23 +36,4 @@ namespace Cysharp.Threading.Tasks
 
         public static UniTask.Awaiter GetAwaiter(this AsyncOperation asyncOperation) => asyncOperation.ToUniTask().GetAwaiter();
     }
-
-    /// <summary>A UniTask completed by hand, for callback-based sources.</summary>
-    public class UniTaskCompletionSource
-    {
-        private readonly UniTaskPromise promise_ = new UniTaskPromise();
-        public UniTask Task => new UniTask(promise_);
-        public bool TrySetResult() => promise_.TrySetResult();
-        public bool TrySetException(Exception exception) => promise_.TrySetException(exception);
-        public bool TrySetCanceled(CancellationToken cancellationToken = default) => promise_.TrySetCanceled(cancellationToken);
-    }
-
-    public class UniTaskCompletionSource<T>
-    {
-        private readonly UniTaskPromise<T> promise_ = new UniTaskPromise<T>();
-        public UniTask<T> Task => new UniTask<T>(promise_);
-        public bool TrySetResult(T result) => promise_.TrySetResult(result);
-        public bool TrySetException(Exception exception) => promise_.TrySetException(exception);
-        public bool TrySetCanceled(CancellationToken cancellationToken = default) => promise_.TrySetCanceled(cancellationToken);
-    }
 }
