@@ -27,6 +27,9 @@ public class InitializeScene : MonoBehaviour
             yield return 0;
         }
 
+        // Until the tables are loaded the debug menu holds the boot entries (data reset, disable).
+        InitializeDebugMenu.Init();
+
         if (TitleSelectorEnabled)
         {
             TitleSelector.Open();

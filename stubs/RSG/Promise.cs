@@ -66,7 +66,6 @@ namespace RSG
         public static event EventHandler<ExceptionEventArgs> UnhandledException;
 
         readonly PromiseCore<bool> core_ = new PromiseCore<bool>();
-        public PromiseState CurState => core_.State;
 
         public void Resolve() => core_.Settle(PromiseState.Resolved, true, null);
         public void Reject(Exception ex) => core_.Settle(PromiseState.Rejected, false, ex ?? throw new ArgumentNullException(nameof(ex)));
@@ -148,7 +147,6 @@ namespace RSG
     public class Promise<T> : IPromise<T>
     {
         readonly PromiseCore<T> core_ = new PromiseCore<T>();
-        public PromiseState CurState => core_.State;
 
         public void Resolve(T value) => core_.Settle(PromiseState.Resolved, value, null);
         public void Reject(Exception ex) => core_.Settle(PromiseState.Rejected, default, ex ?? throw new ArgumentNullException(nameof(ex)));

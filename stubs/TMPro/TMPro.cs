@@ -48,8 +48,6 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TextMeshPro : TMP_Text { }
-
     public class TMP_Dropdown : Selectable
     {
         [Serializable]
@@ -70,8 +68,6 @@ namespace TMPro
         public List<OptionData> options { get => options_; set { options_ = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public int value { get => value_; set => assign(value, true); }
-
-        public void SetValueWithoutNotify(int input) => assign(input, false);
 
         /// <summary>Ignored when unchanged or without options; else clamped to 0..Count-1 and announced.</summary>
         private void assign(int input, bool notify)

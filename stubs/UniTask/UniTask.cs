@@ -145,20 +145,9 @@ namespace Cysharp.Threading.Tasks
         public static UniTask Yield(PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default) =>
             poll((int)timing, cancellationToken, () => true);
 
-        /// <summary>Ends at the first run of the timing in a later frame.</summary>
-        public static UniTask NextFrame(PlayerLoopTiming timing = PlayerLoopTiming.Update, CancellationToken cancellationToken = default)
-        {
-            int initialFrame = Time.frameCount;
-            return poll((int)timing, cancellationToken, () => Time.frameCount != initialFrame);
-        }
-
         public static UniTask WaitUntil(Func<bool> predicate, PlayerLoopTiming timing = PlayerLoopTiming.Update,
             CancellationToken cancellationToken = default) =>
             poll((int)timing, cancellationToken, predicate);
-
-        public static UniTask WaitWhile(Func<bool> predicate, PlayerLoopTiming timing = PlayerLoopTiming.Update,
-            CancellationToken cancellationToken = default) =>
-            poll((int)timing, cancellationToken, () => !predicate());
 
         /// <summary>Ends after the next fixed step's FixedUpdate phase.</summary>
         public static UniTask WaitForFixedUpdate(CancellationToken cancellationToken = default) =>

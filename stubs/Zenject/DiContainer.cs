@@ -75,8 +75,6 @@ namespace Zenject
             throw new ZenjectException($"Unable to resolve '{contractType}'.");
         }
 
-        public T TryResolve<T>() where T : class => tryResolve(typeof(T), out var instance) ? (T)instance : null;
-
         private bool tryResolve(Type contractType, out object instance)
         {
             for (var container = this; container != null; container = container.parent_) {

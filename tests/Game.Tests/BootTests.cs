@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -131,6 +132,19 @@ public class BootTests
         Assert.Contains("[Exception] System.Exception: cant get host_list_game.txt Cannot connect to destination host", output);
         Assert.Contains("[Error] Cfs: can't download the manifest of game-master-initialpack from http://127.0.0.1:9/buckets/", output);
         Assert.DoesNotContain("to filesystem", output);
+    }
+
+    [Fact]
+    public void TheBootMenuResetsTheDataOrHidesTheMenu()
+    {
+        const string entry = "click DebugCanvas/DebugMenu/ShowButton\nclick " + Menu + "Scroll View/Content/Button:";
+        var data = HostRun.NewData();
+        var output = HostRun.Run($"frames 5\n{entry}2\nshow DebugCanvas/DebugMenu\n{Start}frames 30\nshow DebugCanvas/DebugMenu", data);
+        Assert.Equal(2, Regex.Matches(output, @"\[show\] DebugCanvas/DebugMenu active=False").Count);
+        Assert.Contains(": Bake map", output);
+        data = HostRun.NewData();
+        HostRun.Run($"frames 5\n{entry}1\nframes 5", data);
+        Assert.False(Directory.Exists(persistent(data)));
     }
 
     [Fact]

@@ -28,16 +28,13 @@ namespace UnityEngine.AI
 
         public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
         public float height { get; set; } = 2f;
         public float radius { get; set; } = 0.5f;
-        public float baseOffset { get; set; }
         public Vector3 velocity { get; set; }
-        public bool isOnNavMesh => true;
         public bool pathPending => false;
         public bool hasPath => hasPath_;
 
@@ -69,9 +66,6 @@ namespace UnityEngine.AI
 
         public float remainingDistance => hasPath_ ? Vector3.Distance(nextPosition, destination_) : 0f;
 
-        public Vector3 desiredVelocity =>
-            hasPath_ && remainingDistance > stoppingDistance ? (destination_ - nextPosition).normalized * speed : Vector3.zero;
-
         /// <summary>A copy of the current path: [position, destination], or no corners without a path.</summary>
         public NavMeshPath path
         {
@@ -94,15 +88,6 @@ namespace UnityEngine.AI
         {
             hasPath_ = false;
             velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            ResetPath();
-            simPosition_ = newPosition;
-            placed_ = true;
-            transform.position = newPosition;
-            return true;
         }
 
         public void Move(Vector3 offset) => nextPosition = nextPosition + offset;

@@ -38,21 +38,11 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public TObject Result => op_ != null ? op_.Result : default;
         public AsyncOperationStatus Status => op_ == null ? AsyncOperationStatus.None
             : op_.Error == null ? AsyncOperationStatus.Succeeded : AsyncOperationStatus.Failed;
-        public bool IsDone => op_ != null;
-        public float PercentComplete => op_ != null ? 1f : 0f;
-        public Exception OperationException => op_?.Error;
         public Task<TObject> Task => op_?.Task;
         public bool IsValid() => op_ != null && !op_.Released;
         internal void MarkReleased() => op_.Released = true;
-        public TObject WaitForCompletion() => Result;
         public TaskAwaiter<TObject> GetAwaiter() => op_.Task.GetAwaiter();
 
-        /// <summary>The operation is already complete, so a handler added here runs at once.</summary>
-        public event Action<AsyncOperationHandle<TObject>> Completed
-        {
-            add => value?.Invoke(this);
-            remove { }
-        }
     }
 }
 

@@ -78,7 +78,6 @@ namespace UnityEngine
 
         // Nothing is drawn here: there is no renderer or scene view.
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
     }
 
     public static class Resources

@@ -69,19 +69,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner_ == this) routine.done_ = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in EngineLoop.coroutines_)
-            {
-                if (co.owner_ == this && co.routine_ == routine) co.done_ = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in EngineLoop.coroutines_) if (co.owner_ == this) co.done_ = true;

@@ -302,21 +302,6 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate_();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate_;
-        public WaitWhile(Func<bool> predicate) { predicate_ = predicate; }
-        public override bool keepWaiting => predicate_();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float start_ = Time.realtimeSinceStartup;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public float waitTime { get; set; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < start_ + waitTime;
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         private Action<AsyncOperation> completed_;
@@ -324,7 +309,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         /// <summary>Raised when the operation completes; a handler added afterwards runs at once.</summary>
         public event Action<AsyncOperation> completed

@@ -30,7 +30,6 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> held_ = new(), down_ = new(), up_ = new();
 
-        public static Vector3 mousePosition { get; set; }
         public static int touchCount { get; set; }
 
         public static void SetKey(KeyCode key, bool down)
@@ -39,14 +38,10 @@ namespace UnityEngine
             else if (!down && held_.Remove(key)) up_.Add(key);
         }
 
-        public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
-
         public static bool GetKey(KeyCode key) => held_.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down_.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up_.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         internal static void endFrame()
         {

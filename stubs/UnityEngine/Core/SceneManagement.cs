@@ -45,10 +45,7 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { data_ = data; }
 
         public string name => data_?.Name;
-        public int buildIndex => data_?.BuildIndex ?? -1;
         public int handle => data_?.Handle ?? 0;
-        public bool isLoaded => data_ != null && data_.Loaded && !data_.Unloaded;
-        public int rootCount => GetRootGameObjects().Length;
 
         public bool IsValid() => data_ != null && data_.InWorld;
         public GameObject[] GetRootGameObjects() => IsValid() ? data_.Roots().ToArray() : Array.Empty<GameObject>();
@@ -90,15 +87,10 @@ namespace UnityEngine.SceneManagement
             loaded_.Add(active_);
         }
 
-        /// <summary>The scene whose builder is running (objects created now belong to it).</summary>
-        internal static Scene LoadingScene => new Scene(loading_);
-
         /// <summary>Where a new root object goes: the asset store inside Prefab.Build, else the loading or active scene.</summary>
         internal static SceneData TargetScene => Prefab.Building ? Assets : loading_ ?? active_;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static int sceneCount => loaded_.Count;
 
         /// <summary>Host: the builder that creates the named scene's objects (its build index is the registration order).</summary>
         public static void RegisterBuilder(string name, Action build)
@@ -106,8 +98,6 @@ namespace UnityEngine.SceneManagement
             if (!builders_.ContainsKey(name)) buildOrder_.Add(name);
             builders_[name] = build;
         }
-
-        public static Scene GetActiveScene() => new Scene(active_);
 
         public static Scene GetSceneByName(string name)
         {

@@ -120,8 +120,6 @@ namespace UnityEngine
             return roots;
         }
 
-        public int GetSiblingIndex() => siblings().IndexOf(this);
-
         /// <summary>Reorders among the parent's children (root objects keep their creation order).</summary>
         public void SetSiblingIndex(int index)
         {
@@ -132,12 +130,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void DetachChildren()
-        {
-            foreach (var child in children_.ToArray()) child.SetParent(null, true);
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -155,7 +147,6 @@ namespace UnityEngine
         private static float div(float a, float b) => b != 0f ? a / b : 0f;
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         /// <summary>Rotates by angle degrees about a world axis through a world point (position and rotation).</summary>
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -188,8 +179,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-            => position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
     }
 
     /// <summary>A Transform with the UI layout values; they are kept as set, no layout runs.</summary>

@@ -59,7 +59,6 @@ namespace UnityEngine.InputSystem
         public string name { get; }
         public InputActionType type { get; }
         public InputActionMap actionMap { get; internal set; }
-        public IReadOnlyList<InputBinding> bindings => bindings_;
         public bool enabled => phase_ != InputActionPhase.Disabled;
         public InputActionPhase phase => phase_;
 
@@ -242,7 +241,6 @@ namespace UnityEngine.InputSystem
     {
         private readonly List<InputActionMap> maps_ = new List<InputActionMap>();
 
-        public IReadOnlyList<InputActionMap> actionMaps => maps_;
         public bool enabled => maps_.Exists(m => m.enabled);
 
         public InputActionMap AddActionMap(string name) => AddActionMap(new InputActionMap(name));

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Bounds and Ray (plain .NET, no engine): an axis-aligned box; a half line.
+// Stand-in for UnityEngine's Bounds (plain .NET, no engine): an axis-aligned box.
 using System;
 
 namespace UnityEngine
@@ -60,18 +60,5 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Bounds b && Equals(b);
         public override int GetHashCode() => HashCode.Combine(center_, extents_);
         public override string ToString() => "Center: " + center_ + ", Extents: " + extents_;
-    }
-
-    public struct Ray
-    {
-        Vector3 origin_;
-        Vector3 direction_;
-
-        public Ray(Vector3 origin, Vector3 direction) { origin_ = origin; direction_ = direction.normalized; }
-
-        public Vector3 origin { get => origin_; set => origin_ = value; }
-        public Vector3 direction { get => direction_; set => direction_ = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin_ + direction_ * distance;
-        public override string ToString() => "Origin: " + origin_ + ", Dir: " + direction_;
     }
 }

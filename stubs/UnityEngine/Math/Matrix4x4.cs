@@ -59,13 +59,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Translation * Rotation * Scale.</summary>
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            Vector3 r = q * Vector3.right * s.x, u = q * Vector3.up * s.y, f = q * Vector3.forward * s.z;
-            return new Matrix4x4(new Vector4(r.x, r.y, r.z, 0), new Vector4(u.x, u.y, u.z, 0), new Vector4(f.x, f.y, f.z, 0), new Vector4(pos.x, pos.y, pos.z, 1));
-        }
-
         /// <summary>General inverse by Gauss-Jordan elimination; zero when singular.</summary>
         public Matrix4x4 inverse
         {
@@ -100,18 +93,8 @@ namespace UnityEngine
 
         public static Matrix4x4 Inverse(Matrix4x4 m) => m.inverse;
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            Vector3 v = MultiplyPoint3x4(p);
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            return w == 1f || w == 0f ? v : v / w;
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 p)
             => new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-
-        public Vector3 MultiplyVector(Vector3 v)
-            => new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {

@@ -24,8 +24,6 @@ namespace UnityEngine
             return st;
         }
 
-        public static void InitState(int seed) => state_ = Seeded(seed);
-
         static uint Next()
         {
             uint t = state_.s0 ^ (state_.s0 << 11);

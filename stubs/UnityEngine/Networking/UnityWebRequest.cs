@@ -26,7 +26,6 @@ namespace UnityEngine.Networking
         private static readonly List<UnityWebRequest> pending_ = new List<UnityWebRequest>();
         private static bool hooked_;
 
-        private readonly Dictionary<string, string> headers_ = new Dictionary<string, string>();
         private CancellationTokenSource cts_;
         private Task<Outcome> task_;
         private UnityWebRequestAsyncOperation operation_;
@@ -49,19 +48,6 @@ namespace UnityEngine.Networking
         public bool isHttpError => result == Result.ProtocolError;
         public long responseCode { get; private set; }
         public string error { get; private set; }
-        public ulong downloadedBytes => (ulong)Interlocked.Read(ref received_);
-
-        public float downloadProgress
-        {
-            get
-            {
-                if (isDone) return 1f;
-                long length = Interlocked.Read(ref length_);
-                return length > 0 ? Mathf.Clamp01((float)Interlocked.Read(ref received_) / length) : 0f;
-            }
-        }
-
-        public void SetRequestHeader(string name, string value) => headers_[name] = value;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -70,7 +56,6 @@ namespace UnityEngine.Networking
             cts_ = new CancellationTokenSource();
             if (timeout > 0) cts_.CancelAfter(TimeSpan.FromSeconds(timeout));
             var request = new HttpRequestMessage(new HttpMethod(method), url);
-            foreach (var h in headers_) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
             task_ = fetch(request, cts_.Token);
             if (!hooked_)
             {

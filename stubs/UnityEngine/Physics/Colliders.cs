@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public PhysicMaterial sharedMaterial { get; set; }
 
         /// <summary>The Rigidbody on this object or the nearest parent, as the engine attaches it.</summary>
         public Rigidbody attachedRigidbody

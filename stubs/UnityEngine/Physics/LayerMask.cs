@@ -28,17 +28,5 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) => names_.TryGetValue(layer, out var name) ? name : "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public Vector3 normal { get; internal set; }
         public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
-        public float separation { get; internal set; }
     }
 
     /// <summary>A contact as seen from one side: the other collider, its body and object.</summary>

@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine's Rigidbody, RigidbodyConstraints and ForceMode: a plain integrated body (no solver).
+// Stand-in for UnityEngine's Rigidbody, and RigidbodyConstraints: a plain integrated body (no solver).
 using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
     [Flags]
     public enum RigidbodyConstraints
     {
@@ -16,9 +14,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        bool hasMovePosition_;
         bool hasMoveRotation_;
-        Vector3 movePosition_;
         Quaternion moveRotation_;
 
         public Rigidbody() { PhysicsWorld.Hook(); }
@@ -34,13 +30,6 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-        /// <summary>Moves the body to that position at the next physics step.</summary>
-        public void MovePosition(Vector3 position)
-        {
-            movePosition_ = position;
-            hasMovePosition_ = true;
-        }
-
         /// <summary>Turns the body to that rotation at the next physics step.</summary>
         public void MoveRotation(Quaternion rot)
         {
@@ -48,24 +37,11 @@ namespace UnityEngine
             hasMoveRotation_ = true;
         }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            float dt = Time.fixedDeltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (dt / mass); break;
-                case ForceMode.Acceleration: velocity += force * dt; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
-
-        /// <summary>One physics step: pending moves, then (non-kinematic) gravity, drag and velocity.</summary>
+        /// <summary>One physics step: a pending rotation, then (non-kinematic) gravity, drag and velocity.</summary>
         internal void step(float dt)
         {
-            if (hasMovePosition_) transform.position = movePosition_;
             if (hasMoveRotation_) transform.rotation = moveRotation_;
-            hasMovePosition_ = hasMoveRotation_ = false;
+            hasMoveRotation_ = false;
             if (isKinematic) return;
 
             var v = velocity;

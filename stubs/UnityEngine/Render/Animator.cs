@@ -72,12 +72,6 @@ namespace UnityEngine
         public float length { get; internal set; }
         public float speed { get; internal set; }
 
-        /// <summary>True for the state's full path ("Base Layer.Idle") or its short name ("Idle").</summary>
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == fullPathHash || h == shortNameHash;
-        }
     }
 
     public class Animator : Behaviour
@@ -113,12 +107,8 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => parameters_[name] = value;
         public float GetFloat(string name) => parameters_.TryGetValue(name, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => parameters_[name] = value;
-        public int GetInteger(string name) => (int)GetFloat(name);
         public void SetBool(string name, bool value) => parameters_[name] = value ? 1f : 0f;
         public bool GetBool(string name) => GetFloat(name) != 0f;
-        public void SetTrigger(string name) => SetBool(name, true);
-        public void ResetTrigger(string name) => SetBool(name, false);
 
         public void SetLayerWeight(int layerIndex, float weight) => weights_[layerIndex] = weight;
 
@@ -138,14 +128,6 @@ namespace UnityEngine
             else if (!same) ls.time = 0f;
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1,
-            float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
-        {
-            var ls = enter(stateName, layer, out _);
-            ls.time = float.IsNegativeInfinity(normalizedTimeOffset) ? 0f : normalizedTimeOffset * clipLength(ls);
-            ls.fade = normalizedTransitionDuration * clipLength(ls);
-        }
-
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1,
             float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
         {
@@ -156,18 +138,6 @@ namespace UnityEngine
 
         /// <summary>Host: the full path of the state the layer plays ("" before any).</summary>
         public string CurrentStateName(int layerIndex) => layers_.TryGetValue(layerIndex, out var ls) ? ls.fullPath : "";
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            var info = new AnimatorStateInfo { speed = speed };
-            if (!layers_.TryGetValue(layerIndex, out var ls)) return info;
-            float len = clipLength(ls);
-            info.fullPathHash = StringToHash(ls.fullPath);
-            info.shortNameHash = StringToHash(ls.shortName);
-            info.length = len;
-            info.normalizedTime = len > 0f ? ls.time / len : 0f;
-            return info;
-        }
 
         /// <summary>"Base Layer.X" plays X on layer 0; a bare name goes to the given layer (0 when -1).</summary>
         LayerState enter(string stateName, int layer, out bool same)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AudioSource, AudioClip and AudioListener (plain .NET): play state and timing, no sound.
+// Stand-in for UnityEngine's AudioSource and AudioClip (plain .NET): play state and timing, no sound.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -16,10 +16,6 @@ namespace UnityEngine
             => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-    }
-
     /// <summary>
     /// Plays in real (unscaled) time as the engine's audio does: a clip plays from Play until its length has passed
     /// (divided by pitch), or for ever when looping, until Stop or Pause.
@@ -31,7 +27,6 @@ namespace UnityEngine
         [System.NonSerialized] bool paused_;
         [System.NonSerialized] float startTime_;
         [System.NonSerialized] float pausedAt_;
-        [System.NonSerialized] float oneShotEnd_;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -59,8 +54,7 @@ namespace UnityEngine
             get
             {
                 if (paused_) return false;
-                bool clipPlays = playing_ && clip != null && (loop || (now - startTime_) * rate < length);
-                return clipPlays || now < oneShotEnd_;
+                return playing_ && clip != null && (loop || (now - startTime_) * rate < length);
             }
         }
 
@@ -77,18 +71,10 @@ namespace UnityEngine
             startTime_ = now;
         }
 
-        /// <summary>Plays a clip over the current one without replacing `clip`.</summary>
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-        {
-            if (oneShot == null) return;
-            oneShotEnd_ = System.Math.Max(oneShotEnd_, now + oneShot.length / rate);
-        }
-
         public void Stop()
         {
             playing_ = false;
             paused_ = false;
-            oneShotEnd_ = 0f;
         }
 
         public void Pause()
@@ -98,11 +84,5 @@ namespace UnityEngine
             pausedAt_ = now;
         }
 
-        public void UnPause()
-        {
-            if (!paused_) return;
-            startTime_ += now - pausedAt_;
-            paused_ = false;
-        }
     }
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
@@ -49,16 +47,6 @@ namespace UnityEngine
             float scale = orthographic ? 1f : p.z;
             float nx = p.x / (hw * scale), ny = p.y / (hh * scale);
             return new Vector3((nx + 1f) * 0.5f * pixelWidth, (ny + 1f) * 0.5f * pixelHeight, p.z);
-        }
-
-        /// <summary>The inverse of WorldToScreenPoint: z of the screen point is the distance in front of the camera.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            var (hw, hh) = viewHalfSize();
-            float scale = orthographic ? 1f : position.z;
-            float nx = position.x / pixelWidth * 2f - 1f, ny = position.y / pixelHeight * 2f - 1f;
-            var local = new Vector3(nx * hw * scale, ny * hh * scale, position.z);
-            return transform.position + transform.rotation * local;
         }
 
         /// <summary>

@@ -28,7 +28,6 @@ namespace UnityEngine.Animations
 
         public Axis translationAxis { get; set; } = Axis.X | Axis.Y | Axis.Z;
         public bool constraintActive { get; set; }
-        public bool locked { get; set; }
         public float weight { get; set; } = 1f;
         public Vector3 translationAtRest { get; set; }
         public Vector3 translationOffset { get; set; }
@@ -40,8 +39,6 @@ namespace UnityEngine.Animations
             return sources_.Count - 1;
         }
 
-        public void RemoveSource(int index) => sources_.RemoveAt(index);
-        public ConstraintSource GetSource(int index) => sources_[index];
         public void SetSource(int index, ConstraintSource source) => sources_[index] = source;
 
         void apply()

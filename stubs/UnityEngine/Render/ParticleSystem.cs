@@ -30,8 +30,6 @@ namespace UnityEngine
             /// <summary>Curve modes are not evaluated here: they count as their constant.</summary>
             public ParticleSystemCurveMode mode { get; set; }
             public float constant { get => max_; set => max_ = value; }
-            public float constantMin { get => min_; set => min_ = value; }
-            public float constantMax { get => max_; set => max_ = value; }
 
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
 
@@ -199,27 +197,6 @@ namespace UnityEngine
         public void Clear(bool withChildren = true)
         {
             foreach (var ps in family(withChildren)) ps.particles_.Clear();
-        }
-
-        public void Emit(int count) => emit(count);
-
-        public int GetParticles(Particle[] particles)
-        {
-            int n = Math.Min(particles.Length, particleCount);
-            particles_.CopyTo(0, particles, 0, n);
-            return n;
-        }
-
-        public void SetParticles(Particle[] particles, int size = -1)
-        {
-            var list = particles_;
-            list.Clear();
-            for (int i = 0; i < (size < 0 ? particles.Length : Math.Min(size, particles.Length)); i++)
-            {
-                var p = particles[i];
-                if (p.randomSeed == 0) p.randomSeed = ++nextSeed_;
-                list.Add(p);
-            }
         }
 
         /// <summary>The particles of that kind found by the last trigger test (valid inside OnParticleTrigger).</summary>

@@ -91,8 +91,6 @@ namespace UnityEngine.Playables
             if (key != null) bindings_[key] = value;
         }
 
-        public Object GetGenericBinding(Object key) => key != null && bindings_.TryGetValue(key, out var v) ? v : null;
-
         void step()
         {
             double dt = timeUpdateMode switch

@@ -61,12 +61,6 @@ namespace UnityEngine
             set { materials_ = value == null ? Array.Empty<Material>() : (Material[])value.Clone(); instanced_ = true; }
         }
 
-        public Material sharedMaterial
-        {
-            get => materials_.Length > 0 ? materials_[0] : null;
-            set => sharedMaterials = replaceFirst(value);
-        }
-
         public Material material
         {
             get { var m = materials; return m.Length > 0 ? m[0] : null; }
@@ -210,15 +204,12 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
-        public bool HasProperty(string name) => props_.ContainsKey(name);
         public void SetFloat(string name, float value) => props_[name] = value;
         public float GetFloat(string name) => props_.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public void SetColor(string name, Color value) => props_[name] = value;
         public Color GetColor(string name) => props_.TryGetValue(name, out var v) && v is Color c ? c : default;
         public void SetVector(string name, Vector4 value) => props_[name] = value;
-        public Vector4 GetVector(string name) => props_.TryGetValue(name, out var v) && v is Vector4 c ? c : default;
         public void SetTexture(string name, Texture value) => props_[name] = value;
         public Texture GetTexture(string name) => props_.TryGetValue(name, out var v) ? v as Texture : null;
 

@@ -47,6 +47,4 @@ namespace UnityEngine.EventSystems
     }
 
     public abstract class BaseInputModule : UIBehaviour { }
-
-    public class StandaloneInputModule : BaseInputModule { }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine.UI
         private Color color_ = Color.white;
 
         public virtual Color color { get => color_; set => color_ = value; }
-        public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -38,20 +36,13 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-    public sealed class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-    }
+    public sealed class Canvas : Behaviour { }
 
     /// <summary>Alpha and interaction flags for a subtree; Selectable.IsInteractable honours interactable.</summary>
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
     }
 

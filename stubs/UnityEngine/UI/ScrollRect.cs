@@ -12,8 +12,6 @@ namespace UnityEngine.UI
 
         public RectTransform content;
         public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
 
         public Vector2 velocity { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();

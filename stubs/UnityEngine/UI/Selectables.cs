@@ -73,8 +73,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public bool isOn { get => isOn_; set => assign(value, true); }
 
-        public void SetIsOnWithoutNotify(bool value) => assign(value, false);
-
         private void assign(bool value, bool notify)
         {
             if (isOn_ == value) return;
@@ -98,14 +96,6 @@ namespace UnityEngine.UI
         public bool wholeNumbers { get => wholeNumbers_; set { if (wholeNumbers_ != value) { wholeNumbers_ = value; assign(value_, true); } } }
         public virtual float value { get => wholeNumbers_ ? Mathf.Round(value_) : value_; set => assign(value, true); }
 
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(min_, max_) ? 0f : Mathf.InverseLerp(min_, max_, value);
-            set => this.value = Mathf.Lerp(min_, max_, value);
-        }
-
-        public virtual void SetValueWithoutNotify(float input) => assign(input, false);
-
         /// <summary>Clamps to minValue..maxValue (rounded when wholeNumbers); fires onValueChanged only on a change.</summary>
         private void assign(float input, bool notify)
         {
@@ -127,8 +117,6 @@ namespace UnityEngine.UI
         public float value { get => value_; set => assign(value, true); }
         public float size { get => size_; set => size_ = Mathf.Clamp01(value); }
 
-        public virtual void SetValueWithoutNotify(float input) => assign(input, false);
-
         private void assign(float input, bool notify)
         {
             float v = Mathf.Clamp01(input);
@@ -148,8 +136,6 @@ namespace UnityEngine.UI
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public string text { get => text_; set => assign(value, true); }
-
-        public void SetTextWithoutNotify(string input) => assign(input, false);
 
         /// <summary>For the host: a user clicks in, types the text and ends editing (onValueChanged if changed, then
         /// onEndEdit).</summary>

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
         private readonly List<Delegate> calls_ = new List<Delegate>();
 
         internal void Add(Delegate call) { if (call != null) calls_.Add(call); }
-        internal void Remove(Delegate call) => calls_.RemoveAll(c => c.Equals(call));
-        public void RemoveAllListeners() => calls_.Clear();
 
         /// <summary>Listeners added or removed while invoking take effect from the next Invoke.</summary>
         internal Delegate[] Calls() => calls_.ToArray();
@@ -24,7 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction c in Calls()) c(); }
     }
 
@@ -32,7 +29,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Calls()) c(arg0); }
     }
 
@@ -40,7 +36,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Calls()) c(arg0, arg1); }
     }
 }
