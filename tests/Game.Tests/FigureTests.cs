@@ -75,9 +75,12 @@ public class FigureTests
     {
         var output = HostRun.Run(SpawnPlayer + Hide + "key j down\nkey j up\nframes 40\nkey k down\nframes 10\nkey k up\nframes 10\n" +
             "key space down\nkey space up\nframes 70\nkey leftShift down\nkey leftShift up\nframes 40\nkey l down\nkey l up\nframes 70\n" +
+            "stick 0 1 right\nstick 0 0 right\nframes 40\nshow Goblin(Clone)\n" +
             "key i down\nkey i up\nkey i down\nkey i up\nkey r down\nkey r up\nframes 5\nshow " + Player);
         var actions = Regex.Matches(output, @": Action: (\w+)").Select(m => m.Groups[1].Value);
-        Assert.Equal(new[] { "SwordLight1", "GuardStart", "GuardEnd", "Jump", "Roll", "Tackle" }, actions);
+        Assert.Equal(new[] { "SwordLight1", "GuardStart", "GuardEnd", "Jump", "Roll", "Tackle", "Summon" }, actions);
+        // The summon skill creates a goblin of the player's party.
+        Assert.Contains("[show] Goblin(Clone) active=True", output);
         Assert.Contains(": AiActionInput.DisableAttack: True", output);
         Assert.Contains(": AiActionInput.DisableAttack: False", output);
         Assert.Equal(2, Regex.Matches(output, ": Bake map").Count);

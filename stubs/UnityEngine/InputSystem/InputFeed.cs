@@ -26,8 +26,8 @@ namespace UnityEngine.InputSystem
             set("<Keyboard>/" + name, down ? 1f : 0f);
         }
 
-        /// <summary>The gamepad's left stick: drives bindings "&lt;Gamepad&gt;/leftStick".</summary>
-        public static void Stick(float x, float y) => set("<Gamepad>/leftStick", new Vector2(x, y));
+        /// <summary>A gamepad stick ("leftStick" or "rightStick"): drives bindings "&lt;Gamepad&gt;/STICK".</summary>
+        public static void Stick(float x, float y, string stick = "leftStick") => set("<Gamepad>/" + stick, new Vector2(x, y));
 
         /// <summary>The current value of a control path (float or Vector2), null if never fed.</summary>
         internal static object Read(string path) => path != null && controls_.TryGetValue(path, out var v) ? v : null;
