@@ -34,7 +34,8 @@ public class TdInputSystem : MonoBehaviour
         // This map name must exist in the master data, or the switch finds no map.
         PlayerInput.SwitchCurrentActionMap("DefaultSwordActionMap");
         TdInputAction.SetFigureViewModel(figureViewModel);
-
+        // The asset goes with this player figure, so the next player figure can build its own.
+        figureViewModel.OnDead.Subscribe(_ => ReleaseInputActionAsset()).AddTo(gameObject);
     }
 
     /// <summary>

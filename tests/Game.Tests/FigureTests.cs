@@ -51,6 +51,16 @@ public class FigureTests
     }
 
     [Fact]
+    public void ASecondPlayerFigureTakesOverTheInput()
+    {
+        // SpawnPlayer kills the player figure first; its input asset goes with it.
+        var output = HostRun.Run(SpawnPlayer + Pick(1, 1) + Back + Hide + "frames 90\nstick 1 0\nframes 30\nstick 0 0\nshow Mage(Clone)\nshow " + Player);
+        Assert.DoesNotContain("[Error] [InputSystem]", output);
+        Assert.Contains("show " + Player + ": no object", output);
+        Assert.Matches(@"\[show\] Mage\(Clone\) active=True position=\(-3\.\d\d, \S+ -6\.50\) rotation=\(0\.00, 90\.00,", output);
+    }
+
+    [Fact]
     public void G3MenuEntriesRunTheirListeners()
     {
         const string button = "[show] " + Menu + "Scroll View/Content/Button:0/Text active=True position=(0.00, 0.00, 0.00) rotation=(0.00, 0.00, 0.00) text=";
