@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): placeholder SE clips by address "Audio/<name>".
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the placeholder "CameraAdjuster" panel.
 using System;
 using com.ootii.Cameras;
 using TMPro;

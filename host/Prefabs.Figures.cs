@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): placeholder figure prefabs by address "Figure/<Avatar.Prefab>".
 using System.Collections.Generic;
 using System.Reflection;
 using BehaviorDesigner.Runtime;

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): placeholder map prefabs by address "Dungeon/<MapTemplate.Prefab>".
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): placeholder ActionSkill, effect and field-UI prefabs.
 using System.Collections.Generic;
 using Game;
 using Master;

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the placeholder killing-event timeline and its camera.
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Timeline;

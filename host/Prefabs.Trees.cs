@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): placeholder behaviour trees by address "AiBehaviorTree/<name>Tree".
 using System.Collections.Generic;
 using System.Linq;
 using BehaviorDesigner.Runtime;

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the placeholder per-figure status view "ResidentUi/FigureStatusView".
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the placeholder assets, registered by address.
 using System;
 using UnityEngine;
 using UnityEngine.AddressableAssets;

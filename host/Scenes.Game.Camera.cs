@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the camera objects of the "GameScene" scene.
 using com.ootii.Cameras;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the HUD objects of the "GameScene" scene.
 using System.Reflection;
 using TMPro;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the builder of the "GameScene" scene.
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Playables;

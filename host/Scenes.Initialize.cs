@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the builder of the "Initialize" scene.
 using System;
 using System.Reflection;
 using CodeStage.AdvancedFPSCounter;

@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the builder of the "TestRoom" scene for the test tools.
 using System.Collections.Generic;
 using Game;
 using Master;

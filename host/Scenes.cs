@@ -1,3 +1,4 @@
+// Stand-in for the engine's own program (host): the scene builders, registered by name.
 using UnityEngine.SceneManagement;
 
 /// <summary>
