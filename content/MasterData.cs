@@ -39,8 +39,8 @@ public static class MasterData
         },
         ["Master_FigureTemplate.pb"] = new List<FigureTemplate>
         {
-            figure(PlayerId, "Swordsman", FigureType.Character, 1, "Player", "", 1, 3, 100, 30),
-            figure(MageId, "Mage", FigureType.Character, 2, "Player", "", 1, 3, 80, 20),
+            figure(PlayerId, "Swordsman", FigureType.Character, 1, "Player", "Melee", 1, 3, 100, 30),
+            figure(MageId, "Mage", FigureType.Character, 2, "Player", "Melee", 1, 3, 80, 20),
             figure(GoblinId, "Goblin", FigureType.Character, 3, "Goblin", "Melee", 2, 1, 60, 10),
             figure(OrcId, "Orc", FigureType.Character, 3, "Orc", "Melee", 2, 2, 120, 40),
             figure(BossId, "Ogre", FigureType.BossCharacter, 4, "", "Melee", 2, 3, 300, 60),

@@ -10,27 +10,28 @@ public static partial class Prefabs
     static RuntimeAnimatorController figureController_;
 
     /// <summary>
-    /// "Figure/&lt;Avatar.Prefab&gt;" for each Avatar row: the players Swordsman and Mage, the enemies
-    /// Goblin and Ogre (with AI), and the map object Barrel.
+    /// "Figure/&lt;Avatar.Prefab&gt;" for each Avatar row: the characters Swordsman, Mage, Goblin and
+    /// Ogre (each can be a player or an enemy) and the map object Barrel.
     /// </summary>
     static partial void registerFigures()
     {
         // The project's layer collision matrix: skills (ActionSkill) hit hurt boxes, not the body
         // colliders and target sensors of the Character layer.
         Physics.IgnoreLayerCollision(LayerMask.NameToLayer(SkillEntity.SkillLayer), LayerMask.NameToLayer(Character.CharacterLayer));
-        addCharacter("Swordsman", false);
-        addCharacter("Mage", false);
-        addCharacter("Goblin", true);
-        addCharacter("Ogre", true);
+        addCharacter("Swordsman");
+        addCharacter("Mage");
+        addCharacter("Goblin");
+        addCharacter("Ogre");
         Add("Figure/Barrel", addBarrel);
     }
 
     /// <summary>
-    /// A character: the root carries the game's figure components, an Animator (which takes the
-    /// model's controller), a Rigidbody and the body collider; under it the model with its Animator,
-    /// hurt boxes and "WeaponRoot/Weapon", ModelCenter and the target sensor's trigger.
+    /// A character: the root carries the game's figure components, the AI's parts (used when it is
+    /// not a player), an Animator (which takes the model's controller), a Rigidbody and the body
+    /// collider; under it the model with its Animator, hurt boxes and "WeaponRoot/Weapon",
+    /// ModelCenter and the target sensor's trigger.
     /// </summary>
-    static void addCharacter(string name, bool enemy)
+    static void addCharacter(string name)
     {
         Add("Figure/" + name, go =>
         {
@@ -50,13 +51,10 @@ public static partial class Prefabs
             flash.DamageMaterial = new Material(Shader.Find("Quabetro/RimFlash")) { name = "Damage" };
             flash.ParryMaterial = new Material(Shader.Find("Quabetro/RimFlash")) { name = "Parry" };
             flash.CriticalDamageMaterial = new Material(Shader.Find("Quabetro/RimFlash")) { name = "Critical" };
-            if (enemy)
-            {
-                go.AddComponent<NavMeshAgent>();
-                go.AddComponent<BehaviorTree>();
-                go.AddComponent<AiActionInput>();
-                go.AddComponent<CharacterAi>();
-            }
+            go.AddComponent<NavMeshAgent>();
+            go.AddComponent<BehaviorTree>();
+            go.AddComponent<AiActionInput>();
+            go.AddComponent<CharacterAi>();
 
             var model = figureModel(go, name);
             model.GetComponent<Animator>().runtimeAnimatorController = figureController_ ??= figureController();

@@ -24,6 +24,7 @@ public class CharacterAi : CharacterCommandResponseHandler
 
     protected override void afterInit()
     {
+        behaviorTree_ = GetComponent<BehaviorTree>();
         // The subscription is tied to this GameObject and ends when it is destroyed.
         figureViewModel_.OnUpdateTarget.Subscribe(onUpdateTarget).AddTo(gameObject);
     }
@@ -57,7 +58,6 @@ public class CharacterAi : CharacterCommandResponseHandler
     public async UniTaskVoid Init(string treeName)
     {
         AiActionInput = GetComponent<AiActionInput>();
-        behaviorTree_ = GetComponent<BehaviorTree>();
         behaviorTree_.ExternalBehavior = await toybox_.LoadBehaviorTree(treeName);
         // Registers this component in the tree under the shared variable name held in Name.
         behaviorTree_.SetVariableValue(CharacterAi.Name, this);

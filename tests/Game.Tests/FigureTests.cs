@@ -51,6 +51,19 @@ public class FigureTests
     }
 
     [Fact]
+    public void G2APlayersFigureSpawnedAsAnEnemyChasesThePlayer()
+    {
+        // Figure > SpawnEnemy > Mage: the prefab carries the AI's parts, the template the Melee AI.
+        var output = HostRun.Run(SpawnPlayer + Pick(0, 1) + Back + Hide + "frames 5\nshow Mage(Clone)\nframes 180\nshow Mage(Clone)");
+        var mage = shown(output, "Mage(Clone)");
+        var player = new Vector3(-4f, 0f, -6.5f);
+        Assert.True(Vector3.Distance(mage[1].Position, player) < Vector3.Distance(mage[0].Position, player) - 3f);
+        var toPlayer = player - mage[1].Position;
+        near((float)(Math.Atan2(toPlayer.x, toPlayer.z) * 180 / Math.PI) + 360f, mage[1].Yaw, 5f);
+        Assert.DoesNotContain("[Exception]", output);
+    }
+
+    [Fact]
     public void ASecondPlayerFigureTakesOverTheInput()
     {
         // SpawnPlayer kills the player figure first; its input asset goes with it.
