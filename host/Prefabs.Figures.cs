@@ -11,7 +11,7 @@ public static partial class Prefabs
 
     /// <summary>
     /// "Figure/&lt;Avatar.Prefab&gt;" for each Avatar row: the characters Swordsman, Mage, Goblin and
-    /// Ogre (each can be a player or an enemy) and the map object Barrel.
+    /// Ogre (each can be a player or an enemy; the Ogre with its counter trigger) and the map object Barrel.
     /// </summary>
     static partial void registerFigures()
     {
@@ -21,7 +21,7 @@ public static partial class Prefabs
         addCharacter("Swordsman");
         addCharacter("Mage");
         addCharacter("Goblin");
-        addCharacter("Ogre");
+        addCharacter("Ogre", counterTrigger);
         Add("Figure/Barrel", addBarrel);
     }
 
@@ -29,9 +29,9 @@ public static partial class Prefabs
     /// A character: the root carries the game's figure components, the AI's parts (used when it is
     /// not a player), an Animator (which takes the model's controller), a Rigidbody and the body
     /// collider; under it the model with its Animator, hurt boxes and "WeaponRoot/Weapon",
-    /// ModelCenter and the target sensor's trigger.
+    /// ModelCenter, the target sensor's trigger and the parts of that character alone.
     /// </summary>
-    static void addCharacter(string name)
+    static void addCharacter(string name, System.Action<GameObject> parts = null)
     {
         Add("Figure/" + name, go =>
         {
@@ -89,7 +89,22 @@ public static partial class Prefabs
             setFigureField(figure, "bodyCollider_", body);
             setFigureField(figure, "modelCenter_", center.transform);
             setFigureField(figure, "hitColliders_", new List<Collider> { blade });
+            parts?.Invoke(go);
         });
+    }
+
+    /// <summary>
+    /// A zone around the figure that smites a figure rushing into it (Rushing, from Tackle).
+    /// </summary>
+    static void counterTrigger(GameObject go)
+    {
+        var counter = Child(go, "CounterTrigger", typeof(ConditionalReactionTrigger)).GetComponent<ConditionalReactionTrigger>();
+        counter.ActionSkillId = "Smite";
+        counter.CounterStatus = Game.FigureStatus.Rushing;
+        var zone = counter.gameObject.AddComponent<SphereCollider>();
+        zone.isTrigger = true;
+        zone.center = new Vector3(0f, 1f, 0f);
+        zone.radius = 1.5f;
     }
 
     /// <summary>

@@ -39,6 +39,7 @@ public class ConditionalReactionTrigger : MonoBehaviour
     {
         var skillInfo = new SkillEntity.Info
         {
+            OwnerFigureId = AppUtil.GetFigureId(gameObject),
             TargetFigureId = figureId,
             ActionSkillId = ActionSkillId,
             SkillParent = transform,

@@ -84,6 +84,23 @@ public class CombatTests
     }
 
     /// <summary>
+    /// The Ogre's counter trigger smites the player who tackles into it (Rushing); the player who
+    /// walks into it is not hit.
+    /// </summary>
+    [Fact]
+    public void G7TheCounterTriggerSmitesOnlyAPlayerRushingIntoIt()
+    {
+        // Figure > SpawnEnemy > Ogre, enemy attacks off: it walks up to the player, who faces it.
+        var approach = SpawnPlayer + Pick(0, 4) + Back + Back + "key i down\nkey i up\n" + Hide + "frames 225\n";
+        var rushed = HostRun.Run(approach + $"key l down\nkey l up\nframes 40\nshow {PlayerBar}");
+        var walked = HostRun.Run(approach + $"stick 0.82 0.57\nframes 30\nstick 0 0\nshow {PlayerBar}\nshow {Player}\nshow Ogre(Clone)");
+        Assert.Equal("0.8", shown(rushed, PlayerBar, "value").Single());
+        Assert.Equal("1", shown(walked, PlayerBar, "value").Single());
+        Assert.InRange(distance(shown(walked, Player, "position").Single(), shown(walked, "Ogre(Clone)", "position").Single()), 0f, 1.2f);
+        Assert.DoesNotContain("[Exception]", rushed + walked);
+    }
+
+    /// <summary>
     /// The goblin's Smite (a hit on its target) costs the player health; guarding blocks it; a
     /// guard just before the hit parries it. The player's Smites bring the goblin to chance time,
     /// the next one starts the killing event, whose end takes its only life: it dies and is released.
