@@ -12,7 +12,7 @@ public static class GameSetting
     /// <summary>
     /// host_list_&lt;CfsTitle&gt;.txt を置いたURL。"/" で終わる
     /// </summary>
-    public static string HostListUrl { get; set; } = "http://127.0.0.1:8000/";
+    public static string HostListUrl { get; set; } = "http://203.0.113.10:7000/";
     public static string CommitId { get; set; } = "";
     public static Master.LangType Lang { get; set; } = Master.LangType.Ja;
     public static bool DebugMenuEnabled { get; set; } = true;
