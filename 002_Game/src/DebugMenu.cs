@@ -352,6 +352,8 @@ public class DebugMenu : MonoSingleton<DebugMenu>
                     var m = ButtonPool.CreateOrReuse(Content);
                     m.name = "Button:" + item.Index;
                     m.FindByName<TextMeshProUGUI>("Text").text = item.Title;
+                    // A pooled button may have been a history row, so the template's colour is set back.
+                    m.FindByName<TextMeshProUGUI>("Text").color = ButtonPool.Template.FindByName<TextMeshProUGUI>("Text").color;
                     if (first)
                     {
                         first = false;
@@ -612,6 +614,8 @@ public class DebugMenu : MonoSingleton<DebugMenu>
             OnClick = (i) =>
             {
                 deferred.Resolve(i.Index);
+                // The choice page closes once a choice is made, back to the page that asked.
+                MonoSingleton<DebugMenu>.Instance.Close();
             }
         });
 
@@ -642,9 +646,9 @@ public class DebugMenu : MonoSingleton<DebugMenu>
         }
         if (!string.IsNullOrEmpty(menu.Action))
         {
-            Type type = listener.GetType();
-            MethodInfo mi = type.GetMethod(menu.Action);
-            // Actions with no matching public method on the listener are marked as not
+            Type type = listener?.GetType();
+            MethodInfo mi = type?.GetMethod(menu.Action);
+            // Actions with no listener or no matching public method on it are marked as not
             // implemented.
             if (mi == null)
             {
@@ -718,7 +722,7 @@ public class DebugMenu : MonoSingleton<DebugMenu>
                     }
                     else
                     {
-                        if (listener != null)
+                        if (listener != null && !string.IsNullOrEmpty(menu.Action))
                         {
                             Type type = listener.GetType();
                             MethodInfo mi = type.GetMethod(menu.Action);
@@ -788,7 +792,8 @@ public class DebugMenu : MonoSingleton<DebugMenu>
                     // already exists, so repeated paths give repeated leaves.
                     var isLast = j == split.Length - 1;
 
-                    var found = parent.Children.Find(c => c.Name == name);
+                    // Only a folder is shared; a leaf of the same name stays a separate node.
+                    var found = parent.Children.Find(c => c.Name == name && !c.IsLeaf);
                     if (found == null)
                     {
                         if (isLast)
@@ -856,8 +861,8 @@ public class DebugMenu : MonoSingleton<DebugMenu>
                         if (menu.Shortcut == option)
                         {
                             Debug.LogFormat(Game.Marker.D("ショートカット実行 {0}").Text, menu.Name);
-                            Type type = listener_.GetType();
-                            MethodInfo mi = type.GetMethod(menu.Action);
+                            Type type = listener_?.GetType();
+                            MethodInfo mi = type?.GetMethod(menu.Action);
                             if (mi != null)
                             {
                                 mi.Invoke(listener_, new Type[] {});

@@ -29,10 +29,11 @@ public class FigureDebugView : MonoBehaviour
     private void Awake()
     {
         if (Enabled) {
-            // This subscription has no AddTo, so it is not tied to the lifetime of this object.
+            // This subscription and the view model's end when this object is destroyed.
             dungeonSystem_
                 .OnCreateFigureByPlayer
-                .Subscribe(res => setViewModel(res.FigureViewModel));
+                .Subscribe(res => setViewModel(res.FigureViewModel))
+                .AddTo(gameObject);
         }
         else {
             gameObject.SetActive(false);
@@ -53,7 +54,8 @@ public class FigureDebugView : MonoBehaviour
                 EndFrameByNextActionStart.text = (debugInfo.EndFrameByNextActionStart - WorldRule.Frame).ToString();
                 RemainingActionFrame.text = debugInfo.RemainingActionFrame.ToString();
                 ChainCount.text = debugInfo.ChainCount.ToString();
-            });
+            })
+            .AddTo(gameObject);
     }
 
     private void Update()

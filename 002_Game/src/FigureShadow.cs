@@ -36,7 +36,10 @@ public class FigureShadow : FigureCommandResponseHandler
 
     private void leaveFromWorld()
     {
-        Destroy(shadow_.gameObject);
+        // A shadow still loading is dropped by createShadow when it arrives.
+        if (shadow_ != null) {
+            Destroy(shadow_.gameObject);
+        }
     }
 
     /// <summary>
@@ -46,6 +49,11 @@ public class FigureShadow : FigureCommandResponseHandler
     private async UniTaskVoid createShadow()
     {
         var obj = await toybox_.CreateFieldUi("CharacterShadow");
+        // The figure may have left the world (and been destroyed) while the shadow loaded.
+        if (this == null) {
+            Destroy(obj);
+            return;
+        }
         shadow_ = obj.transform;
         shadow_.transform.position = new Vector3(0f, 0.05f, 0f);
         shadow_.SetParent(dungeon_.FieldUiRoot);

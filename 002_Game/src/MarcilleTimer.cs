@@ -28,9 +28,9 @@ public class MarcilleTimer : MonoBehaviour
                     {
                         timerStart(res.ActionSkill, this.GetCancellationTokenOnDestroy()).Forget();
                     }
-                });
+                }).AddTo(gameObject);
             }
-        });
+        }).AddTo(gameObject);
     }
 
     /// <summary>

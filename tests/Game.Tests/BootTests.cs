@@ -155,10 +155,11 @@ public class BootTests
         SceneManager.LoadScene("DebugCanvas", LoadSceneMode.Additive);
         Frames(2);
         var value = 0;
+        var choice = "";
         DebugMenu.ViewItem[] page() => new[]
         {
             DebugMenu.ViewItem.ValueBox("v", 1, 0, 5, item => value = item.Value),
-            DebugMenu.ViewItem.SelectBox("s", "a", new[] { "a", "b" }, _ => { }),
+            DebugMenu.ViewItem.SelectBox("s", "a", new[] { "a", "b" }, item => choice = item.StringValue),
         };
         DebugMenu.Open("one", page());
         DebugMenu.Open("two", page());
@@ -170,6 +171,14 @@ public class BootTests
         EngineLoop.RunFrame();
         menu.Content.transform.Find("ValueBox:0/Up:1").GetComponent<Button>().Press();
         Assert.Equal(2, value);
+
+        // A choice closes the choice page and shows the chosen value on the page that asked.
+        menu.Content.transform.Find("SelectBox:1/ValueText").GetComponent<Button>().Press();
+        Assert.Equal("s", menu.TitleText.text);
+        menu.Content.transform.Find("Button:1").GetComponent<Button>().Press();
+        Assert.Equal("b", choice);
+        Assert.Equal("two", menu.TitleText.text);
+        Assert.Equal("b", menu.Content.transform.Find("SelectBox:1/ValueText").GetComponent<Text>().text);
         Object.Destroy(menu.transform.root.gameObject);
         EngineLoop.RunFrame();
     }
