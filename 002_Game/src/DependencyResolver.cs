@@ -112,7 +112,7 @@ public static class DependencyResolver
                 foreach (var line in lines)
                 {
                     var kv = line.Split(' ');
-                    if (!dict.ContainsKey(kv[0]))
+                    if (kv.Length > 1 && !dict.ContainsKey(kv[0]))
                     {
                         dict.Add(kv[0], kv[1]);
                     }

@@ -48,9 +48,9 @@ public class InitializeServerSelector : MonoBehaviour, ScrollListBehaviour.IScro
                 // tag.
                 hostList_.Add(new Item { Name = Game.Marker.D("(デフォルト)").Text, CfsTag = "" });
 
-                // Each non-blank line is "name,tag"; a line without a comma would make line[1] out
-                // of range.
-                var lines = www.text.Split('\n').Where(s => s.Trim() != "").Select(s => s.Split(','));
+                // Each line is "name,tag"; blank lines and lines without a comma are skipped, and
+                // a trailing carriage return is trimmed off.
+                var lines = www.text.Split('\n').Select(s => s.Trim().Split(',')).Where(s => s.Length > 1);
                 foreach (var line in lines)
                 {
                     hostList_.Add(new Item { Name = line[0], CfsTag = line[1] });

@@ -29,7 +29,7 @@ public class LocalFileSystem : IFileSystem
                 // and file "C:\data\a\b.txt" give "a/b.txt"; lookups must use that form.
                 files_.Add(new FileInfo 
                 {
-                    Path = f.Replace(localFilePath_, "").Substring(1).Replace('\\','/'),
+                    Path = Path.GetRelativePath(localFilePath_, f).Replace('\\','/'),
                     Hash = new Cfs.Hash128(hash, 0, 16),
                     FileType = FileType.File,
                     PackFilePath = Path.GetFullPath(f),

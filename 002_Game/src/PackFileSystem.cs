@@ -141,7 +141,8 @@ public class PackFileSystem : Game.IFileSystem
     {
         if (Type == DataType.Memory)
         {
-            return new MemoryStream(ReadAllBytes(path));
+            var bytes = ReadAllBytes(path);
+            return bytes != null ? new MemoryStream(bytes) : null;
         }
 
         if (Files.TryGetValue(path, out var info))

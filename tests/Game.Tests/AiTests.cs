@@ -202,4 +202,13 @@ public class AiTests
         Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
         Assert.Equal(new[] { "ClearTarget" }, ai.Calls);
     }
+
+    [Fact]
+    public void ObserveRandomDistanceSpreadsOverItsBand()
+    {
+        var pattern = new Master.AiThinkingPatternTable { ObserveDistance = 5f, ObserveSpace = 1f };
+        var rolls = Enumerable.Range(0, 200).Select(_ => pattern.ObserveRandomDistance).ToList();
+        Assert.All(rolls, r => Assert.InRange(r, 4f, 6f));
+        Assert.InRange(rolls.Count(r => r < 5f), 60, 140);
+    }
 }

@@ -43,6 +43,11 @@ public class DataTests
         // A local file stays readable while the game has it open.
         using (local.OpenRead("b.txt"))
         using (local.OpenRead("b.txt")) { }
+
+        // ReadAllText closes the stream it opened.
+        var pieces = new PieceFileSystem(local);
+        Assert.Equal("local b", pieces.ReadAllText("b.txt"));
+        Assert.False(pieces.Opened.CanRead);
     }
 
     [Fact]
@@ -73,6 +78,26 @@ public class DataTests
         Assert.Throws<Exception>(() => G.FindFigureById(1));
         Assert.Throws<Exception>(() => G.FindActionStyleByIdAndActionType("None", "LightAttack"));
         Assert.Throws<Exception>(() => G.FindFigureKnockbackInfoByIdAndStatus("Orc", Game.KnockbackStatus.Medium));
+    }
+
+    [Fact]
+    public void MasterTablesLoadWholeFromStreamsThatReadInPieces()
+    {
+        TestData.Load();
+        var counts = (G.Figures.Count, G.ActionSkills.Count, G.DebugMenuInfos.Count);
+        var fileSystem = G.FileSystem;
+        try
+        {
+            G.FileSystem = new UnionFileSystem(new IFileSystem[] { new PieceFileSystem(fileSystem) });
+            G.LoadAll();
+            Assert.Equal(counts, (G.Figures.Count, G.ActionSkills.Count, G.DebugMenuInfos.Count));
+            Assert.Equal("Swordsman", G.FindFigureById(MasterData.PlayerId).Name);
+        }
+        finally
+        {
+            G.FileSystem = fileSystem;
+            TestData.Load();
+        }
     }
 
     [Fact]
@@ -142,6 +167,28 @@ public class DataTests
         var world = new BasicRule.World();
         world.MergeFrom(withUnknown);
         Assert.Equal(7, world.MapYAngle);
+    }
+
+    /// <summary>
+    /// A file system over another whose streams return at most 100 bytes a read, as a network or
+    /// unpacking stream may; Opened is the last stream it gave out.
+    /// </summary>
+    class PieceFileSystem : IFileSystem
+    {
+        readonly IFileSystem inner;
+        public Stream Opened;
+        public PieceFileSystem(IFileSystem inner) { this.inner = inner; }
+        public IEnumerable<string> GetFiles() => inner.GetFiles();
+        public Game.FileInfo GetFileInfo(string path) => inner.GetFileInfo(path);
+        public Stream OpenRead(string path) => Opened = new PieceStream(inner.ReadAllBytes(path));
+        public byte[] ReadAllBytes(string path) => inner.ReadAllBytes(path);
+        public bool Exists(string path) => inner.Exists(path);
+    }
+
+    class PieceStream : MemoryStream
+    {
+        public PieceStream(byte[] bytes) : base(bytes) { }
+        public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 100));
     }
 
     static byte[] write(Message message)

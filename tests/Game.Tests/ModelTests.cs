@@ -38,6 +38,13 @@ public class ModelTests
         Assert.Same(section, map.FindOrNewByMapFloorSection(1));
         Assert.True(section.AddFigureId(1) && section.AddFigureId(2));
         Assert.False(section.AddFigureId(3));
+        // A saved map keeps its sections' Ids, and a section added after loading takes a new one.
+        var saved = new System.IO.MemoryStream();
+        var output = Google.ProtocolBuffers.CodedOutputStream.CreateInstance(saved);
+        map.WriteTo(output);
+        output.Flush();
+        var loaded = MapModel.ParseFrom(saved.ToArray());
+        Assert.Equal((1, 2), (loaded.FindOrNewByMapFloorSection(1).Id, loaded.FindOrNewByMapFloorSection(2).Id));
 
         var draws = Enumerable.Range(0, 400).Select(_ => map.LottyForFigureId(1)).ToList();
         Assert.InRange(draws.Count(d => d == MasterData.GoblinId), 250, 350);

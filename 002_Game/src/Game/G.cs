@@ -770,9 +770,14 @@ namespace Game {
                     // when it returns false.
                     if (filter != null && !filter(filename)) continue;
                     using (var stream = FileSystem.OpenRead(filename)) {
-                        // A single Read call fills at most buf_.Length bytes. Only the cnt bytes
-                        // it returned are passed to the parser below.
-                        cnt = stream.Read(buf_, 0, buf_.Length);
+                        // A Read call may return fewer bytes than asked, so reads go on until the
+                        // stream ends or buf_ is full. Only the cnt bytes read are passed to the
+                        // parser below.
+                        int n;
+                        cnt = 0;
+                        while (cnt < buf_.Length && (n = stream.Read(buf_, cnt, buf_.Length - cnt)) > 0) {
+                            cnt += n;
+                        }
                     }
                     list.AddRange(PbFile.ReadPbList(constructor, buf_, 0, cnt).ToList());
                 }

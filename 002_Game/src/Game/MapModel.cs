@@ -13,7 +13,7 @@ namespace Game {
     public int MapId = 0;
     public List<MapFloorSectionInfo> MapFloorSectionInfos = new List<MapFloorSectionInfo>();
     /// <summary>
-    /// Next local floor section Id. It is not serialized, so a parsed model counts from 1 again.
+    /// Next local floor section Id. It is not serialized; parsing sets it past the parsed sections' Ids.
     /// </summary>
     private int incrementMapFloorSectionId_ = 1;
     public MapModel() { }
@@ -75,6 +75,8 @@ namespace Game {
               // Sections are added to what the list already holds, so merging twice appends both
               // sets.
               input.ReadMessageArray(tag, MapFloorSectionInfos, MapFloorSectionInfo.CreateInstance);
+              // A parsed section's Id is not handed out again.
+              incrementMapFloorSectionId_ = System.Math.Max(incrementMapFloorSectionId_, MapFloorSectionInfos.Max(v => v.Id) + 1);
               break;
             }
         }

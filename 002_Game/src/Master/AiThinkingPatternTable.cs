@@ -45,11 +45,10 @@ public sealed class AiThinkingPatternTable : Message {
   public float ObserveMaxDistance => ObserveDistance + ObserveSpace;
   public float ObserveMinDistance => ObserveDistance - ObserveSpace;
   /// <summary>
-  /// Rolls a value in [0, Max) and raises it to at least Min. With 4 and 6, any roll below 4
-  /// becomes 4, so 4 comes up about two thirds of the time. A new Random is made on each read, so
-  /// reads close together in time can repeat the same value.
+  /// Rolls a value spread evenly from Min to Max, e.g. 4 to 6, from the engine's shared random
+  /// generator.
   /// </summary>
-  public float ObserveRandomDistance => Math.Max(ObserveMinDistance, (float)(new Random().NextDouble() * ObserveMaxDistance));
+  public float ObserveRandomDistance => UnityEngine.Random.Range(ObserveMinDistance, ObserveMaxDistance);
   #endregion
   public static AiThinkingPatternTable ParseFrom(byte[] data) {
       AiThinkingPatternTable builder = CreateInstance();
