@@ -124,9 +124,8 @@ public class CameraAdjuster : StateMachine<CameraAdjuster.Status> {
             }
         }
 
-        // Defaults need a controller; cameraController is dereferenced here even when the lookup
-        // found none.
-        if( default_ == null) {
+        // Defaults need a controller; without one they wait for a panel opened where there is one.
+        if( default_ == null && cameraController != null) {
             default_ = new CameraInfo() {
                 Fov = mainCamera.fieldOfView,
                 Rotate = cameraController.transform.localRotation,
@@ -178,20 +177,24 @@ public class CameraAdjuster : StateMachine<CameraAdjuster.Status> {
     }
 
     public void OnResetClick() {
-        // Resetting before any Initialize leaves default_ null.
-        apply(default_);
+        // Until a panel has initialized with a camera controller there are no defaults to reset to.
+        if (default_ != null)
+            apply(default_);
     }
 
     void apply(CameraInfo info) {
         mainCamera_.fieldOfView = info.Fov;
 
         var cameraController = FindObjectsOfType<CameraController>().FirstOrDefault();
-        var tr = cameraController.transform;
+        if (cameraController != null)
+        {
+            var tr = cameraController.transform;
 
-        // Rotation is set in local space, matching how it was captured.
-        cameraController.transform.localRotation = info.Rotate;
-        cameraController.AnchorOffset = info.Offset;
-        cameraController.ActiveMotor.MaxDistance = info.Distance;
+            // Rotation is set in local space, matching how it was captured.
+            cameraController.transform.localRotation = info.Rotate;
+            cameraController.AnchorOffset = info.Offset;
+            cameraController.ActiveMotor.MaxDistance = info.Distance;
+        }
 
         // 再設定
         this.reset(true);

@@ -116,7 +116,10 @@ public class CameraEventPointAction : MonoBehaviour
                 if (Info_.FromDefaultToEventPointLerpDuration == 0)
                 {
                     playerCamera_.CameraController.ActiveMotor.MaxDistance = Info_.PointCameraViewDistance;
-                    playerCamera_.CameraController.transform.rotation = Info_.PointCameraRotation;
+                    if (Info_.UseRotation)
+                    {
+                        playerCamera_.CameraController.transform.rotation = Info_.PointCameraRotation;
+                    }
                     if (Info_.UseEventPointPositionAsTarget)
                     {
                         var ancherPos   = playerCamera_.CameraController.Anchor.transform.position;

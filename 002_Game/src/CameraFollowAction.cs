@@ -190,7 +190,7 @@ public class CameraFollowAction : MonoBehaviour
 
                     if (TargetFigureBase != null)
                     {
-                        if (UseDynamicFigureViewRadius)
+                        if (UseDynamicFigureViewRadius && cameraController_.Anchor != null)
                         {
                             // With dynamic radius, the distance at lock-on time becomes the
                             // radius, so the follow distance starts near 1 and falls toward 0 as

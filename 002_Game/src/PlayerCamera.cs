@@ -161,6 +161,9 @@ public class PlayerCamera : MonoBehaviour
         {
             throw new System.Exception("cameraFollowAction == null");
         }
+        // The focus starts after the delay, counted in fixed-update frames; none keeps it immediate.
+        if (delayFrame > 0)
+            await UniTask.DelayFrame((int)delayFrame, PlayerLoopTiming.FixedUpdate);
 
         // The previous target, distance and state are saved so the focus can be undone afterwards.
         var defaultTarget = cameraFollowAction_.TargetFigureBase;

@@ -172,6 +172,14 @@ public class CameraTests
         Assert.Equal(0f, follow_.CameraABDistance);
         Frames(35);
         Assert.Equal(0.5f, follow_.CameraABDistance);
+        // A delayed focus waits its frames first.
+        system_.Execute(new CameraFocusCommand { FocusFigureId = 2, DelayFrame = 10, DurationFrame = 30 });
+        Frames(5);
+        Assert.Equal(0.5f, follow_.CameraABDistance);
+        Frames(10);
+        Assert.Equal(0f, follow_.CameraABDistance);
+        Frames(35);
+        Assert.Equal(0.5f, follow_.CameraABDistance);
 
         // Lock-off: back to the default offset and distance.
         system_.Execute(new ChangeCameraTargetCommand());
@@ -187,6 +195,18 @@ public class CameraTests
         Frames(120);
         Assert.True(rig_.AnchorOffset.x > 2f);
         Assert.Equal(8f, rig_.ActiveMotor.MaxDistance, 1);
+    }
+
+    [Fact]
+    public void ALockOnWithNoOneFollowedAnchorsOnItsTarget()
+    {
+        loadRig();
+        var target = figure(2, new Vector3(6f, 0f, 0f));
+        // The opening shot plays out with no anchor; a lock-on then makes the target the anchor.
+        Frames(300);
+        system_.Execute(new ChangeCameraTargetCommand { TargetFigureId = 2 });
+        Frames(1);
+        Assert.Same(target.transform, rig_.Anchor);
     }
 
     [Fact]
@@ -229,5 +249,60 @@ public class CameraTests
             pass();
             Assert.True(point != null);
         }
+    }
+
+    [Fact]
+    public void AZeroDurationPointTurnsTheCameraOnlyWhenItUsesRotation()
+    {
+        loadRig();
+        Object.DestroyImmediate(Object.FindObjectOfType<CameraEventPointAction>().gameObject);
+        figure(1, Vector3.zero);
+        var go = new GameObject("SnapPoint");
+        go.SetActive(false);
+        var info = go.AddComponent<CameraEventPointInfo>();
+        info.FromDefaultToEventPointLerpDuration = 0f;
+        info.PointCameraViewDistance = 12f;
+        info.PointCameraRotation = Quaternion.Euler(0f, 90f, 0f);
+        var curve = AnimationCurve.Constant(0f, 1f, 0.1f);
+        info.FromDefaultToEventPointLerpCurve = info.FromEventToDefaultLerpCurve = new CameraEventPointInfo.LerpCurves { MainCurve = curve, OffsetCurve = curve, PinchCurve = curve, RotationCurve = curve };
+        go.AddComponent<CameraEventPointAction>();
+        go.SetActive(true);
+        Frames(2);
+
+        // The player's birth plays the point: it snaps to its distance and keeps the camera's turn.
+        system_.Execute(new ChangeCameraTargetCommand { FollowFigureId = 1 });
+        Frames(3);
+        Assert.Equal(12f, rig_.ActiveMotor.MaxDistance, 1);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(45f, 0f, 0f), rig_.transform.rotation) < 0.1f);
+    }
+
+    [Fact]
+    public void G12TheAdjusterOpensWhereThereIsNoCameraController()
+    {
+        SceneManager.RegisterBuilder("AdjusterRig", () => new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera");
+        SceneManager.LoadScene("AdjusterRig");
+        Frames(1);
+        var defaults = typeof(CameraAdjuster).GetField("default_", BindingFlags.Static | BindingFlags.NonPublic);
+        defaults.SetValue(null, null);
+        var panel = new GameObject("CameraAdjuster");
+        panel.SetActive(false);
+        var container = new GameObject("Container");
+        container.SetActive(false);
+        container.transform.SetParent(panel.transform, false);
+        var saveLoad = new GameObject("SaveLoad").AddComponent<CameraAdjusterSaveLoad>();
+        saveLoad.transform.SetParent(container.transform, false);
+        saveLoad.Dropdown = saveLoad.gameObject.AddComponent<TMPro.TMP_Dropdown>();
+        var adjuster = panel.AddComponent<CameraAdjuster>();
+        adjuster.Container = container;
+        panel.SetActive(true);
+        Frames(3);
+        Assert.True(container.activeSelf);
+
+        // Reset has no defaults yet; with those a panel took where there was a controller, it sets the lens alone.
+        adjuster.OnResetClick();
+        defaults.SetValue(null, new CameraAdjuster.CameraInfo { Fov = 50f });
+        adjuster.OnResetClick();
+        Assert.Equal(50f, Camera.main.fieldOfView);
+        defaults.SetValue(null, null);
     }
 }
