@@ -75,8 +75,8 @@ public partial class Timer<T> {
         }
 
         var info = timers_[tag];
-        // Ends the timer on scaled time even for unscaled timers; Seconds is left unchanged.
-        info.EndTime = Time.time - 1; // 1秒前に終了させる
+        // Ends the timer on its own clock; Seconds is left unchanged.
+        info.EndTime = (info.IsUnscaled ? Time.unscaledTime : Time.time) - 1; // 1秒前に終了させる
         timers_[tag] = info;
     }
 

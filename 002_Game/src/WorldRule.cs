@@ -49,7 +49,8 @@ public class WorldRule : MonoBehaviour
         // values.
         float beforeTimeScale = Time.timeScale;
         Time.timeScale = timeScale;
-        await UniTask.DelayFrame(durationFrame, PlayerLoopTiming.FixedUpdate);
+        // No fixed step runs at a scale of zero, so that duration is counted in frames.
+        await UniTask.DelayFrame(durationFrame, timeScale > 0f ? PlayerLoopTiming.FixedUpdate : PlayerLoopTiming.Update);
         Time.timeScale = beforeTimeScale;
     }
 }

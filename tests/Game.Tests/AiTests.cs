@@ -123,6 +123,29 @@ public class AiTests
     }
 
     [Fact]
+    public void AnAttackWaitingToFaceItsTargetEndsOnACancelOrALostTarget()
+    {
+        Task attack() => new SequentialAction { ActionSkillDatas = new[] { new ActionSkillData { ActionSkillId = "ClawAttack" } } };
+        var (tree, ai) = rig(attack(), new Vector3(0f, 0f, 3f));
+        Frames(5);
+        Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
+
+        // The target stands behind, out of the sight sector: the attack waits until the combo is broken.
+        (tree, ai) = rig(attack(), new Vector3(0f, 0f, -3f));
+        Frames(10);
+        Assert.Equal(TaskStatus.Running, tree.ExecutionStatus);
+        tree.SendEvent("IsActionSkillCancel");
+        Frames(5);
+        Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
+
+        (tree, ai) = rig(attack(), new Vector3(0f, 0f, -3f));
+        Frames(10);
+        ai.Values["IsTargeting"] = false;
+        Frames(5);
+        Assert.Equal(TaskStatus.Success, tree.ExecutionStatus);
+    }
+
+    [Fact]
     public void ObserveAndEscapeRunTheirFramesThenTheTargetIsDropped()
     {
         var (tree, ai) = rig(node(new Sequence(), new ObserveAction { ObserveFrame = 20 }, new EscapeAction { DurationFrame = 20 }, new LostTargetAction()),

@@ -127,7 +127,7 @@ namespace Quabetro.BehaviorDesigner
 
         public void Stop()
         {
-            if (navMeshAgent_.pathPending) {
+            if (navMeshAgent_.hasPath || navMeshAgent_.pathPending) {
                 navMeshAgent_.isStopped = true;
             }
         }

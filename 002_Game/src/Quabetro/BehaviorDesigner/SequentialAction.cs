@@ -65,12 +65,13 @@ namespace Quabetro.BehaviorDesigner
                 await UniTask.WaitUntil(() => aiThinkingViewModel_.IsNextAction, PlayerLoopTiming.FixedUpdate, cancellationToken);
                 if (actionSkillData.ForceFaceToTarget)
                 {
-                    await UniTask.WaitUntil(() => checkIsInCircularSector(), PlayerLoopTiming.FixedUpdate, cancellationToken);
+                    // Also ends on a cancel or a lost target, which could never be faced.
+                    await UniTask.WaitUntil(() => isComboBreaked_ || !aiThinkingViewModel_.IsTargeting || checkIsInCircularSector(), PlayerLoopTiming.FixedUpdate, cancellationToken);
                 } 
 
                 // Checked after both waits, so a cancel sent during a wait still stops the next
-                // skill.
-                if (isComboBreaked_)
+                // skill; so does a target lost while waiting to face it.
+                if (isComboBreaked_ || actionSkillData.ForceFaceToTarget && !aiThinkingViewModel_.IsTargeting)
                 {
                     break;
                 }
