@@ -119,6 +119,7 @@ public partial class CharacterAction : CharacterCommandResponseHandler
         if (!string.IsNullOrEmpty(actionSkill.Prefab))
         {
             // Linking to the destroy token also cancels the spawn when this object is destroyed.
+            rangedActionSkillCts_?.Dispose();
             rangedActionSkillCts_ =
                 System.Threading.CancellationTokenSource.CreateLinkedTokenSource(
                     System.Threading.CancellationToken.None, this.GetCancellationTokenOnDestroy());

@@ -69,6 +69,11 @@ public class CustomMotionBlur : MonoBehaviour  {
         Graphics.Blit(source, destniation, material_);
     }
 
+    void OnDestroy()
+    {
+        Destroy(material_);
+    }
+
     void UpdateMotionBlur()
     {
         material_.SetFloat("_SampleCount", (float)SampleCount);

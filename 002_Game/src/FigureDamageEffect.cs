@@ -51,10 +51,12 @@ public class FigureDamageEffect : FigureCommandResponseHandler
         var newMat = new Material(DamageMaterial);
 
         if (res.IsParry) {
+            Destroy(newMat);
             newMat = new Material(ParryMaterial);
         }
 
         if (res.DamageRate > 1f) {
+            Destroy(newMat);
             newMat = new Material(CriticalDamageMaterial);
         }
 

@@ -651,6 +651,8 @@ public class FigureViewModel : BaseViewModel, IFigureViewModel
         // ended it earlier.
         send(new ChanceStartResponse() { ChanceFrame = chanceFrame });
         await UniTask.DelayFrame(chanceFrame);
+        // A killing event that ended the chance has refilled the health already (or the figure is dead).
+        if (!figure_.IsChance) return;
         figure_.Revival();
         chanceEndSubject_.OnNext(Unit.Default);
     }

@@ -23,7 +23,7 @@ public class RotateAround : HitBox
 
     protected override void doActive(HitBoxInfo param)
     {
-        // The orbit is around the world origin, not the box's parent.
-        transform.RotateAround(Vector3.zero, Vector3.up, period_);
+        // The orbit is around the box's own origin, so the collision sweeps a circle round it.
+        transform.RotateAround(transform.position, Vector3.up, period_);
     }
 }

@@ -112,6 +112,7 @@ public class ShockWave : HitBox
         // Radius equals the full final size, so anything inside the end radius is registered from
         // the first frame.
         var sphere = Physics.OverlapSphere(transform.position, param.Scale.Y);
+        var slot = 0;
         for (int i = 0; i < sphere.Count(); ++i)
         {
             var col = sphere[i];
@@ -121,7 +122,7 @@ public class ShockWave : HitBox
             if(AppUtil.GetFigureId(col.gameObject) == skillInfo_.OwnerFigureId)continue;
 
             // 衝撃波を食らわせる
-            ps_.trigger.SetCollider(i, col);
+            ps_.trigger.SetCollider(slot++, col);
         }
     }
 }

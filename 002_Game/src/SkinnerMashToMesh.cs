@@ -67,7 +67,8 @@ public class SkinnerMashToMesh : MonoBehaviour
                     Vector3[] vertexs = mesh.vertices;
 
                     // A new Mesh is allocated every frame for each slot, and the one it replaces
-                    // is not destroyed.
+                    // is destroyed.
+                    Destroy(mesh_[i]);
                     mesh_[i]=new Mesh();
                     // Only vertex positions are copied from the bake, which is enough for a
                     // vertex-based shape.

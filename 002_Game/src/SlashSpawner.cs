@@ -171,9 +171,11 @@ public class SlashSpawner : MonoBehaviour
         }    
         else 
         {
-            // A new point is added only after the top pointer has moved at least
-            // MiniAddPointDistance, which keeps a still blade from piling up points.
-            if (Vector3.Distance(topPoints_.Last(), TopPointer.position) >= MiniAddPointDistance)
+            // A new point is added only after the top point addPoint would record has moved at
+            // least MiniAddPointDistance, which keeps a still blade from piling up points.
+            Vector3 center = (TopPointer.position + BottomPointer.position) / 2;
+            var top = CenterPointer ? center + (center - CenterPointer.position).normalized * topAndBottomDistance : TopPointer.position;
+            if (Vector3.Distance(topPoints_.Last(), top) >= MiniAddPointDistance)
             {
                 addPoint();
             }
@@ -394,8 +396,13 @@ public class SlashSpawner : MonoBehaviour
             yield return new WaitForEndOfFrame();   
          }
 
+        // The trail's own material and mesh go with it.
+        Destroy(mat);
         if (oldSlashEffect != null)
+        {
+            Destroy(oldSlashEffect.GetComponent<MeshFilter>().sharedMesh);
             Destroy(oldSlashEffect);
+        }
     }
 
     /// <summary>

@@ -205,6 +205,28 @@ public class CombatTests
     }
 
     [Fact]
+    public void AChanceThatTheKillingEventEndedNeitherRevivesNorEndsAgainWhenItsTimeRunsOut()
+    {
+        var (dungeon, figures) = world();
+        var orc = figures[2];
+        var ends = 0;
+        orc.OnChanceEnd.Subscribe(_ => ends++);
+        // Four hits bring the orc (two lives) to chance time, the fifth starts the killing event.
+        for (var i = 1; i <= 5; i++)
+        {
+            at(100 * i);
+            orc.Execute(hit(1, "SwordLight3"));
+        }
+        dungeon.Execute(new KillingEventEndCommand { OwnerFigureId = 1, TargetFigureId = 3 });
+        at(600);
+        orc.Execute(hit(1, "SwordLight3"));
+        Assert.Equal((1, 1, 90), (orc.Life, ends, orc.StatusInfo.Health));
+        // The chance's 180 frames run out: the hit taken since stays, and the chance does not end twice.
+        Frames(200);
+        Assert.Equal((1, 90), (ends, orc.StatusInfo.Health));
+    }
+
+    [Fact]
     public void OnlyAKnockbackAboveLightCancelsTheActionAndItsVelocityDecays()
     {
         var (_, figures) = world();
@@ -280,6 +302,40 @@ public class CombatTests
         Frames(10);
         Assert.Equal(3, ended);
         Assert.Equal(0, skill.childCount);
+
+        // RotateAround, cast 10 m from the world origin: the box turns where it stands, 10 degrees a frame.
+        var far = new GameObject("Far").transform;
+        far.position = new Vector3(10f, 0f, 0f);
+        HitBox.Execute(far, new HitBoxInfo { Scope = Scope.RotateAround, Scale = new QuabetroVector3(2f, 1f, 1f), ActiveFrame = 36 }, SkillEntity.EmptyInfo, true);
+        var orbit = far.GetChild(0);
+        Frames(5);
+        Assert.Equal(new Vector3(10f, 1.2f, 0f), orbit.position);
+        Assert.Equal(30f, orbit.localEulerAngles.y, 2);
+    }
+
+    /// <summary>
+    /// A shock wave gives its particle trigger the hurt boxes of other figures in its reach, one
+    /// after another: not its owner's, not a wall's.
+    /// </summary>
+    [Fact]
+    public void AShockWaveTriggersOnTheHurtBoxesOfOthersInReach()
+    {
+        scene();
+        var skill = new GameObject("Skill");
+        var wave = new GameObject("ParticleCollision", typeof(ParticleSystem), typeof(SkillEntity), typeof(ParticleCollision));
+        wave.SetActive(false);
+        wave.transform.SetParent(skill.transform, false);
+        new GameObject("WaveSprite", typeof(SpriteRenderer)).transform.SetParent(wave.transform, false);
+        new GameObject("Wall", typeof(BoxCollider)).transform.position = new Vector3(1f, 1f, 0f);
+        var owner = new GameObject("Owner", typeof(BoxCollider)) { tag = FigureBase.HurtBoxTag };
+        owner.AddComponent<Character>().FigureId = 1;
+        var target = new GameObject("Target", typeof(BoxCollider)) { tag = FigureBase.HurtBoxTag };
+        target.transform.position = new Vector3(0f, 1f, 2f);
+        var info = new SkillEntity.Info { OwnerFigureId = 1 };
+        HitBox.Execute(skill.transform, new HitBoxInfo { Scope = Scope.ShockWave, Scale = new QuabetroVector3(1f, 5f, 1f), ActiveFrame = 30 }, info);
+        Frames(3);
+        var trigger = skill.GetComponentsInChildren<ParticleSystem>(true).Single(p => p.gameObject.activeSelf).trigger;
+        Assert.Equal(new Component[] { target.GetComponent<BoxCollider>() }, Enumerable.Range(0, trigger.colliderCount).Select(trigger.GetCollider));
     }
 
     [Fact]
@@ -397,6 +453,26 @@ public class CombatTests
         Assert.Equal(0.75f, renderer.materials[1].GetFloat("_RimFade"));
         Frames(15);
         Assert.Single(renderer.materials);
+    }
+
+    [Fact]
+    public void TheAuraTakesTheShapeOfItsBodyEachFrameAndLetsTheLastShapeGo()
+    {
+        scene();
+        var aura = new GameObject("Aura");
+        var skinner = aura.AddComponent<SkinnerMashToMesh>();
+        skinner.Particle = new GameObject("Particle", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        skinner.Particle.transform.SetParent(aura.transform, false);
+        var body = new GameObject("Body").AddComponent<SkinnedMeshRenderer>();
+        body.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right } };
+        skinner.SkinnedMeshs.Add(body);
+        Frames(2);
+        var clone = aura.GetComponentsInChildren<ParticleSystem>().Single();
+        var shape = clone.shape.mesh;
+        Assert.Equal(3, shape.vertices.Length);
+        Frames(2);
+        Assert.NotSame(shape, clone.shape.mesh);
+        Assert.True(shape == null);
     }
 
     [Fact]
