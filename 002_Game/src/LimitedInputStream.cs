@@ -3,7 +3,7 @@ using System.IO;
 
 /// <summary>
 /// Read-only view of the next size bytes of proxied, starting from its current position. It has no
-/// length and cannot seek.
+/// length and cannot seek; disposing it disposes proxied.
 /// </summary>
 public class LimitedInputStream : Stream
 {
@@ -58,6 +58,14 @@ public class LimitedInputStream : Stream
         }
         else
             return 0;
+    }
+
+    // The view owns the stream it reads, which its pack opened for it alone.
+    override protected void Dispose(bool disposing)
+    {
+        if (disposing)
+            proxied.Dispose();
+        base.Dispose(disposing);
     }
 
     override public long Seek(long offset, SeekOrigin origin)

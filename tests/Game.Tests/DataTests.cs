@@ -53,11 +53,15 @@ public class DataTests
     [Fact]
     public void LimitedInputStreamStopsAtItsSize()
     {
-        var stream = new LimitedInputStream(new MemoryStream(Encoding.UTF8.GetBytes("0123456789")), 4);
+        var proxied = new MemoryStream(Encoding.UTF8.GetBytes("0123456789"));
+        var stream = new LimitedInputStream(proxied, 4);
         var buf = new byte[10];
         Assert.Equal(4, stream.Read(buf, 0, 10));
         Assert.Equal(0, stream.Read(buf, 0, 10));
         Assert.Equal("0123", Encoding.UTF8.GetString(buf, 0, 4));
+        // Closing the entry closes the pack handle opened for it.
+        stream.Dispose();
+        Assert.False(proxied.CanRead);
     }
 
     [Fact]
