@@ -34,7 +34,7 @@ public class Around : HitBox
         // 当たり判定の初期スケールを0にしておく
         collision_.transform.SetLocalScale(Vector3.zero);
         // 当たり判定を足元に吸着
-        collision_.transform.SetLocalPositon(new Vector3((realScale.x - 1) * 0.5f, 0f, 0f));
+        collision_.transform.SetLocalPosition(new Vector3((realScale.x - 1) * 0.5f, 0f, 0f));
 
         // Spread over the active frames so the full size is reached at the end, e.g. Scale.X 4
         // over 8 frames gives 0.5 per frame. ActiveFrame must be nonzero.

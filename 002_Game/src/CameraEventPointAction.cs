@@ -15,8 +15,8 @@ public class CameraEventPointAction : MonoBehaviour
     float startTime_ = 0.0f;
     float endTime_ = 0.0f;
 
-    private Transform defaultEventAncher_ = null;
-    private Transform tmpAncherFromEventPoint_ = null;
+    private Transform defaultEventAnchor_ = null;
+    private Transform tmpAnchorFromEventPoint_ = null;
 
     private Quaternion defaultRotation_ = new Quaternion();
     private Vector3 defaultOffset_ = Vector3.zero;
@@ -42,7 +42,7 @@ public class CameraEventPointAction : MonoBehaviour
         // Without a player camera in the scene the point stays uninitialised until
         // BindPlayerCamera is called.
         isInit_ = playerCamera_ != null;
-        chackStartPlayEvent();
+        checkStartPlayEvent();
     }
     public void BindPlayerCamera(PlayerCamera playerCamera)
     {
@@ -66,7 +66,7 @@ public class CameraEventPointAction : MonoBehaviour
 
         // The current camera values must be captured before Update starts blending, since the
         // return blend aims at them.
-        chechIsNeedReplaceAncherWhenEventing();
+        checkIsNeedReplaceAnchorWhenEventing();
         this.Info_.ChangeState(CameraEventPointInfo.EventPointState.OnStart);
     }
     public void StopEvent()
@@ -80,7 +80,7 @@ public class CameraEventPointAction : MonoBehaviour
         }
         this.Info_.ChangeState(CameraEventPointInfo.EventPointState.End);
     }
-    void chackStartPlayEvent()
+    void checkStartPlayEvent()
     {
         if (this.Info_.EventType == CameraEventPointInfo.EventPointType.AutoPlay)
         {
@@ -122,8 +122,8 @@ public class CameraEventPointAction : MonoBehaviour
                     }
                     if (Info_.UseEventPointPositionAsTarget)
                     {
-                        var ancherPos   = playerCamera_.CameraController.Anchor.transform.position;
-                        var offset  = (this.transform.position - ancherPos) * 1.0f;
+                        var anchorPos   = playerCamera_.CameraController.Anchor.transform.position;
+                        var offset  = (this.transform.position - anchorPos) * 1.0f;
                         offset.y = playerCamera_.CameraController.AnchorOffset.y;
                         playerCamera_.CameraController.AnchorOffset = offset;
                     }
@@ -229,7 +229,7 @@ public class CameraEventPointAction : MonoBehaviour
 
     private void endPointEvent()
     {
-        checkIsNeedResetAncherToDefault();
+        checkIsNeedResetAnchorToDefault();
         playerCamera_.EndCameraEvent();
         isBackToCenter_ = false;
         this.Info_.ChangeState(CameraEventPointInfo.EventPointState.End);
@@ -248,7 +248,7 @@ public class CameraEventPointAction : MonoBehaviour
             Destroy(this.gameObject);
         }
     }
-    private void chechIsNeedReplaceAncherWhenEventing()
+    private void checkIsNeedReplaceAnchorWhenEventing()
     {
         if (this.Info_.UseRotation)
         {
@@ -260,14 +260,14 @@ public class CameraEventPointAction : MonoBehaviour
         this.defaultViewDistance_ = playerCamera_.CameraController.ActiveMotor.MaxDistance;
     }
 
-    private void checkIsNeedResetAncherToDefault()
+    private void checkIsNeedResetAnchorToDefault()
     {
     }
     public void ResetEvent()
     {
         // Restores the settings copied in Awake and immediately replays the event.
         this.Info_ = defaultInfo_.Clone();
-        defaultEventAncher_ = null;
+        defaultEventAnchor_ = null;
         this.PlayEvent();
 
     }

@@ -25,7 +25,7 @@ public class CameraFollowAction : MonoBehaviour
 
     Vector3 cameraDefaultOffset_ = new Vector3(1, 1, -1);
     Vector3 cameraCurrentFollowOffset_ = new Vector3(1, 1, -1);
-    Vector3 cameraFllowColliderOffset_ = new Vector3(0, 0, 0);
+    Vector3 cameraFollowColliderOffset_ = new Vector3(0, 0, 0);
 
     float cameraFollowDistance = 0;
     float lastCameraFollowDistance = 0;
@@ -89,10 +89,10 @@ public class CameraFollowAction : MonoBehaviour
         cameraPinchAction_ = cameraPinchAction;
     }
 
-    public void BindNewAncher(Transform newAncher)
+    public void BindNewAnchor(Transform newAnchor)
     {
         if(!isInited) return; 
-        cameraController_.Anchor = newAncher;
+        cameraController_.Anchor = newAnchor;
     }
 
     public void SetCameraDefaultOffset(Vector3 newOffset)
@@ -184,8 +184,8 @@ public class CameraFollowAction : MonoBehaviour
                     if (cameraController_.Anchor != null)
                     {
                         var cc = cameraController_.Anchor.GetComponent<Character>();
-                        cameraFllowColliderOffset_.y =
-                            Mathf.Max(cc.BodyCollider.bounds.size.y, cameraFllowColliderOffset_.y);
+                        cameraFollowColliderOffset_.y =
+                            Mathf.Max(cc.BodyCollider.bounds.size.y, cameraFollowColliderOffset_.y);
                     }
 
                     if (TargetFigureBase != null)
@@ -199,10 +199,10 @@ public class CameraFollowAction : MonoBehaviour
                                 TargetFigureBase.Transform.position);
                         }
                         
-                        cameraFllowColliderOffset_.y = Mathf.Max(TargetFigureBase.BodyCollider.bounds.size.y,
-                            cameraFllowColliderOffset_.y);
+                        cameraFollowColliderOffset_.y = Mathf.Max(TargetFigureBase.BodyCollider.bounds.size.y,
+                            cameraFollowColliderOffset_.y);
 
-                        cameraFllowColliderOffset_.y /= 2f;
+                        cameraFollowColliderOffset_.y /= 2f;
                     }
 
                     // Pinch out first, then pinch in automatically once the pinch out pattern
@@ -219,7 +219,7 @@ public class CameraFollowAction : MonoBehaviour
             // update loop.
             case CameraFollowState.ResetToTartgetPosition:
                 cameraFollowDistance = 0;
-                cameraFllowColliderOffset_ = Vector3.zero;
+                cameraFollowColliderOffset_ = Vector3.zero;
                 cameraCurrentFollowOffset_ = cameraDefaultOffset_;
                 if (cameraPinchAction_ != null)
                 {
@@ -275,7 +275,7 @@ public class CameraFollowAction : MonoBehaviour
                     // Keeps the camera at least half a body height up so it does not drop when the
                     // two are level.
                     cameraCurrentFollowOffset_.y =
-                        Mathf.Max(cameraFllowColliderOffset_.y, cameraCurrentFollowOffset_.y);
+                        Mathf.Max(cameraFollowColliderOffset_.y, cameraCurrentFollowOffset_.y);
 
                     // Normalised 0..1 distance fed to the pinch height curve; at distance 8 and
                     // radius 16 it is 0.5.

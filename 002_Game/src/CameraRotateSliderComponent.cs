@@ -19,7 +19,7 @@ public class CameraRotateXSlider : SliderValueNotifier<CameraController>
     {
         // Reads use world rotation but writes use local rotation; both agree only when the parent
         // is unrotated.
-        target.transform.SetlocalRotationX(value);
+        target.transform.SetLocalRotationX(value);
     }
 }
 
@@ -31,7 +31,7 @@ public class CameraRotateXSliderAddButton : SliderController {
         // Rotation changes by one degree per click, clamped by the slider.
         slider_.value++;
         var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetlocalRotationX(slider_.value);
+        camera.transform.SetLocalRotationX(slider_.value);
     }
 }
 
@@ -42,7 +42,7 @@ public class CameraRotateXSliderSubButton : SliderController {
 
         slider_.value--;
         var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetlocalRotationX(slider_.value);
+        camera.transform.SetLocalRotationX(slider_.value);
     }
 }
 public class CameraRotateXValue : ValueIndicater<CameraController>
@@ -67,7 +67,7 @@ public class CameraRotateYSlider : SliderValueNotifier<CameraController>
 
     protected override void setTargetValue(CameraController target, float value)
     {
-        target.transform.SetlocalRotationY(value);
+        target.transform.SetLocalRotationY(value);
     }
 }
 
@@ -78,7 +78,7 @@ public class CameraRotateYSliderAddButton : SliderController {
 
         slider_.value++;
         var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetlocalRotationY(slider_.value);
+        camera.transform.SetLocalRotationY(slider_.value);
     }
 }
 
@@ -89,7 +89,7 @@ public class CameraRotateYSliderSubButton : SliderController {
 
         slider_.value--;
         var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetlocalRotationY(slider_.value);
+        camera.transform.SetLocalRotationY(slider_.value);
     }
 }
 public class CameraRotateYValue : ValueIndicater<CameraController>
@@ -113,7 +113,7 @@ public class CameraRotateZSlider : SliderValueNotifier<CameraController>
 
     protected override void setTargetValue(CameraController target, float value)
     {
-        target.transform.SetlocalRotationZ(value);
+        target.transform.SetLocalRotationZ(value);
     }
 }
 
@@ -124,7 +124,7 @@ public class CameraRotateZSliderAddButton : SliderController {
 
         slider_.value++;
         var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetlocalRotationZ(slider_.value);
+        camera.transform.SetLocalRotationZ(slider_.value);
     }
 }
 
@@ -135,7 +135,7 @@ public class CameraRotateZSliderSubButton : SliderController {
 
         slider_.value--;
         var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetlocalRotationZ(slider_.value);
+        camera.transform.SetLocalRotationZ(slider_.value);
     }
 }
 public class CameraRotateZValue : ValueIndicater<CameraController>

@@ -11,7 +11,7 @@ public interface ICollisionObject
 
     Vector3 Size { get; }
 
-    void Activate(UnityEngine.Vector3 potision, SkillEntity.Info skill, GameObject hitEffect);
+    void Activate(UnityEngine.Vector3 position, SkillEntity.Info skill, GameObject hitEffect);
 
     /// <summary>
     /// 指定位置に置けるかどうか
@@ -36,10 +36,10 @@ public class CollisionObject : MonoBehaviourEx, ICollisionObject
     /// Detaches the object from its parent so it stays in world space, then adds a Rigidbody so it
     /// falls under physics.
     /// </summary>
-    public void Activate(UnityEngine.Vector3 potision, SkillEntity.Info skill, GameObject hitEffect)
+    public void Activate(UnityEngine.Vector3 position, SkillEntity.Info skill, GameObject hitEffect)
     {
         transform.SetParent(null);
-        transform.SetPosition(potision);
+        transform.SetPosition(position);
 
         gameObject.SetActive(true);
 

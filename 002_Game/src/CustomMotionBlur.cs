@@ -28,10 +28,10 @@ public class CustomMotionBlur : MonoBehaviour  {
         // Throws if MotionBlurShader is null here; OnRenderImage retries creating the material
         // later.
         material_ = new Material(MotionBlurShader);
-        UpdataMask();
+        UpdateMaskTexture();
     }
 
-    public void UpdataMask()
+    public void UpdateMaskTexture()
     {
         // The mask is bound only when both the material and the texture exist; otherwise the
         // material keeps its default.
@@ -43,11 +43,11 @@ public class CustomMotionBlur : MonoBehaviour  {
     }
 
     // Postprocess the image
-    void OnRenderImage(RenderTexture source, RenderTexture destniation)
+    void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         if (SampleCount == 1 || Strength == 0)
         {
-            Graphics.Blit(source, destniation);
+            Graphics.Blit(source, destination);
             return;
         }
 
@@ -55,7 +55,7 @@ public class CustomMotionBlur : MonoBehaviour  {
         {
             if(MotionBlurShader == null)
             {
-                Graphics.Blit(source, destniation);
+                Graphics.Blit(source, destination);
                 return;
             }
             // Recovers if Start ran before a shader was assigned.
@@ -66,7 +66,7 @@ public class CustomMotionBlur : MonoBehaviour  {
         // Mask values are pushed every frame so that changes in the inspector take effect while
         // playing.
         UpdateMask();
-        Graphics.Blit(source, destniation, material_);
+        Graphics.Blit(source, destination, material_);
     }
 
     void OnDestroy()
@@ -86,7 +86,7 @@ public class CustomMotionBlur : MonoBehaviour  {
         {
             material_.SetFloat("_MaskPower", MaskPower);
             material_.SetVector("_MaskPosition", MaskPosition);
-            UpdataMask();
+            UpdateMaskTexture();
         }
     }
 

@@ -223,7 +223,7 @@ public class DebugMenu : MonoSingleton<DebugMenu>
             };
         }
         
-        public static ViewItem SelectBox(string title, string val, string[] choises, Action<ViewItem> onClick)
+        public static ViewItem SelectBox(string title, string val, string[] choices, Action<ViewItem> onClick)
         {
             return new ViewItem()
             {
@@ -232,7 +232,7 @@ public class DebugMenu : MonoSingleton<DebugMenu>
                 OnClick = onClick,
                 KeepOpen = true,
                 StringValue = val,
-                StringChoices = choises
+                StringChoices = choices
             };
         }
     }

@@ -39,8 +39,8 @@ public abstract class HitBox : StateMachine<HitBox.Status>, IHitBox, IOnComplete
         // degrees about Y.
         go.transform.SetParent(parent, false);
         go.transform.localPosition = param.Origin.ToUnity();
-        go.transform.SetLocalPositonY(1.2f);
-        go.transform.SetlocalRotationY(-90f);
+        go.transform.SetLocalPositionY(1.2f);
+        go.transform.SetLocalRotationY(-90f);
 
         // 当たり判定のタイプに応じた処理を生成する
         var type = System.Type.GetType(string.Format("{0}", param.Scope));
@@ -147,7 +147,7 @@ public abstract class HitBox : StateMachine<HitBox.Status>, IHitBox, IOnComplete
         // 判定用オブジェクトを生成
         collision_ = new GameObject("Collision");
         collision_.transform.SetParent(transform);
-        collision_.transform.SetlocalRotationY(0);
+        collision_.transform.SetLocalRotationY(0);
 
         var behavior = collision_.AddComponent<SkillEntity>();
         behavior.Setup(skillInfo_);

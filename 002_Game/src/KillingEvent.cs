@@ -35,7 +35,7 @@ public class KillingEvent : MonoBehaviour
         
         // The handler is async; loading the timeline and camera finishes after this callback
         // returns.
-        dungeonSystem_.OnKillingEventStart.Subscribe(doKillngEvent);
+        dungeonSystem_.OnKillingEventStart.Subscribe(doKillingEvent);
     }
 
     private void stopped(PlayableDirector pd)
@@ -90,7 +90,7 @@ public class KillingEvent : MonoBehaviour
         target_.DisableHurtCollider();
     }
 
-    private async UniTask doKillngEvent(KillingEventStartCommand cmd)
+    private async UniTask doKillingEvent(KillingEventStartCommand cmd)
     {
         // If a figure is missing or not an ICharacter, the field keeps the previous event's value
         // or null, and played or stopped will then fail.

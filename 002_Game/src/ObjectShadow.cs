@@ -35,7 +35,7 @@ public class ObjectShadow : MonoBehaviourEx
         if (source.localEulerAngles.x < 90f)
         {
             // 寝てたら縦に見せる
-            transform.SetlocalRotationX(source.localEulerAngles.x + 90f);
+            transform.SetLocalRotationX(source.localEulerAngles.x + 90f);
         }
         
         // レイを飛ばして、当たってるところだけセットする
@@ -45,7 +45,7 @@ public class ObjectShadow : MonoBehaviourEx
         // Throws if nothing under the object is tagged as ground, since the default hit has no
         // collider.
         ground_ = hitInfo.collider.transform.position.y;
-        transform.SetPositonY(ground_ + scale.y / 2);
+        transform.SetPositionY(ground_ + scale.y / 2);
 
         gameObject.SetActive(true);
 

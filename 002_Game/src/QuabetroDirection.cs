@@ -276,9 +276,9 @@ public static class QuabetroDirection
         return AngleToDirection(degree);
     }      
 
-    public static Directions GetEightDirection(Transform self, Vector3 targetPosistion)
+    public static Directions GetEightDirection(Transform self, Vector3 targetPosition)
     {   
-        Vector3 selfToTarget = targetPosistion - self.position;
+        Vector3 selfToTarget = targetPosition - self.position;
         // 向きを取得
         float degree = Vector3.SignedAngle(self.forward, selfToTarget, Vector3.up);
         return AngleToEightDirection(degree);

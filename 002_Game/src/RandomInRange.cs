@@ -10,14 +10,14 @@ using Master;
 /// </summary>
 public class RandomInRange : HitBox
 {
-    bool isCompete__;
+    bool isCompleted_;
 
     /// <summary>
     /// Completes when placement finishes rather than after the frame count.
     /// </summary>
     protected override bool isComplete_
     {
-        get { return isCompete__; }
+        get { return isCompleted_; }
     }
 
     protected override void initialize(HitBoxInfo param)
@@ -41,10 +41,10 @@ public class RandomInRange : HitBox
             failSafe++;
                         
             // 抽選位置計算
-            var potision = createCandidate(param, height);
+            var position = createCandidate(param, height);
 
             // セットするオブジェクトの大きさを見て、当てはめられるならOK、置けないならNG（やり直し）とCollisionObjectに問い合わせる
-            if (!collisionObjectManager.TryCreate(potision, skillInfo_))
+            if (!collisionObjectManager.TryCreate(position, skillInfo_))
             {
                 continue;
             }
@@ -55,27 +55,27 @@ public class RandomInRange : HitBox
             yield return new WaitForSeconds(0.5f);
         }
 
-        isCompete__ = true;
+        isCompleted_ = true;
     }
 
     protected Vector3 createCandidate(HitBoxInfo param, float height)
     {
-        Vector3 potision = new Vector3();
+        Vector3 position = new Vector3();
         switch (param.Shape)
         {
             case Master.HitBoxInfo.Types.Shape.Cylinder:
             {
                 // 半径内に入る
-                potision = UnityEngine.Random.insideUnitCircle * param.Scale.Y/2;       // Yが半径
+                position = UnityEngine.Random.insideUnitCircle * param.Scale.Y/2;       // Yが半径
                 // The circle's Y becomes world Z, and Y is set to a height below.
-                potision.z = potision.y;
+                position.z = position.y;
             }
                 break;
         }
 
-        potision.y = UnityEngine.Random.Range(-height/2f, height/2f);
-        potision += (transform.position + param.Origin.ToUnity());
+        position.y = UnityEngine.Random.Range(-height/2f, height/2f);
+        position += (transform.position + param.Origin.ToUnity());
 
-        return potision;
+        return position;
     }
 }

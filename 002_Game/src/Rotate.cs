@@ -18,10 +18,10 @@ public class Rotate : HitBox
         var size = param.Scale.ToUnity();
         collision_.transform.SetLocalScale(size);
         // The box is moved so one edge is at the pivot, so it sweeps from that edge.
-        collision_.transform.SetLocalPositon(new Vector3((size.x - 1) * 0.5f, 0f, 0f));
+        collision_.transform.SetLocalPosition(new Vector3((size.x - 1) * 0.5f, 0f, 0f));
 
         angle_ = param.StartAngle;
-        transform.SetlocalRotationY(angle_);
+        transform.SetLocalRotationY(angle_);
         // Spread over the active frames so the end angle is reached, e.g. 0 to 90 over 9 frames
         // gives 10 degrees per frame.
         pow_ = (param.EndAngle - param.StartAngle) / param.ActiveFrame;
@@ -30,6 +30,6 @@ public class Rotate : HitBox
     protected override void doActive(HitBoxInfo param)
     {
         angle_ += pow_;
-        transform.SetlocalRotationY(angle_);
+        transform.SetLocalRotationY(angle_);
     }
 }

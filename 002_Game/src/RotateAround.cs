@@ -14,9 +14,9 @@ public class RotateAround : HitBox
         collider.isTrigger = true;
         var size = param.Scale.ToUnity();
         collision_.transform.SetLocalScale(param.Scale.ToUnity());
-        collision_.transform.SetLocalPositon(new Vector3((size.x - 1) * 0.5f, 0f, 0f));
+        collision_.transform.SetLocalPosition(new Vector3((size.x - 1) * 0.5f, 0f, 0f));
 
-        transform.SetlocalRotationY(param.StartAngle);
+        transform.SetLocalRotationY(param.StartAngle);
         // One full circle over the active frames, e.g. 36 frames gives 10 degrees per frame.
         period_ = 360f / param.ActiveFrame;
     }

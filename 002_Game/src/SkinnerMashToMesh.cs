@@ -34,7 +34,7 @@ public class SkinnerMashToMesh : MonoBehaviour
 
         // The loop runs apart from the MonoBehaviour, so it ends only through forceStop, which
         // OnDestroy and OnApplicationQuit set.
-        mashUpadte().Forget();
+        meshUpdate().Forget();
     }
 
     bool forceStop = false;
@@ -50,7 +50,7 @@ public class SkinnerMashToMesh : MonoBehaviour
     {
         forceStop = true;
     }
-    async UniTask mashUpadte()
+    async UniTask meshUpdate()
     {
         while(true)
         {
@@ -64,7 +64,7 @@ public class SkinnerMashToMesh : MonoBehaviour
                 {
                     Mesh mesh = new Mesh();
                     SkinnedMeshs[i].BakeMesh(mesh);
-                    Vector3[] vertexs = mesh.vertices;
+                    Vector3[] vertices = mesh.vertices;
 
                     // A new Mesh is allocated every frame for each slot, and the one it replaces
                     // is destroyed.
@@ -72,7 +72,7 @@ public class SkinnerMashToMesh : MonoBehaviour
                     mesh_[i]=new Mesh();
                     // Only vertex positions are copied from the bake, which is enough for a
                     // vertex-based shape.
-                    mesh_[i].vertices= vertexs;
+                    mesh_[i].vertices= vertices;
                     var shape= particle_[i].shape;
                     shape.mesh = mesh_[i];
                     if (particle_[i].gameObject.activeInHierarchy == false)
@@ -89,8 +89,8 @@ public class SkinnerMashToMesh : MonoBehaviour
                 {
                     // When a renderer is destroyed, its clone stops emitting but is kept, so the
                     // indices stay aligned.
-                    var emor = particle_[i].emission;
-                    emor.enabled = false;
+                    var emission = particle_[i].emission;
+                    emission.enabled = false;
                 }
             }
            await UniTask.WaitForEndOfFrame();

@@ -209,7 +209,7 @@ public class SlashSpawner : MonoBehaviour
     /// <summary>
     /// 残像 Mesh更新前設定（エフェクトオブジェクト作りなど）
     /// </summary>
-    void preUpdataSlash()
+    void preUpdateSlash()
     {
 
         if (slashEffect_ == null)
@@ -236,7 +236,7 @@ public class SlashSpawner : MonoBehaviour
     {
         updateMeshFlag_=false;
         //残像前設定
-        preUpdataSlash();
+        preUpdateSlash();
 
         Mesh mesh = new Mesh();
 
@@ -320,15 +320,15 @@ public class SlashSpawner : MonoBehaviour
     }
     Vector2[] generateUvs(Mesh mesh)
     {
-        var vertextCount = mesh.vertices.Length;
-        Vector2[] uvs = new Vector2[vertextCount];
+        var vertexCount = mesh.vertices.Length;
+        Vector2[] uvs = new Vector2[vertexCount];
 
         var isInsidePoint = true;
 
         var count = 1;
         var uv1X = 0f;
 
-        for (var i = 0; i < vertextCount; i++)
+        for (var i = 0; i < vertexCount; i++)
         {
             // V alternates 1 for top and 0 for bottom. U grows on every other pair and is pinned
             // to 1 near the end; the array is then reversed.
@@ -339,9 +339,9 @@ public class SlashSpawner : MonoBehaviour
                 count++;
                 if (count % 2 == 0)
                 {
-                    uv1X = (count / (float)vertextCount) * 2.0f;
+                    uv1X = (count / (float)vertexCount) * 2.0f;
 
-                    if (i >= vertextCount - 2)
+                    if (i >= vertexCount - 2)
                     {
                         uv1X = 1;
                     }
@@ -360,10 +360,10 @@ public class SlashSpawner : MonoBehaviour
     /// <param name="fadeOutTime"></param>
     public void ReleaseCurrentEffectObject(float fadeOutTime=1)
     {
-        StartCoroutine(destoryOldEffectObject(fadeOutTime));
+        StartCoroutine(destroyOldEffectObject(fadeOutTime));
     }
 
-    IEnumerator destoryOldEffectObject(float fadeOutTime)
+    IEnumerator destroyOldEffectObject(float fadeOutTime)
     {
         var oldSlashEffect = slashEffect_;
         if (oldSlashEffect == null)
@@ -446,7 +446,7 @@ public class SlashSpawner : MonoBehaviour
     List<List<Vector3>> remakePathSmooth(List<Vector3> topArrayToCurve, List<Vector3> bottomArrayToCurve)
     {
         List<Vector3> topListTemp = new List<Vector3>();
-        List<Vector3> bttomListTemp = new List<Vector3>();
+        List<Vector3> bottomListTemp = new List<Vector3>();
 
 
         // The last recorded point is never emitted, so the trail lags one point behind.
@@ -455,18 +455,18 @@ public class SlashSpawner : MonoBehaviour
             //なめらかに補間
             if (Vector3.Distance(topArrayToCurve[i], topArrayToCurve[i + 1]) >= 0.5f)
             {
-                smooth(topListTemp, bttomListTemp, topArrayToCurve[i], bottomArrayToCurve[i], topArrayToCurve[i + 1], bottomArrayToCurve[i + 1]);
+                smooth(topListTemp, bottomListTemp, topArrayToCurve[i], bottomArrayToCurve[i], topArrayToCurve[i + 1], bottomArrayToCurve[i + 1]);
             }
             else
             {
                 topListTemp.Add(topArrayToCurve[i]);
-                bttomListTemp.Add(bottomArrayToCurve[i]);
+                bottomListTemp.Add(bottomArrayToCurve[i]);
             }
         }
 
         List<List<Vector3>> result = new List<List<Vector3>>();
         result.Add(topListTemp);
-        result.Add(bttomListTemp);
+        result.Add(bottomListTemp);
         return result;
 
 

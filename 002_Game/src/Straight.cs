@@ -12,9 +12,9 @@ public class Straight : HitBox {
 
         // Shifts the box forward by half its extra length so the rear face stays near the origin;
         // e.g. X 3 gives offset 1.
-        collision_.transform.SetLocalPositon(new UnityEngine.Vector3((param.Scale.X - 1.0f) * 0.5f, 0.0f, 0.0f));
+        collision_.transform.SetLocalPosition(new UnityEngine.Vector3((param.Scale.X - 1.0f) * 0.5f, 0.0f, 0.0f));
 
         // StartAngle is added to the current yaw, not assigned.
-        this.transform.SetlocalRotationY(this.transform.localRotation.eulerAngles.y + param.StartAngle);
+        this.transform.SetLocalRotationY(this.transform.localRotation.eulerAngles.y + param.StartAngle);
     }
 }

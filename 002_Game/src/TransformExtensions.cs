@@ -10,19 +10,19 @@ public static class TransformExtensions
         t.position = position;
     }
 
-    public static void SetPositonY(this Transform t, float y)
+    public static void SetPositionY(this Transform t, float y)
     {
         var p = t.position;
         p.y = y;
         t.position = p;
     }
 
-    public static void SetLocalPositon(this Transform t, Vector3 position)
+    public static void SetLocalPosition(this Transform t, Vector3 position)
     {
         t.localPosition = position;
     }
 
-    public static void SetLocalPositonY(this Transform t, float y)
+    public static void SetLocalPositionY(this Transform t, float y)
     {
         var p = t.localPosition;
         p.y = y;
@@ -51,21 +51,21 @@ public static class TransformExtensions
     /// <summary>
     /// ローカルのオイラー角 X (度) だけを変える
     /// </summary>
-    public static void SetlocalRotationX(this Transform t, float deg)
+    public static void SetLocalRotationX(this Transform t, float deg)
     {
         var e = t.localEulerAngles;
         e.x = deg;
         t.localEulerAngles = e;
     }
 
-    public static void SetlocalRotationY(this Transform t, float deg)
+    public static void SetLocalRotationY(this Transform t, float deg)
     {
         var e = t.localEulerAngles;
         e.y = deg;
         t.localEulerAngles = e;
     }
 
-    public static void SetlocalRotationZ(this Transform t, float deg)
+    public static void SetLocalRotationZ(this Transform t, float deg)
     {
         var e = t.localEulerAngles;
         e.z = deg;

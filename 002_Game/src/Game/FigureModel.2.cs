@@ -71,23 +71,23 @@ namespace Game
 		/// <summary>
 		/// ヘイトをセット
 		/// </summary>
-		public void SetHate(int ownerFigureId, int hateVaule)
+		public void SetHate(int ownerFigureId, int hateValue)
 		{
 			// Ids without a record from CreateHateIfNeeded are ignored silently.
 			if (hateRecords_.TryGetValue(ownerFigureId, out HateRecord hateRecord))
 			{
-				hateRecord.Set(hateVaule);
+				hateRecord.Set(hateValue);
 			}
 		}
 
 		/// <summary>
 		/// ヘイトをセット(加算)
 		/// </summary>
-		public void AddSubHate(int ownerFigureId, int hateVaule)
+		public void AddSubHate(int ownerFigureId, int hateValue)
 		{
 			if (hateRecords_.TryGetValue(ownerFigureId, out HateRecord hateRecord))
 			{
-				hateRecord.AddSub(hateVaule);
+				hateRecord.AddSub(hateValue);
 			}
 		}
 
@@ -290,11 +290,11 @@ namespace Game
 		/// <summary>
 		/// ダメージ計算
 		/// </summary>
-		public int CalcDamage(Master.SkillEventCode.Types.ParamType parameType, BaseParamType baseParamType, float power, int defence, float hitDamageRate)
+		public int CalcDamage(Master.SkillEventCode.Types.ParamType paramType, BaseParamType baseParamType, float power, int defence, float hitDamageRate)
 		{
 			var damage = 0f;
 			// Fixed uses power as the damage itself; every other type multiplies a base by power.
-			if (parameType == Master.SkillEventCode.Types.ParamType.Fixed)
+			if (paramType == Master.SkillEventCode.Types.ParamType.Fixed)
 			{
 				damage = power;
 			}

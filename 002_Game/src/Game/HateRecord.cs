@@ -3,7 +3,7 @@ using Master;
 namespace Game {
   public class HateRecord {
     public int figureTemplateId_;
-    private int currentHateVaule_;
+    private int currentHateValue_;
     private FrameRecord record_;
 
     FigureTemplate template_ => G.FindFigureById(figureTemplateId_, true);
@@ -14,7 +14,7 @@ namespace Game {
     /// <summary>
     /// BaseHate plus a bonus that drops by one every HateDownFrame frames.
     /// </summary>
-    public int HateValue => template_.BaseHate + currentHateVaule_;
+    public int HateValue => template_.BaseHate + currentHateValue_;
 
     private void startFrameCount(int currentFrame) {
       if (record_ == null) {
@@ -23,11 +23,11 @@ namespace Game {
     }
 
     public void Set(int value) {
-      currentHateVaule_ = value;
+      currentHateValue_ = value;
     }
 
     public void AddSub(int value) {
-      currentHateVaule_ += value;
+      currentHateValue_ += value;
     }
 
     public void Update(int currentFrame) {
@@ -37,8 +37,8 @@ namespace Game {
       } else if (record_.HasElapsedFrame(currentFrame)) {
         // Decay stops at zero and negative bonuses are never raised. The timer stays expired, so a
         // later rise decays on the next Update.
-        if (currentHateVaule_ > 0) {
-          currentHateVaule_--;
+        if (currentHateValue_ > 0) {
+          currentHateValue_--;
           startFrameCount(currentFrame);
         }
       }

@@ -14,7 +14,7 @@ namespace Quabetro.BehaviorDesigner
         public SharedFloat WayPointPasueDurtion = 0;
         int wayPointIndex_;
         
-        float wayPointRechedTime_;
+        float wayPointReachedTime_;
 
         public override void OnStart()
         {
@@ -32,7 +32,7 @@ namespace Quabetro.BehaviorDesigner
                 }
             }
             // Minus one marks that the pause at the current waypoint has not started.
-            wayPointRechedTime_ = -1f;
+            wayPointReachedTime_ = -1f;
             
             SetDestination(Target());
         }
@@ -61,12 +61,12 @@ namespace Quabetro.BehaviorDesigner
             {
                 // Records the arrival time only once per waypoint so the pause is measured from
                 // first arrival.
-                if (wayPointRechedTime_ == -1)
+                if (wayPointReachedTime_ == -1)
                 {
-                    wayPointRechedTime_ = Time.time;
+                    wayPointReachedTime_ = Time.time;
                 }
 
-                if (wayPointRechedTime_ + WayPointPasueDurtion.Value <= Time.time)
+                if (wayPointReachedTime_ + WayPointPasueDurtion.Value <= Time.time)
                 {
                     if (RandomPatrol.Value)
                     {
@@ -94,7 +94,7 @@ namespace Quabetro.BehaviorDesigner
                     }
                 
                     SetDestination(Target());
-                    wayPointRechedTime_ = -1;
+                    wayPointReachedTime_ = -1;
                 }
             }
             
