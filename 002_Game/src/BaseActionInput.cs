@@ -206,9 +206,9 @@ public class BaseActionInput : MonoBehaviour
         });
     }
 
-    public void Run(bool flag)
+    public void Run(bool isRun)
     {
-        executeCommandQueue_.OnNext(new Command.RunCommand() { IsRun = flag });
+        executeCommandQueue_.OnNext(new Command.RunCommand() { IsRun = isRun });
     }
 
     public void Jump(QuabetroDirection.Directions direction)

@@ -84,18 +84,18 @@ public class CameraAdjusterSaveLoad : MonoBehaviourEx, IGameUpdate<bool, CameraA
 
     bool load(CameraAdjuster.CameraInfo param) {
         // 変換
-        var v = PrefsFormatter.GetString(string.Format("{0}{1}", prefix_, Dropdown.value), string.Empty);
+        var saved = PrefsFormatter.GetString(string.Format("{0}{1}", prefix_, Dropdown.value), string.Empty);
         // An empty slot loads nothing and leaves the camera unchanged.
-        if (v.IsNullOrEmpty())
+        if (saved.IsNullOrEmpty())
             return false;
 
         // Parsing must use invariant culture to match save; fewer than nine fields throws.
-        var prop = v.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-        param.Fov = prop[0];
+        var values = saved.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+        param.Fov = values[0];
 
-        param.Rotate = new Quaternion(prop[1], prop[2], prop[3], prop[4]);
-        param.Offset = new Vector3(prop[5],  prop[6], prop[7]);
-        param.Distance = prop[8];
+        param.Rotate = new Quaternion(values[1], values[2], values[3], values[4]);
+        param.Offset = new Vector3(values[5],  values[6], values[7]);
+        param.Distance = values[8];
 
         return true;
     }

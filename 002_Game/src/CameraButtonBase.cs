@@ -8,8 +8,8 @@ public class CameraDistanceSliderAddButton : SliderController {
 
         // The slider clamps its value, so the distance stays within its range.
         slider_.value++;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.ActiveMotor.MaxDistance = slider_.value;
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.ActiveMotor.MaxDistance = slider_.value;
     }
 }
 
@@ -19,7 +19,7 @@ public class CameraDistanceSliderSubButton : SliderController {
     {
 
         slider_.value--;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.ActiveMotor.MaxDistance = slider_.value;
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.ActiveMotor.MaxDistance = slider_.value;
     }
 }

@@ -183,9 +183,9 @@ public class CameraFollowAction : MonoBehaviour
                     // heights, then halves it; for heights 1.8 and 2.4 the offset becomes 1.2.
                     if (cameraController_.Anchor != null)
                     {
-                        var cc = cameraController_.Anchor.GetComponent<Character>();
+                        var character = cameraController_.Anchor.GetComponent<Character>();
                         cameraFollowColliderOffset_.y =
-                            Mathf.Max(cc.BodyCollider.bounds.size.y, cameraFollowColliderOffset_.y);
+                            Mathf.Max(character.BodyCollider.bounds.size.y, cameraFollowColliderOffset_.y);
                     }
 
                     if (TargetFigureBase != null)
@@ -323,19 +323,19 @@ public class CameraFollowAction : MonoBehaviour
     /// カメラは目的値();
     /// </summary>
     /// <param name="offset"></param>
-    /// <param name="lerpTime"></param>
-    bool moveCameraOffset(Vector3 offset, Vector3 lerpTime)
+    /// <param name="lerpRate"></param>
+    bool moveCameraOffset(Vector3 offset, Vector3 lerpRate)
     {
         if(!isInited) return false; 
 
         if (cameraController_.AnchorOffset != offset)
         {
-            var set = cameraController_.AnchorOffset;
-            set.x = Mathf.Lerp(set.x, offset.x, lerpTime.x);
-            set.y = Mathf.Lerp(set.y, offset.y, lerpTime.y);
-            set.z = Mathf.Lerp(set.z, offset.z, lerpTime.z);
+            var anchorOffset = cameraController_.AnchorOffset;
+            anchorOffset.x = Mathf.Lerp(anchorOffset.x, offset.x, lerpRate.x);
+            anchorOffset.y = Mathf.Lerp(anchorOffset.y, offset.y, lerpRate.y);
+            anchorOffset.z = Mathf.Lerp(anchorOffset.z, offset.z, lerpRate.z);
 
-            cameraController_.AnchorOffset = set;
+            cameraController_.AnchorOffset = anchorOffset;
             return false;
         }
 

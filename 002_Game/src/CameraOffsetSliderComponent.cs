@@ -23,10 +23,10 @@ public class CameraOffsetXSliderAddButton : SliderController {
 
         // Steps of 0.1 are clamped by the slider before being copied to the offset.
         slider_.value += 0.1f;
-        var camera = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
-        var offsetValue = camera.AnchorOffset;
+        var cameraController = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
+        var offsetValue = cameraController.AnchorOffset;
         offsetValue.x = slider_.value;
-        camera.AnchorOffset = offsetValue;
+        cameraController.AnchorOffset = offsetValue;
     }
 }
 
@@ -36,10 +36,10 @@ public class CameraOffsetXSliderSubButton : SliderController {
     {
 
         slider_.value -= 0.1f;
-        var camera = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
-        var offsetValue = camera.AnchorOffset;
+        var cameraController = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
+        var offsetValue = cameraController.AnchorOffset;
         offsetValue.x = slider_.value;
-        camera.AnchorOffset = offsetValue;
+        cameraController.AnchorOffset = offsetValue;
     }
 }
 
@@ -72,10 +72,10 @@ public class CameraOffsetYSliderAddButton : SliderController {
     {
 
         slider_.value += 0.1f;
-        var camera = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
-        var offsetValue = camera.AnchorOffset;
+        var cameraController = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
+        var offsetValue = cameraController.AnchorOffset;
         offsetValue.y = slider_.value;
-        camera.AnchorOffset = offsetValue;
+        cameraController.AnchorOffset = offsetValue;
     }
 }
 
@@ -85,10 +85,10 @@ public class CameraOffsetYSliderSubButton : SliderController {
     {
 
         slider_.value -= 0.1f;
-        var camera = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
-        var offsetValue = camera.AnchorOffset;
+        var cameraController = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
+        var offsetValue = cameraController.AnchorOffset;
         offsetValue.y = slider_.value;
-        camera.AnchorOffset = offsetValue;
+        cameraController.AnchorOffset = offsetValue;
     }
 }
 
@@ -121,10 +121,10 @@ public class CameraOffsetZSliderAddButton : SliderController {
     {
 
         slider_.value += 0.1f;
-        var camera = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
-        var offsetValue = camera.AnchorOffset;
+        var cameraController = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
+        var offsetValue = cameraController.AnchorOffset;
         offsetValue.z = slider_.value;
-        camera.AnchorOffset = offsetValue;
+        cameraController.AnchorOffset = offsetValue;
     }
 }
 
@@ -134,10 +134,10 @@ public class CameraOffsetZSliderSubButton : SliderController {
     {
 
         slider_.value -= 0.1f;
-        var camera = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
-        var offsetValue = camera.AnchorOffset;
+        var cameraController = UnityEngine.Camera.main.GetComponentInParent<CameraController>();
+        var offsetValue = cameraController.AnchorOffset;
         offsetValue.z = slider_.value;
-        camera.AnchorOffset = offsetValue;
+        cameraController.AnchorOffset = offsetValue;
     }
 }
 

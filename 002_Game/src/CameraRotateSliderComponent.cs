@@ -30,8 +30,8 @@ public class CameraRotateXSliderAddButton : SliderController {
 
         // Rotation changes by one degree per click, clamped by the slider.
         slider_.value++;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetLocalRotationX(slider_.value);
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.transform.SetLocalRotationX(slider_.value);
     }
 }
 
@@ -41,8 +41,8 @@ public class CameraRotateXSliderSubButton : SliderController {
     {
 
         slider_.value--;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetLocalRotationX(slider_.value);
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.transform.SetLocalRotationX(slider_.value);
     }
 }
 public class CameraRotateXValue : ValueIndicater<CameraController>
@@ -77,8 +77,8 @@ public class CameraRotateYSliderAddButton : SliderController {
     {
 
         slider_.value++;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetLocalRotationY(slider_.value);
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.transform.SetLocalRotationY(slider_.value);
     }
 }
 
@@ -88,8 +88,8 @@ public class CameraRotateYSliderSubButton : SliderController {
     {
 
         slider_.value--;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetLocalRotationY(slider_.value);
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.transform.SetLocalRotationY(slider_.value);
     }
 }
 public class CameraRotateYValue : ValueIndicater<CameraController>
@@ -123,8 +123,8 @@ public class CameraRotateZSliderAddButton : SliderController {
     {
 
         slider_.value++;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetLocalRotationZ(slider_.value);
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.transform.SetLocalRotationZ(slider_.value);
     }
 }
 
@@ -134,8 +134,8 @@ public class CameraRotateZSliderSubButton : SliderController {
     {
 
         slider_.value--;
-        var camera = Camera.main.GetComponentInParent<CameraController>();
-        camera.transform.SetLocalRotationZ(slider_.value);
+        var cameraController = Camera.main.GetComponentInParent<CameraController>();
+        cameraController.transform.SetLocalRotationZ(slider_.value);
     }
 }
 public class CameraRotateZValue : ValueIndicater<CameraController>

@@ -33,8 +33,8 @@ public class ColliderTester : MonoBehaviourEx
     bool isHit(Vector3 from, Vector3 to)
     {
         var d = to - from;
-        var ray = d.normalized;
-        RaycastHit[] hits = Physics.RaycastAll(from, ray, d.magnitude);
+        var direction = d.normalized;
+        RaycastHit[] hits = Physics.RaycastAll(from, direction, d.magnitude);
         
         return hits.Length == 1;
     }

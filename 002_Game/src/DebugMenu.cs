@@ -577,15 +577,15 @@ public class DebugMenu : MonoSingleton<DebugMenu>
         {
             // Scroll and selection of the page being closed are read before popping, then restored
             // on the parent page.
-            float y = menuStack_.Peek().Scrollvalue;
-            var g = menuStack_.Peek().SelectedObject;
+            float scrollValue = menuStack_.Peek().Scrollvalue;
+            var selectedObject = menuStack_.Peek().SelectedObject;
             menuStack_.Pop();
             if (menuStack_.Count > 0)
             {
                 open(menuStack_.Peek(), true);
                 // The scrollbar may be inactive right after redraw, so the restore waits until it
                 // is enabled.
-                StartCoroutine(RestoreScrollView(y, g));
+                StartCoroutine(RestoreScrollView(scrollValue, selectedObject));
             }
         }
         else
@@ -594,13 +594,13 @@ public class DebugMenu : MonoSingleton<DebugMenu>
         }
     }
 
-    private IEnumerator RestoreScrollView(float value, GameObject g)
+    private IEnumerator RestoreScrollView(float value, GameObject selectedObject)
     {
         yield return new WaitUntil(() => Scrollbar.isActiveAndEnabled);
         Scrollbar.value = value;
-        if (g == null) yield break;
+        if (selectedObject == null) yield break;
         // Reselects the object that was focused when the closed page was opened.
-        EventSystem.current.SetSelectedGameObject(g);
+        EventSystem.current.SetSelectedGameObject(selectedObject);
     }
 
 
@@ -677,9 +677,9 @@ public class DebugMenu : MonoSingleton<DebugMenu>
             var info = HistoryInfo.Load(node.Name);
             // Recent entries appear at the top of the root page and are matched by name across the
             // whole tree.
-            foreach (var year in info.History)
+            foreach (var entry in info.History)
             {
-                items.Add(ViewItem.Button(year.Title, (item) =>
+                items.Add(ViewItem.Button(entry.Title, (item) =>
                 {
                     foreach (var menu in flattenDebugMenuInfo(node))
                     {
@@ -854,11 +854,11 @@ public class DebugMenu : MonoSingleton<DebugMenu>
                 if (Input.GetKeyDown(key))
                 {
                     // The key name, e.g. "F1", must equal the node's Shortcut string exactly.
-                    var option = key.ToString();
+                    var keyName = key.ToString();
 
                     foreach (var menu in flattenDebugMenuInfo(debugMenu_))
                     {
-                        if (menu.Shortcut == option)
+                        if (menu.Shortcut == keyName)
                         {
                             Debug.LogFormat(Game.Marker.D("ショートカット実行 {0}").Text, menu.Name);
                             Type type = listener_?.GetType();

@@ -46,11 +46,11 @@ public static class DependencyResolver
         }
     }
 
-    private static void OnUnhandledException(object sender, RSG.ExceptionEventArgs ex)
+    private static void OnUnhandledException(object sender, RSG.ExceptionEventArgs args)
     {
-        if (ex != null)
+        if (args != null)
         {
-            Debug.LogException(ex.Exception);
+            Debug.LogException(args.Exception);
         }
     }
 

@@ -115,20 +115,20 @@ public class DungeonSystem : BaseViewModel, IDungeonSystem, ICommandExecuter
             // Players are created with 1 as the third argument and all other figures with 0.
             figureModel = FieldModel.Instance.CreateFigure(cmd.FigureTemplateId, cmd.PartyId, 1);
         } else {
-            var figTid = cmd.FigureTemplateId;
+            var figureTemplateId = cmd.FigureTemplateId;
 
             // A positive marker overrides the requested template with one chosen by the map, which
             // requires a map to have been created first; zero or negative keeps FigureTemplateId.
             if(cmd.MarkerId>0){
-                figTid = map_.LottyForFigureId(cmd.MarkerId);
+                figureTemplateId = map_.LottyForFigureId(cmd.MarkerId);
             }
             if (cmd.SectionId > 0) {
                 // A section that is not yet on the map is created, so a positive SectionId never
                 // yields a missing section; placement is refused only when the section is already
                 // at its figure limit.
                 var info = map_.FindOrNewByMapFloorSection(cmd.SectionId);  // マップ上になければ新規作成します
-                if( info.AddFigureId(figTid) ){
-                    figureModel = FieldModel.Instance.CreateFigure(figTid, cmd.PartyId, 0);
+                if( info.AddFigureId(figureTemplateId) ){
+                    figureModel = FieldModel.Instance.CreateFigure(figureTemplateId, cmd.PartyId, 0);
                 }
                 else{
                     // When the section is full, no figure and no response are produced, so
@@ -137,14 +137,14 @@ public class DungeonSystem : BaseViewModel, IDungeonSystem, ICommandExecuter
                     return;
                 }
             } else {
-                figureModel = FieldModel.Instance.CreateFigure(figTid, cmd.PartyId, 0);
+                figureModel = FieldModel.Instance.CreateFigure(figureTemplateId, cmd.PartyId, 0);
             }
         }
-        var figure = new FigureViewModel( figureModel, this );
+        var figureViewModel = new FigureViewModel( figureModel, this );
 
         var res = new Command.CreateFigureResponse() {
             FigureId = figureModel.FigureId,
-            FigureViewModel = figure,
+            FigureViewModel = figureViewModel,
             Position = cmd.Position,    // リクエストと同じ
             Rotation = cmd.Rotation,
         };
@@ -174,11 +174,11 @@ public class DungeonSystem : BaseViewModel, IDungeonSystem, ICommandExecuter
     /// <summary>
     /// 待たせておいてから執行する方法が無いため、状態異常の監視を行いたい外部向けのヘルパメソッドを作りました
     /// </summary>
-    public bool IsStatus( int figureId, Game.FigureStatus stance )
+    public bool IsStatus( int figureId, Game.FigureStatus status )
     {
         var figure = Game.Field.Instance.FindFigure(figureId);
         // Checked against the current WorldRule.Frame; the out value is discarded and only the
         // bool is returned.
-        return figure.StatusReactionIfNeeded(stance, WorldRule.Frame, out _);
+        return figure.StatusReactionIfNeeded(status, WorldRule.Frame, out _);
     }
 }

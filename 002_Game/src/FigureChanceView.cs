@@ -48,14 +48,14 @@ public class FigureChanceView : FigureUiCommandResponseHandler
 
         float speed = 0.4f;
         // Alpha is set to rise by 1/20 per frame, reaching about 1 as the marker shrinks.
-        float alpha = 1f / (ChanceMarkerImage.transform.localScale.x / speed);
+        float alphaStep = 1f / (ChanceMarkerImage.transform.localScale.x / speed);
 
         while (ChanceMarkerImage.transform.localScale.x > 1f) {
             var scale = ChanceMarkerImage.transform.localScale;
             ChanceMarkerImage.transform.localScale = new Vector3(scale.x - speed, scale.y - speed);
 
             color = ChanceMarkerImage.color;
-            color.a += alpha;
+            color.a += alphaStep;
             ChanceMarkerImage.color = color;
 
             await UniTask.Yield();

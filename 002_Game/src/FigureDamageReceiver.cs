@@ -20,7 +20,7 @@ public class FigureDamageReceiver : MonoBehaviour
     /// <summary>
     /// The same particle object only deals damage once while it still exists.
     /// </summary>
-    public void OnCollisionFromParticle(GameObject g, Component hurtComponent)
+    public void OnCollisionFromParticle(GameObject particle, Component hurtComponent)
     {
         // Once every recorded particle has been destroyed, the list is emptied so it does not keep
         // growing.
@@ -28,13 +28,13 @@ public class FigureDamageReceiver : MonoBehaviour
             hitParticles_.Clear();
         }
 
-        if (hitParticles_.Find(v => v == g)) {
+        if (hitParticles_.Find(v => v == particle)) {
             return;
         }
 
-        hitParticles_.Add(g);
+        hitParticles_.Add(particle);
 
-        onHitSkill(g, hurtComponent);
+        onHitSkill(particle, hurtComponent);
     }
 
 
@@ -47,16 +47,16 @@ public class FigureDamageReceiver : MonoBehaviour
     /// <summary>
     /// Only objects tagged ActionSkill deal damage; other contacts are ignored.
     /// </summary>
-    private void onHitSkill(GameObject hitCollider, Component hurtComponent = null)
+    private void onHitSkill(GameObject hitObject, Component hurtComponent = null)
     {
-        bool isDamaged = hitCollider.CompareTag("ActionSkill");
+        bool isDamaged = hitObject.CompareTag("ActionSkill");
 
         if (!isDamaged) {
             return;
         }
 
-        var se = hitCollider.GetComponent<ISkillEntity>();
-        var skillInfo = se.SkillInfo;
+        var skillEntity = hitObject.GetComponent<ISkillEntity>();
+        var skillInfo = skillEntity.SkillInfo;
 
         string hurtColliderName = string.Empty;
 
@@ -65,7 +65,7 @@ public class FigureDamageReceiver : MonoBehaviour
         if (hurtComponent != null) {
             hurtColliderName = hurtComponent.name;
         } else {
-            hurtColliderName = se.HurtColliderName;
+            hurtColliderName = skillEntity.HurtColliderName;
         }
 
         damageHandleViewModel_

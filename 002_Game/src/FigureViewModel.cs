@@ -89,10 +89,10 @@ public class FigureViewModel : BaseViewModel, IFigureViewModel
         };
         doActionTask_ = doAction(res, actionSkill);
     }
-    UniTask doReaction(int ownerFigureId, ActionSkillTemplate actionSkill)
+    UniTask doReaction(int targetFigureId, ActionSkillTemplate actionSkill)
     {
         return doAction(
-            new ActionSkillResponse() { TargetFigureId = ownerFigureId },
+            new ActionSkillResponse() { TargetFigureId = targetFigureId },
             actionSkill,
             true);
     }
@@ -128,9 +128,9 @@ public class FigureViewModel : BaseViewModel, IFigureViewModel
         // reaction is run.
         if (!hitFigure.CanSkillHitting(frame_, figure_.FigureId, cmd.TargetFigureId, actionSkill.HitScope)) return;
 
-        ActionSkillTemplate actionSkill_;
-        if (figure_.StatusReactionIfNeeded(FigureStatus.OnHit, frame_, out actionSkill_))
-            doActionTask_ = doReaction(figure_.FigureId, actionSkill_);
+        ActionSkillTemplate reactionSkill;
+        if (figure_.StatusReactionIfNeeded(FigureStatus.OnHit, frame_, out reactionSkill))
+            doActionTask_ = doReaction(figure_.FigureId, reactionSkill);
     }
 
     public struct SkillEventOption
@@ -482,25 +482,25 @@ public class FigureViewModel : BaseViewModel, IFigureViewModel
             return;
         }
 
-        ActionSkillTemplate actionSkill_;
+        ActionSkillTemplate reactionSkill;
         // A Perfect reaction replaces the normal hit: no hit skill events run, the reaction skill
         // targets the attacker, and any leftover knockback velocity is cleared.
-        if (figure_.StatusReactionIfNeeded(FigureStatus.Perfect, frame_, out actionSkill_))
+        if (figure_.StatusReactionIfNeeded(FigureStatus.Perfect, frame_, out reactionSkill))
         {
             send(new TakeDamageResponse() { OwnerFigureId = cmd.OwnerFigureId, ReactionStatus = FigureStatus.Perfect });
-            doActionTask_ = doReaction(cmd.OwnerFigureId, actionSkill_);
+            doActionTask_ = doReaction(cmd.OwnerFigureId, reactionSkill);
             knockbackCancel();
         }
         else
         {
-            if (figure_.StatusReactionIfNeeded(FigureStatus.Guard, frame_, out actionSkill_))
-                doActionTask_ = doReaction(cmd.OwnerFigureId, actionSkill_);
+            if (figure_.StatusReactionIfNeeded(FigureStatus.Guard, frame_, out reactionSkill))
+                doActionTask_ = doReaction(cmd.OwnerFigureId, reactionSkill);
 
             // Hit-part reactions are suppressed while Guard, Stun or FallDown is active, so a
             // guarding or stunned figure does not flinch from a body-part hit.
-            if (figure_.HitBodyPartsReactionIfNeeded(cmd.HitParts, out actionSkill_))
+            if (figure_.HitBodyPartsReactionIfNeeded(cmd.HitParts, out reactionSkill))
                 if (!figure_.IsActiveStatuses(frame_, FigureStatus.Guard, FigureStatus.Stun, FigureStatus.FallDown))
-                    doActionTask_ = doReaction(cmd.OwnerFigureId, actionSkill_);
+                    doActionTask_ = doReaction(cmd.OwnerFigureId, reactionSkill);
             // Hit skill events run only on a living figure, so a figure already dead takes no
             // further damage, hate or knockback from a hit.
             if (figure_.IsAlive)

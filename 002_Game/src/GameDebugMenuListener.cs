@@ -109,12 +109,12 @@ public class GameDebugMenuListener
 	/// </summary>
 	private async void doAdjustCamera()
 	{
-		var res_obj = await ResourceCache.Create<GameObject>("CameraAdjuster");
+		var cameraAdjuster = await ResourceCache.Create<GameObject>("CameraAdjuster");
 		var canvas = GameObject.Find("Browser");
-		res_obj.transform.SetParent(canvas.transform);
-		res_obj.SetActive(true);
-		res_obj.transform.localPosition = Vector3.zero;
-		var rect = res_obj.GetComponent<RectTransform>();
+		cameraAdjuster.transform.SetParent(canvas.transform);
+		cameraAdjuster.SetActive(true);
+		cameraAdjuster.transform.localPosition = Vector3.zero;
+		var rect = cameraAdjuster.GetComponent<RectTransform>();
 		rect.anchorMin = new Vector2(0, 0);
 		rect.anchorMax = new Vector2(1, 1);
 		rect.offsetMin = new Vector2(0, 0);
@@ -144,9 +144,9 @@ public class GameDebugMenuListener
 		var skill = skills[index];
 
 		// Always uses the figure for player id 1.
-		FigureModel f2 = Field.Instance.FindFigureByPlayerId(1);
+		FigureModel playerFigure = Field.Instance.FindFigureByPlayerId(1);
 
-		MonoSingleton<GameManager>.Instance.DebugUseActionSkill(f2.FigureId, skill.Id);
+		MonoSingleton<GameManager>.Instance.DebugUseActionSkill(playerFigure.FigureId, skill.Id);
 	}
 
 	public void UseActionSkillBySelectFigure()
@@ -158,8 +158,8 @@ public class GameDebugMenuListener
 
 	void doSelectUseActionSkillFigure(int index)
 	{
-		FigureModel f = Field.Instance.Figures[index];
-		selectFigureId_ = f.FigureId;
+		FigureModel figure = Field.Instance.Figures[index];
+		selectFigureId_ = figure.FigureId;
 
 		// This list is unfiltered, so the index lines up directly with G.ActionSkills in
 		// doUseActionSkill.
@@ -183,9 +183,9 @@ public class GameDebugMenuListener
 	}
     void doSelectDebugControlFigure(int index)
     {
-        FigureModel f = Field.Instance.Figures[index];
-		GameManager.DebugControlFigureId = f.FigureId;
-		Logger.Log($"DebugControlFigureId: {f.Template.Name} {GameManager.DebugControlFigureId}");
+        FigureModel figure = Field.Instance.Figures[index];
+		GameManager.DebugControlFigureId = figure.FigureId;
+		Logger.Log($"DebugControlFigureId: {figure.Template.Name} {GameManager.DebugControlFigureId}");
 	}
 
 	public void AiDebugMunu()

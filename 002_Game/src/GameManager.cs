@@ -54,9 +54,9 @@ public class GameManager : MonoSingleton<GameManager>
     /// Debug spawn points are fixed: the player at (-4,1,-6.5) facing 40°, anything else at
     /// (4,1,-1) facing 260°.
     /// </summary>
-    public void DebugCreateFigure(int figureId, bool isPlayer = false)
+    public void DebugCreateFigure(int figureTemplateId, bool isPlayer = false)
     {
-        var ccCommand = new CreateFigureCommand { FigureTemplateId = figureId, IsPlayer = isPlayer };
+        var ccCommand = new CreateFigureCommand { FigureTemplateId = figureTemplateId, IsPlayer = isPlayer };
 
         if (isPlayer) {
             ccCommand.Position = new QuabetroVector3(-4, 1, -6.5f);

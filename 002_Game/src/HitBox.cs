@@ -64,14 +64,14 @@ public abstract class HitBox : StateMachine<HitBox.Status>, IHitBox, IOnComplete
     /// </summary>
     protected virtual bool isComplete_ { get { return frameCount_ >= param_.StartupFrame + param_.ActiveFrame; } }
 
-    public void Execute(HitBoxInfo param, SkillEntity.Info actionSkill, bool isTest)
+    public void Execute(HitBoxInfo param, SkillEntity.Info skillInfo, bool isTest)
     {
         param_ = param;
 		// Must be set before the state machine starts, or the frame count starts from a stale
 		// value.
 		frameStart_ = WorldRule.Frame;
         isTest_ = isTest;
-        skillInfo_ = actionSkill;
+        skillInfo_ = skillInfo;
 
         setMode(Status.initialize);
     }

@@ -26,5 +26,5 @@ public interface IDungeonSystem : ICommandExecuter
     IObservable<Command.KillingEventEndCommand> OnKillingEventEnd { get; }
     IObservable<(int, Message)> OnExecuteAll { get; }
     void BornMap();
-    bool IsStatus(int figureId, Game.FigureStatus stance);
+    bool IsStatus(int figureId, Game.FigureStatus status);
 }

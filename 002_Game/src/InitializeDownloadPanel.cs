@@ -95,8 +95,8 @@ public class InitializeDownloadPanel : MonoBehaviour
         {
             // Only records whether the current language's pack is complete; it is not downloaded
             // here.
-            var packHelper_ = new PackDownloadHelper(PackDownloadHelper.AdditionalPackageTypeFromLang(GameSetting.Lang));
-            additionalPackDownloaded_ = packHelper_.IsDownloaded;
+            var packHelper = new PackDownloadHelper(PackDownloadHelper.AdditionalPackageTypeFromLang(GameSetting.Lang));
+            additionalPackDownloaded_ = packHelper.IsDownloaded;
 
             var param = new CfsDownloader.DownloadParam
             {

@@ -7,17 +7,17 @@ using FileInfo = Game.FileInfo;
 
 public class LocalFileSystem : IFileSystem
 {
-    public string localFilePath_ { get; private set; }
+    public string LocalFilePath { get; private set; }
     
     private List<FileInfo> files_ = new List<FileInfo>();
 
     public LocalFileSystem(string localFilePath)
     {
-        localFilePath_ = localFilePath;
+        LocalFilePath = localFilePath;
 
         // Scans every file under the root, including subdirectories, once at construction, so
         // files added later are not seen by this instance.
-        foreach (var f in Directory.GetFiles(localFilePath_, "*", SearchOption.AllDirectories))
+        foreach (var f in Directory.GetFiles(LocalFilePath, "*", SearchOption.AllDirectories))
         {
             // Reads the whole file into memory to hash it, so startup cost grows with the total
             // size of the tree.
@@ -29,7 +29,7 @@ public class LocalFileSystem : IFileSystem
                 // and file "C:\data\a\b.txt" give "a/b.txt"; lookups must use that form.
                 files_.Add(new FileInfo 
                 {
-                    Path = Path.GetRelativePath(localFilePath_, f).Replace('\\','/'),
+                    Path = Path.GetRelativePath(LocalFilePath, f).Replace('\\','/'),
                     Hash = new Cfs.Hash128(hash, 0, 16),
                     FileType = FileType.File,
                     PackFilePath = Path.GetFullPath(f),

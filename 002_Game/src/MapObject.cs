@@ -25,12 +25,12 @@ public class MapObject : FigureBase, IMapObject
     {
         // The model's Animator is replaced by one on this object, keeping its avatar so root
         // motion moves this object.
-        var tmp = Figure.GetComponent<Animator>();
+        var modelAnimator = Figure.GetComponent<Animator>();
 
         Animator = GetComponent<Animator>();
-        Animator.avatar = tmp.avatar;
+        Animator.avatar = modelAnimator.avatar;
         Animator.applyRootMotion = true;
-        Destroy(tmp);
+        Destroy(modelAnimator);
         tag = MapObjectTag;
         // Kinematic, so physics pushes do not move it; only animation does.
         Rigidbody.isKinematic = true;

@@ -39,9 +39,9 @@ public class ObjectShadow : MonoBehaviourEx
         }
         
         // レイを飛ばして、当たってるところだけセットする
-        RaycastHit[] hit = Physics.RaycastAll(source.transform.position, Vector3.down);
+        RaycastHit[] hits = Physics.RaycastAll(source.transform.position, Vector3.down);
 
-        var hitInfo = hit.FirstOrDefaultFast(v => v.collider.gameObject.CompareTag(Map.GroundTag));
+        var hitInfo = hits.FirstOrDefaultFast(v => v.collider.gameObject.CompareTag(Map.GroundTag));
         // Throws if nothing under the object is tagged as ground, since the default hit has no
         // collider.
         ground_ = hitInfo.collider.transform.position.y;

@@ -160,13 +160,13 @@ public class PackDownloadHelper
         // check version
         if (File.Exists(versionMarkPath_))
         {
-            int v = 0;
+            int version = 0;
             if (int.TryParse(File.ReadAllText(versionMarkPath_), out var i))
             {
-                v = i;
+                version = i;
             }
             // A newer mark is also accepted, so lowering InitialPackVersion keeps existing packs.
-            if (v >= InitializeDownloadPanel.InitialPackVersion)
+            if (version >= InitializeDownloadPanel.InitialPackVersion)
                 return;
             // need to update
             if (Directory.Exists(downloadDir_))

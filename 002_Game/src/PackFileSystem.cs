@@ -39,9 +39,9 @@ public class PackFileSystem : Game.IFileSystem
     {
         Type = PackFileSystem.DataType.Memory;
         Data = data;
-        using (var reader = new MemoryStream(data))
+        using (var stream = new MemoryStream(data))
         {
-            parseHeader(reader);
+            parseHeader(stream);
         }
     }
 

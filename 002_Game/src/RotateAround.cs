@@ -6,7 +6,7 @@ using Master;
 /// </summary>
 public class RotateAround : HitBox
 {
-    float period_;
+    float anglePerFrame_;
 
     protected override void initialize(HitBoxInfo param)
     {
@@ -18,12 +18,12 @@ public class RotateAround : HitBox
 
         transform.SetLocalRotationY(param.StartAngle);
         // One full circle over the active frames, e.g. 36 frames gives 10 degrees per frame.
-        period_ = 360f / param.ActiveFrame;
+        anglePerFrame_ = 360f / param.ActiveFrame;
     }
 
     protected override void doActive(HitBoxInfo param)
     {
         // The orbit is around the box's own origin, so the collision sweeps a circle round it.
-        transform.RotateAround(transform.position, Vector3.up, period_);
+        transform.RotateAround(transform.position, Vector3.up, anglePerFrame_);
     }
 }

@@ -99,9 +99,9 @@ public class ShockWave : HitBox
                 var powBase = param.Scale.Y - 1.0f;
                 // Radial speed in units per second assuming 60 frames per second; e.g. Scale.Y 4
                 // over 30 frames gives 3 / 0.5 = 6.
-                var ps = powBase / (param.ActiveFrame / 60.0f);
+                var radialSpeed = powBase / (param.ActiveFrame / 60.0f);
                 var velocity = ps_.velocityOverLifetime;
-                velocity.radial = ps;
+                velocity.radial = radialSpeed;
 
                 effect_.gameObject.SetActive(true);
 

@@ -30,5 +30,5 @@ public abstract class SilderSubButton<T> : MonoBehaviourEx, IButtonBehaviour, IS
     enabled_ = false;
   }
   
-  protected abstract void updateValue(T target_);
+  protected abstract void updateValue(T target);
 }

@@ -256,40 +256,40 @@ public class SlashSpawner : MonoBehaviour
         {
             // Each segment gets its own four vertices and two triangles, for example 5 points give
             // 4 quads, 16 vertices and 24 indices.
-            var wc = 4 * (verticesNum - 1);
-            var tc = 6 * (verticesNum - 1);
+            var vertexCount = 4 * (verticesNum - 1);
+            var indexCount = 6 * (verticesNum - 1);
 
-            Vector3[] vertices = new Vector3[wc];
-            int[] triangle = new int[tc];
+            Vector3[] vertices = new Vector3[vertexCount];
+            int[] triangle = new int[indexCount];
 
 
-            var vertexIns = 0;
-            var traiIns = 0;
+            var vertexIndex = 0;
+            var triangleIndex = 0;
             for (var i = 0; i < verticesNum - 1; i++)
             {
                 if (UseLoaclPosition)
                 {
-                    vertices[vertexIns] = transform.InverseTransformPoint(topPointList[i]);
-                    vertices[vertexIns + 1] = transform.InverseTransformPoint(bottomPointList[i]);
-                    vertices[vertexIns + 2] = transform.InverseTransformPoint(topPointList[i + 1]);
-                    vertices[vertexIns + 3] = transform.InverseTransformPoint(bottomPointList[i + 1]);
+                    vertices[vertexIndex] = transform.InverseTransformPoint(topPointList[i]);
+                    vertices[vertexIndex + 1] = transform.InverseTransformPoint(bottomPointList[i]);
+                    vertices[vertexIndex + 2] = transform.InverseTransformPoint(topPointList[i + 1]);
+                    vertices[vertexIndex + 3] = transform.InverseTransformPoint(bottomPointList[i + 1]);
                 }
                 else
                 {
-                    vertices[vertexIns] = topPointList[i];
-                    vertices[vertexIns + 1] = bottomPointList[i];
-                    vertices[vertexIns + 2] = topPointList[i + 1];
-                    vertices[vertexIns + 3] = bottomPointList[i + 1];
+                    vertices[vertexIndex] = topPointList[i];
+                    vertices[vertexIndex + 1] = bottomPointList[i];
+                    vertices[vertexIndex + 2] = topPointList[i + 1];
+                    vertices[vertexIndex + 3] = bottomPointList[i + 1];
                 }
                
-                triangle[traiIns] = vertexIns;
+                triangle[triangleIndex] = vertexIndex;
                 // Triangles are (0,1,2) and (2,1,3) within each quad.
-                triangle[traiIns + 1] = triangle[traiIns + 4] = vertexIns + 1;
-                triangle[traiIns + 2] = triangle[traiIns + 3] = vertexIns + 2;
-                triangle[traiIns + 5] = vertexIns + 3;
+                triangle[triangleIndex + 1] = triangle[triangleIndex + 4] = vertexIndex + 1;
+                triangle[triangleIndex + 2] = triangle[triangleIndex + 3] = vertexIndex + 2;
+                triangle[triangleIndex + 5] = vertexIndex + 3;
 
-                vertexIns += 4;
-                traiIns += 6;
+                vertexIndex += 4;
+                triangleIndex += 6;
             }
 
 
@@ -477,8 +477,8 @@ public class SlashSpawner : MonoBehaviour
         var vecNormal = t1 - b1;
 
         // Top1Bottom1　と　Top2Bottom2　のアングル計算
-        Quaternion qt = Quaternion.FromToRotation(vecNormal, t1 - b1);
-        Quaternion qt2 = Quaternion.FromToRotation(vecNormal, t2 - b2);
+        Quaternion startRotation = Quaternion.FromToRotation(vecNormal, t1 - b1);
+        Quaternion endRotation = Quaternion.FromToRotation(vecNormal, t2 - b2);
 
         if (SmoothLevel < 1)
         {
@@ -492,12 +492,12 @@ public class SlashSpawner : MonoBehaviour
         // stepping can add one extra step.
         for (float i = 0.0f; i < C_DIVEVENT; i += step)
         {
-            Quaternion qq = Quaternion.Lerp(qt, qt2, i);//回転補完
-            Vector3 vv = Vector3.Lerp(b1, b2, i);//ポジション補完
-            var cct = vv + qq * vecNormal;
-            tlist.Add(cct);
+            Quaternion rotation = Quaternion.Lerp(startRotation, endRotation, i);//回転補完
+            Vector3 bottomPoint = Vector3.Lerp(b1, b2, i);//ポジション補完
+            var topPoint = bottomPoint + rotation * vecNormal;
+            tlist.Add(topPoint);
 
-            blist.Add(vv);
+            blist.Add(bottomPoint);
         }
     }
 

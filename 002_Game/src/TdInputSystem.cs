@@ -78,7 +78,7 @@ public class TdInputSystem : MonoBehaviour
     public void LoadInputActions(TdInputAction tdInputAction)
     {
         // TdInputAction のメソッドを列挙
-        var tdInputActionMethodArray = new Dictionary<string, MethodInfo>();
+        var tdInputActionMethods = new Dictionary<string, MethodInfo>();
         // Public methods starting with "On" are treated as callbacks; master data refers to them
         // by exact method name.
         foreach (var mi in typeof(TdInputAction).GetMethods())
@@ -87,7 +87,7 @@ public class TdInputSystem : MonoBehaviour
             {
                 // Add throws on duplicate names, so an overloaded "On" method would break this
                 // loop.
-                tdInputActionMethodArray.Add(mi.Name, mi);
+                tdInputActionMethods.Add(mi.Name, mi);
             }
         }
         
@@ -120,7 +120,7 @@ public class TdInputSystem : MonoBehaviour
                 }
 
                 // コールバックを見つける
-                if (tdInputActionMethodArray.TryGetValue(action.Callback, out var mi))
+                if (tdInputActionMethods.TryGetValue(action.Callback, out var mi))
                 {
                     // コールバックを割当
                     inputAction.started += context => mi.Invoke(tdInputAction, new object[] { context });

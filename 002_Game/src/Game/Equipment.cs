@@ -34,19 +34,19 @@ namespace Game {
         public int UpperBodyId = 0;
         public int LowerBodyId = 0;
         public static Equipment ParseFrom(byte[] data) {
-            Equipment defaultInstance = CreateInstance();
-            defaultInstance.MergeFrom(data);
-            return defaultInstance;
+            Equipment message = CreateInstance();
+            message.MergeFrom(data);
+            return message;
         }
         public static Equipment ParseFrom(System.IO.Stream input) {
-            Equipment defaultInstance = CreateInstance();
-            defaultInstance.MergeFrom(input);
-            return defaultInstance;
+            Equipment message = CreateInstance();
+            message.MergeFrom(input);
+            return message;
         }
         public static Equipment ParseFrom(Google.ProtocolBuffers.CodedInputStream input) {
-            Equipment defaultInstance = CreateInstance();
-            defaultInstance.MergeFrom(input);
-            return defaultInstance;
+            Equipment message = CreateInstance();
+            message.MergeFrom(input);
+            return message;
         }
 
         /// <summary>

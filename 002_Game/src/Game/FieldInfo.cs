@@ -35,21 +35,21 @@ namespace Game {
     public System.Collections.Generic.List<FigureModel> Figures = new System.Collections.Generic.List<FigureModel>();
 
     public static FieldInfo ParseFrom(byte[] data) {
-      FieldInfo defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(data);
-      return defaultInstance;
+      FieldInfo message = CreateInstance();
+      message.MergeFrom(data);
+      return message;
     }
 
     public static FieldInfo ParseFrom(System.IO.Stream input) {
-      FieldInfo defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(input);
-      return defaultInstance;
+      FieldInfo message = CreateInstance();
+      message.MergeFrom(input);
+      return message;
     }
 
     public static FieldInfo ParseFrom(Google.ProtocolBuffers.CodedInputStream input) {
-      FieldInfo defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(input);
-      return defaultInstance;
+      FieldInfo message = CreateInstance();
+      message.MergeFrom(input);
+      return message;
     }
 
     /// <summary>

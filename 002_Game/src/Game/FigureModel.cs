@@ -113,11 +113,11 @@ namespace Game
 			actionSkill = null;
 
 			Master.ActionStyle resultActionStyle = null;
-			var actionStyle = G.FindActionStyleByIdAndActionType(actionStyleId_, actionType);
+			var actionStyles = G.FindActionStyleByIdAndActionType(actionStyleId_, actionType);
 			// Ascending by Priority. The loop keeps overwriting, so the last passing style wins:
 			// the highest Priority value among those whose condition holds.
-			actionStyle.Sort((a, b) => a.Priority - b.Priority);
-			foreach (var style in actionStyle)
+			actionStyles.Sort((a, b) => a.Priority - b.Priority);
+			foreach (var style in actionStyles)
 			{
 				if (CanAction(currentFrame, style.ActionCondition))
 				{

@@ -3,27 +3,27 @@ using System;
 
 namespace Game {
   public static class FigureStatusGenerator {
-    private static System.Collections.Generic.Dictionary<FigureStatus, Type> FigureStatusByType;
+    private static System.Collections.Generic.Dictionary<FigureStatus, Type> TypeByFigureStatus;
 
     /// <summary>
     /// Maps each FigureStatus member to the class Game.Statuses.&lt;name&gt;, matched ignoring
     /// case, in this assembly. Members without a class are left out, and Create throws for them.
     /// </summary>
     static FigureStatusGenerator() {
-      FigureStatusByType = new System.Collections.Generic.Dictionary<FigureStatus, Type>();
+      TypeByFigureStatus = new System.Collections.Generic.Dictionary<FigureStatus, Type>();
 
       foreach (FigureStatus statusType in Enum.GetValues(typeof(FigureStatus))) {
-        var remoteSkillTypeName = Enum.GetName(typeof(FigureStatus), statusType);
-        var type = Type.GetType("Game.Statuses." + remoteSkillTypeName, false, true);
+        var statusTypeName = Enum.GetName(typeof(FigureStatus), statusType);
+        var type = Type.GetType("Game.Statuses." + statusTypeName, false, true);
         if (type != null) {
-          FigureStatusByType[statusType] = type;
+          TypeByFigureStatus[statusType] = type;
         }
       }
     }
 
     public static FigureStatusBase Create(FigureStatus statusType) {
       Type type;
-      if (FigureStatusByType.TryGetValue(statusType, out type)) {
+      if (TypeByFigureStatus.TryGetValue(statusType, out type)) {
         // Needs a public parameterless constructor. A type not deriving from FigureStatusBase
         // yields null.
         return Activator.CreateInstance(type) as FigureStatusBase;

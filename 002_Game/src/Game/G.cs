@@ -751,7 +751,7 @@ namespace Game {
                 // "Master_FigureTemplate.pb" is indexed under "FigureTemplate". A name like
                 // "a_b.c.pb" does not match, because the group excludes dots.
                 var matcher = new Regex(@"_([^_.]+)\.pb$");
-                var g = FileSystem.GetFiles().Select(f => {
+                var typeAndFileNames = FileSystem.GetFiles().Select(f => {
                     var m = matcher.Match(f);
                     // Files whose names do not match the pattern yield null here and are dropped
                     // by the Where below.
@@ -759,7 +759,7 @@ namespace Game {
                 }).Where(v => v != null);
                 // Several files can share one type suffix. Their names are grouped into one array,
                 // so a table may be split across files.
-                filenameDict_ = g.GroupBy(v => v[0], v => v[1]).ToDictionary(v => v.Key, v => v.ToArray());
+                filenameDict_ = typeAndFileNames.GroupBy(v => v[0], v => v[1]).ToDictionary(v => v.Key, v => v.ToArray());
             }
             
             List<T> list = new();
@@ -811,10 +811,10 @@ namespace Game {
         {
             // Passing false makes a missing id yield an empty list instead of an exception, so the
             // fallback below still applies.
-            var exact = FindI18nMessageById(messageId, false);
+            var messages = FindI18nMessageById(messageId, false);
             string variantless = null;
-            if (exact != null) {
-                foreach (var item in exact) {
+            if (messages != null) {
+                foreach (var item in messages) {
                     if (item.Tag == tag && item.Lang == GameSetting.Lang) {
                         if (item.Variant == variant) {
                             if (noGaijiConvert) {

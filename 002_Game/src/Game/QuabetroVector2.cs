@@ -38,21 +38,21 @@ namespace Game {
     public float Y = 0F;
 
     public static QuabetroVector2 ParseFrom(byte[] data) {
-      QuabetroVector2 defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(data);
-      return defaultInstance;
+      QuabetroVector2 message = CreateInstance();
+      message.MergeFrom(data);
+      return message;
     }
 
     public static QuabetroVector2 ParseFrom(System.IO.Stream input) {
-      QuabetroVector2 defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(input);
-      return defaultInstance;
+      QuabetroVector2 message = CreateInstance();
+      message.MergeFrom(input);
+      return message;
     }
 
     public static QuabetroVector2 ParseFrom(Google.ProtocolBuffers.CodedInputStream input) {
-      QuabetroVector2 defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(input);
-      return defaultInstance;
+      QuabetroVector2 message = CreateInstance();
+      message.MergeFrom(input);
+      return message;
     }
 
     /// <summary>

@@ -47,21 +47,21 @@ namespace Game {
         public static QuabetroVector3 Zero = new QuabetroVector3(0.0f, 0.0f, 0.0f);
 
         public static QuabetroVector3 ParseFrom(byte[] data) {
-            QuabetroVector3 defaultInstance = CreateInstance();
-            defaultInstance.MergeFrom(data);
-            return defaultInstance;
+            QuabetroVector3 message = CreateInstance();
+            message.MergeFrom(data);
+            return message;
         }
 
         public static QuabetroVector3 ParseFrom(System.IO.Stream input) {
-            QuabetroVector3 defaultInstance = CreateInstance();
-            defaultInstance.MergeFrom(input);
-            return defaultInstance;
+            QuabetroVector3 message = CreateInstance();
+            message.MergeFrom(input);
+            return message;
         }
 
         public static QuabetroVector3 ParseFrom(Google.ProtocolBuffers.CodedInputStream input) {
-            QuabetroVector3 defaultInstance = CreateInstance();
-            defaultInstance.MergeFrom(input);
-            return defaultInstance;
+            QuabetroVector3 message = CreateInstance();
+            message.MergeFrom(input);
+            return message;
         }
 
         /// <summary>

@@ -42,21 +42,21 @@ namespace Game {
     public string ReactionSkillId = "";
 
     public static StatusInfo ParseFrom(byte[] data) {
-      StatusInfo defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(data);
-      return defaultInstance;
+      StatusInfo message = CreateInstance();
+      message.MergeFrom(data);
+      return message;
     }
 
     public static StatusInfo ParseFrom(System.IO.Stream input) {
-      StatusInfo defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(input);
-      return defaultInstance;
+      StatusInfo message = CreateInstance();
+      message.MergeFrom(input);
+      return message;
     }
 
     public static StatusInfo ParseFrom(Google.ProtocolBuffers.CodedInputStream input) {
-      StatusInfo defaultInstance = CreateInstance();
-      defaultInstance.MergeFrom(input);
-      return defaultInstance;
+      StatusInfo message = CreateInstance();
+      message.MergeFrom(input);
+      return message;
     }
 
     /// <summary>

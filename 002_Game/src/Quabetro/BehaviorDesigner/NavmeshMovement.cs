@@ -92,9 +92,9 @@ namespace Quabetro.BehaviorDesigner
             }
         }
 
-        public void SetRun(bool flag)
+        public void SetRun(bool isRun)
         {
-            aiActionInput_.Run(flag);
+            aiActionInput_.Run(isRun);
         }
 
         public Vector3 Velocity()
