@@ -188,8 +188,6 @@ public class CameraAdjuster : StateMachine<CameraAdjuster.Status> {
         var cameraController = FindObjectsOfType<CameraController>().FirstOrDefault();
         if (cameraController != null)
         {
-            var tr = cameraController.transform;
-
             // Rotation is set in local space, matching how it was captured.
             cameraController.transform.localRotation = info.Rotate;
             cameraController.AnchorOffset = info.Offset;

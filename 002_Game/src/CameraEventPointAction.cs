@@ -212,8 +212,6 @@ public class CameraEventPointAction : MonoBehaviour
         var rotationLerpProgress = mainLerpProgress * this.Info_.FromEventToDefaultLerpCurve.RotationCurve.Evaluate(lerpProgress);
 
         // Blends toward the values captured in PlayEvent, not toward fixed defaults.
-        var defaultPos = this.defaultOffset_;
-
         var offset = playerCamera_.CameraController.AnchorOffset;   
         offset = Vector3.Lerp(offset, defaultOffset_, offsetLerpProgress);
 

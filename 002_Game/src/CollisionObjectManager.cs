@@ -22,8 +22,7 @@ public class CollisionObjectManager : MonoBehaviour, ICollisionObjectManager
     ICollisionObject lottery()
     {
         // The upper bound is exclusive, so any index in the list can be drawn.
-        var num = UnityEngine.Random.Range(0, Lots.Count);
-        return Lots[num];
+        return Lots[UnityEngine.Random.Range(0, Lots.Count)];
     }
 
     public bool TryCreate(Vector3 origin, SkillEntity.Info skillInfo)

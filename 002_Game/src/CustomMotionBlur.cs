@@ -76,7 +76,7 @@ public class CustomMotionBlur : MonoBehaviour  {
 
     void UpdateMotionBlur()
     {
-        material_.SetFloat("_SampleCount", (float)SampleCount);
+        material_.SetFloat("_SampleCount", SampleCount);
         material_.SetFloat("_Strength", Strength);
     }
 

@@ -195,10 +195,9 @@ public class GameDebugMenuListener
 		DebugMenu.OpenTree(Game.Marker.T("AiDebugMunu"), nlist, n =>
 		{
 			string value = nlist[n];
-			string uniqKey;
 			// Matches the raw key, but nlist holds the text that Marker.D returns; a case only
 			// runs when that text equals the key.
-			switch (uniqKey = value)
+			switch (value)
 			{
 				case "マルシルの魔法攻撃-ON":
 					Debug.Log("マルシルの魔法攻撃-ON");

@@ -21,16 +21,14 @@ public class InitializeDebugMenu
     /// </summary>
     public void StartWithInitialize()
     {
-        var path = Application.persistentDataPath;
-        Directory.Delete(path, recursive: true);
+        Directory.Delete(Application.persistentDataPath, recursive: true);
 
         Application.Quit();
     }
 
     public void DataClear()
     {
-        var path = Application.temporaryCachePath;
-        Directory.Delete(path, recursive: true);
+        Directory.Delete(Application.temporaryCachePath, recursive: true);
 
         Application.Quit();
     }

@@ -195,8 +195,7 @@ public class InitializeDownloadPanel : MonoBehaviour
 
         // packFs_ is static, so the static InitializeFileSystem can reach it.
         packs_ = fsList.ToArray();
-        IFileSystem[] fs = packs_;
-        packFs_ = new UnionFileSystem(fs);
+        packFs_ = new UnionFileSystem(packs_);
     }
 
     /// <summary>

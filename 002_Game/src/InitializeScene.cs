@@ -84,8 +84,7 @@ public class InitializeScene : MonoBehaviour
         foreach (var sceneName in scenes)
         {
             var param = new LoadSceneParameters(LoadSceneMode.Additive);
-            var async = SceneManager.LoadSceneAsync(sceneName, param);
-            yield return async;
+            yield return SceneManager.LoadSceneAsync(sceneName, param);
 
             // Unloads only when the scene actually loaded, so an unknown name is skipped.
             var loadedScene = SceneManager.GetSceneByName(sceneName);

@@ -105,7 +105,7 @@ public class PackFileSystem : Game.IFileSystem
                     Filename = filename,
                     Position = pos,
                     Size = size,
-                    Hash = new Cfs.Hash128(hashBuf, 0, 16),
+                    Hash = new Cfs.Hash128(hashBuf, 0, hashSize),
                 });
             }
         }

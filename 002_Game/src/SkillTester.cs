@@ -16,6 +16,6 @@ public class SkillTester : MonoBehaviour
 
     async UniTaskVoid doActionSkill(string name)
     {
-        var obj = await toybox_.CreateActionSkill(name);
+        await toybox_.CreateActionSkill(name);
     }
 }

@@ -349,9 +349,7 @@ public class SlashSpawner : MonoBehaviour
             }
         }
 
-        uvs = uvs.Reverse().ToArray();
-
-        return uvs;
+        return uvs.Reverse().ToArray();
     }
 
     /// <summary>

@@ -56,7 +56,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {
@@ -164,7 +163,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {
@@ -267,7 +265,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {

@@ -50,7 +50,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       // Tags are (field number << 3) | wire type, so 8 is field 1 varint, 16 is field 2 varint, 26
       // is field 3 length-delimited, 29 is field 3 fixed32 and 32 is field 4 varint. The loop ends
       // when ReadTag reports end of input.
@@ -169,7 +168,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -295,7 +293,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -411,7 +408,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -504,7 +500,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -593,7 +588,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -682,7 +676,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -769,7 +762,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();
@@ -861,7 +853,6 @@ namespace Command {
 
     public override void MergeFrom(Google.ProtocolBuffers.CodedInputStream input) {
       uint tag = 0;
-      int field_number = 0;
       while (input.ReadTag(ref tag)) {
         switch (tag) {
           case 0: throw Google.ProtocolBuffers.InvalidProtocolBufferException.InvalidTag();

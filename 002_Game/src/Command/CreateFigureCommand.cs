@@ -61,7 +61,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {
@@ -207,7 +206,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {

@@ -53,7 +53,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {
@@ -137,7 +136,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {

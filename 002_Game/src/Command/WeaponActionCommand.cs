@@ -55,7 +55,6 @@ namespace Command {
 
         public override void MergeFrom(pb::CodedInputStream input) {
             uint tag = 0;
-            int field_number;
             while (input.ReadTag(ref tag)) {
                 switch(tag) {
                     case 0: {

@@ -46,7 +46,6 @@ namespace Game {
     /// </summary>
     public override void MergeFrom(CodedInputStream input) {
       uint tag;
-      int levelCount = 0;
       while (input.ReadTag(out tag)) {
         switch (tag) {
           case 0:
@@ -86,9 +85,7 @@ namespace Game {
     }
     public override int SerializedSize {
       get {
-        int size = 0;
-        size = CalcSerializedSize();
-        return size;
+        return CalcSerializedSize();
       }
     }
     /// <summary>

@@ -52,7 +52,6 @@ namespace Game {
     /// </summary>
     public override void MergeFrom(CodedInputStream input) {
       uint tag;
-      int levelCount = 0;
       while (input.ReadTag(out tag)) {
         switch (tag) {
           case 0:
@@ -98,9 +97,7 @@ namespace Game {
     /// </summary>
     public override int SerializedSize {
       get {
-        int size = 0;
-        size = CalcSerializedSize();
-        return size;
+        return CalcSerializedSize();
       }
     }
     private int CalcSerializedSize() {

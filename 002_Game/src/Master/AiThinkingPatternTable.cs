@@ -75,7 +75,6 @@ public sealed class AiThinkingPatternTable : Message {
   /// </summary>
   public override void MergeFrom(CodedInputStream input) {
       uint tag;
-      int field_number;
       while (input.ReadTag(out tag)) {
         switch (tag) {
           case 0: {

@@ -68,7 +68,6 @@ public sealed class EquipmentTemplate : Message {
   /// </summary>
   public override void MergeFrom(CodedInputStream input) {
       uint tag;
-      int field_number;
       while (input.ReadTag(out tag)) {
         switch (tag) {
           case 0: {

@@ -63,7 +63,6 @@ public sealed class DebugMenuInfo : pb::Message {
   /// </summary>
   public override void MergeFrom(pb::CodedInputStream input) {
     uint tag;
-    var length = 0;
     while (input.ReadTag(out tag)) {
       switch(tag) {
         // A zero tag has field number 0, which the wire format never allows, so the input is
@@ -222,7 +221,6 @@ public sealed class FigureTemplate : pb::Message {
 
   public override void MergeFrom(pb::CodedInputStream input) {
     uint tag;
-    var length = 0;
     while (input.ReadTag(out tag)) {
       switch(tag) {
         case 0: {
@@ -677,7 +675,6 @@ public sealed class FigureKnockbackInfo : pb::Message {
 
   public override void MergeFrom(pb::CodedInputStream input) {
     uint tag;
-    var length = 0;
     while (input.ReadTag(out tag)) {
       switch(tag) {
         case 0: {
@@ -831,7 +828,6 @@ public sealed class FigureBodyPartsInfo : pb::Message {
 
   public override void MergeFrom(pb::CodedInputStream input) {
     uint tag;
-    var length = 0;
     while (input.ReadTag(out tag)) {
       switch(tag) {
         case 0: {
@@ -954,7 +950,6 @@ public sealed class Avatar : pb::Message {
 
   public override void MergeFrom(pb::CodedInputStream input) {
     uint tag;
-    var length = 0;
     while (input.ReadTag(out tag)) {
       switch(tag) {
         case 0: {

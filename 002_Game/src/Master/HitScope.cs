@@ -56,7 +56,6 @@ public sealed class HitScope : Message {
   #region General Methods
   public override void MergeFrom(CodedInputStream input) {
       uint tag;
-      int field_number;
       while (input.ReadTag(out tag)) {
         switch (tag) {
           case 0: {

@@ -57,7 +57,6 @@ public sealed class MapFloorSection : Message {
   /// </summary>
   public override void MergeFrom(CodedInputStream input) {
       uint tag;
-      int field_number;
       while (input.ReadTag(out tag)) {
         switch (tag) {
           case 0: {
