@@ -62,8 +62,7 @@ namespace DungeonArchitect.Graphs
             var length = delta.magnitude;
             // Caps the tangent at half the pin distance: pins 100 apart with strength 80 give 50,
             // and overlapping pins give 0.
-            var tanStrength = Mathf.Min(output.TangentStrength, length/2);
-            return tanStrength;
+            return Mathf.Min(output.TangentStrength, length/2);
         }
     }
 
